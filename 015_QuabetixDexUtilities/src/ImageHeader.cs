@@ -1,0 +1,3 @@
+namespace Quabetix.Dex.Utilities
+{
+}
