@@ -108,7 +108,7 @@ namespace Quabetix.Dex.AudiodongleProtocol
                 {
                     bOpen = false;
                     Close();
-                    if (result == HidDevice.OpenResult.Busy)
+                    if (result == HidDevice.OpenResult.DeviceBusy)
                     {
                         throw new UsbDriverException(UsbDriverErrorCode.DriverBusy, $"Failed to open the hid device corresponding to {m_instanceId} on {discoveryRecord.LocationInfo}");
                     }

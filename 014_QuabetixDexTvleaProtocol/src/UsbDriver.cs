@@ -126,7 +126,7 @@ namespace Quabetix.Dex.TvleaProtocol
                 HidDevice.OpenResult openResult = hidDevice.Open();
 
                 // If the usb device was opened, remember this state
-                if (openResult == HidDevice.OpenResult.SUCCESS)
+                if (openResult == HidDevice.OpenResult.Success)
                 {
                     bOpen = true;
                 }
@@ -138,7 +138,7 @@ namespace Quabetix.Dex.TvleaProtocol
                     Close();
 
                     // Throw an exception describing the problem
-                    if (openResult == HidDevice.OpenResult.EXCLUSIVE_ACCESS_DENIED)
+                    if (openResult == HidDevice.OpenResult.DeviceBusy)
                     {
                         throw new UsbDriverException(UsbDriverErrorCode.DriverBusy, "Failed to open the hid device corresponding to " + usbDevice.InstanceId + " on " + usbDevice.LocationInfo);
                     }
