@@ -60,7 +60,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                 return false;
             }
 
-            if (dexImage.ReadBoard() != (UInt16)m_protocol.info.Hardware)
+            if (dexImage.ReadBoard() != m_protocol.info.Hardware)
             {
                 return false;
             }
@@ -225,7 +225,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                 throw new DexException("Firmware image not verified successfully by device");
             }
 
-            if (dexImage.ReadBoard() != (UInt16)m_protocol.info.Hardware)
+            if (dexImage.ReadBoard() != m_protocol.info.Hardware)
             {
                 throw new DexException("Firmware image hardware does not match attached device");
             }

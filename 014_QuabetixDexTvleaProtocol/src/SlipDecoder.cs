@@ -1,4 +1,3 @@
-using Quabetix.Dex.Utilities.Logging;
 using System.Collections.Generic;
 
 namespace Quabetix.Dex.TvleaProtocol

@@ -1,6 +1,6 @@
-namespace Ts3DeviceInterface
+namespace Quabetix.Dex.Utilities
 {
-    static class Crc16
+    public static class Crc16
     {
         /// <summary>
         /// Nonstandard seed; both ends of the link must use this same value or every packet fails

@@ -1,6 +1,6 @@
 using System;
 
-namespace Ts3DeviceInterface
+namespace Quabetix.Dex.Utilities
 {
     public static class Crc32
     {
