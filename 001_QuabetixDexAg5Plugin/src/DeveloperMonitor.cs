@@ -5,6 +5,7 @@ using Quabetix.Dex.Ag5ProtocolUsb;
 using Quabetix.Dex.DeviceInterface;
 using Quabetix.Dex.DeviceInterface.Monitor;
 using Quabetix.Dex.Utilities;
+using Attribute = Quabetix.Dex.DeviceInterface.Monitor.Attribute;
 
 namespace Quabetix.Dex.Ag5.Plugin
 {

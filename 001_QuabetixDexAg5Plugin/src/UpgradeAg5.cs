@@ -118,13 +118,13 @@ namespace Quabetix.Dex.Ag5.Plugin
         public override void ErrorMessage(string s)
         {
             UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(
-                                    EUpgradeStatus.EUpgradeStatus_FAILED, s, true));
+                                    EUpgradeStatus.FAILED, s, true));
         }
 
         public override void OngoingMessage(string s)
         {
             UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(
-                                    EUpgradeStatus.EUpgradeStatus_ONGOING, s, false));
+                                    EUpgradeStatus.ONGOING, s, false));
         }
 
         public override void ProgressMessage(double percentage)
@@ -207,7 +207,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                             {
                                 UpgradeProgress?.Invoke(this, 100d);
                                 UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(
-                                            EUpgradeStatus.EUpgradeStatus_SUCCESS,
+                                            EUpgradeStatus.SUCCESS,
                                             "Image was correctly upgraded",
                                             true));
                             }
@@ -220,7 +220,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                             if (e is UsbDriverException || e is FirmwareUpgradeException)
                             {
                                 UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(
-                                            EUpgradeStatus.EUpgradeStatus_FAILED,
+                                            EUpgradeStatus.FAILED,
                                             "Upgrade failed",
                                             true));
                             }
@@ -250,7 +250,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             if (m_protocolSys.FwuStatusReq() == false)
             {
                 UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(
-                                    EUpgradeStatus.EUpgradeStatus_FAILED,
+                                    EUpgradeStatus.FAILED,
                                     "FWU status request",
                                     true));
                 return false;

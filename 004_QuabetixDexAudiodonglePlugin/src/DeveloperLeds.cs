@@ -62,8 +62,8 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                 entry.value = 0;
                 entry.min = 0;
                 entry.max = 0;
-                entry.mode = DeveloperLedEntry.EMode.eModePercent;
-                entry.color = DeveloperLedEntry.EColor.eColorNone;
+                entry.mode = DeveloperLedEntry.EMode.eOff;
+                entry.color = DeveloperLedEntry.EColor.eBlack;
 
                 status = m_protocol.LedInfoReq(i);
                 if(!status)
@@ -79,19 +79,19 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
                 if(statuscode == 0)
                 {   //Success
-                    // A color or mode byte outside the known values keeps the defaults of no color
-                    // and percent mode.
+                    // A color or mode byte outside the known values keeps the defaults of eBlack
+                    // and eOff.
                     switch(color)
                     {
-                        case 0: entry.color = DeveloperLedEntry.EColor.eColorRed; break;
-                        case 1: entry.color = DeveloperLedEntry.EColor.eColorGreen; break;
-                        case 2: entry.color = DeveloperLedEntry.EColor.eColorBlue; break;
-                        case 3: entry.color = DeveloperLedEntry.EColor.eColorNone; break;
+                        case 0: entry.color = DeveloperLedEntry.EColor.eRed; break;
+                        case 1: entry.color = DeveloperLedEntry.EColor.eGreen; break;
+                        case 2: entry.color = DeveloperLedEntry.EColor.eBlue; break;
+                        case 3: entry.color = DeveloperLedEntry.EColor.eBlack; break;
                     }
                     switch (mode)
                     {
-                        case 0: entry.mode = DeveloperLedEntry.EMode.eModePercent; break;
-                        case 1: entry.mode = DeveloperLedEntry.EMode.eModeConst; break;
+                        case 0: entry.mode = DeveloperLedEntry.EMode.eOff; break;
+                        case 1: entry.mode = DeveloperLedEntry.EMode.eOn; break;
                     }
 
                     entry.group = group;

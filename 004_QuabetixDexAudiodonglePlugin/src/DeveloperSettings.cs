@@ -536,16 +536,16 @@ namespace Quabetix.Dex.Audiodongle.Plugin
         {
             switch (typevalue)
             {
-                case 0: return EType.UInt8;
-                case 1: return EType.UInt16;
-                case 2: return EType.UInt32;
-                case 3: return EType.Int8;
-                case 4: return EType.Int16;
-                case 5: return EType.Int32;
-                case 7: return EType.Float;
-                case 6: return EType.String;
+                case 0: return EType.UINT8;
+                case 1: return EType.UINT16;
+                case 2: return EType.UINT32;
+                case 3: return EType.INT8;
+                case 4: return EType.INT16;
+                case 5: return EType.INT32;
+                case 7: return EType.FLOAT;
+                case 6: return EType.STRING;
             }
-            return EType.UInt8;
+            return EType.UINT8;
         }
 
         /// <summary>
@@ -555,10 +555,10 @@ namespace Quabetix.Dex.Audiodongle.Plugin
         {
             switch (permissionvalue)
             {
-                case 0: return EPermission.ReadWrite;
-                case 1: return EPermission.ReadOnly;
+                case 0: return EPermission.READ_WRITE;
+                case 1: return EPermission.READ_ONLY;
             }
-            return EPermission.ReadWrite;
+            return EPermission.READ_WRITE;
         }
 
         #endregion

@@ -174,7 +174,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
         public void ErrorMessage(String s)
         {
-            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.ERROR, s, true));
+            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, s, true));
         }
 
         public void OngoingMessage(String s)
@@ -319,7 +319,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                             // Force progress to 100%
                             UpgradeProgress?.Invoke(this, 100);
                             
-                            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.DONE, "Image was correctly upgraded", true));
+                            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.SUCCESS, "Image was correctly upgraded", true));
                         }
                         catch (Exception ex)
                         {
@@ -328,7 +328,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                             // and ends the thread, so later queued upgrades are never taken.
                             if (ex is DexException)
                             {
-                                UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.ERROR, ex.Message, true));
+                                UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, ex.Message, true));
                             }
                             else
                             {

@@ -172,25 +172,25 @@ namespace Quabetix.Dex.Ts3.Plugin
                 switch (configPins[i])
                 {
                     case 0:
-                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.input_floating;
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationInputFloating;
                         break;
                     case 1:
-                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.input_pullup;
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationInputPullup;
                         break;
                     case 2:
-                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.input_pulldown;
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationInputPulldown;
                         break;
                     case 3:
-                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.output_pushpull_nopull;
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationOutput;
                         break;
                     case 6:
-                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.output_alternatefunc;
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationReserved0;
                         break;
                     case 7:
-                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.disabled;
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1;
                         break;
                     default:
-                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.disabled;
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1;
                         break;
                 }
                 // This cast stores the raw code, so the value left on the entry is the device's
@@ -201,7 +201,7 @@ namespace Quabetix.Dex.Ts3.Plugin
                 // For push-pull outputs, the pin's value comes from the output state mask. For
                 // every other configuration it comes from the input value mask. Example: with
                 // configStatePins = 0x4, pin 2 reads 1.
-                if (entry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.output_pushpull_nopull)
+                if (entry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.eConfigurationOutput)
                 {
                     entry.value = (byte)((configStatePins >> i) & 1);
                 }
@@ -312,7 +312,7 @@ namespace Quabetix.Dex.Ts3.Plugin
         }
 
         /// <summary>
-        /// Configuration code 3 matches output_pushpull_nopull in the decoding used by PortState.
+        /// Configuration code 3 matches eConfigurationOutput in the decoding used by PortState.
         /// </summary>
         public void ConfigureOutput(byte port, byte pin)
         {

@@ -49,10 +49,10 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
                     switch (type)
                     {
-                        case 0x00: info.type = DeveloperComlogInfo.EType.DIRECT; break;
-                        case 0x01: info.type = DeveloperComlogInfo.EType.LOCAL_BUFFERED; break;
-                        case 0x02: info.type = DeveloperComlogInfo.EType.DIRECT_PORTED; break;
-                        case 0x03: info.type = DeveloperComlogInfo.EType.BUFFERED_PORTED; break;
+                        case 0x00: info.type = DeveloperComlogInfo.EType.Unknown; break;
+                        case 0x01: info.type = DeveloperComlogInfo.EType.InData; break;
+                        case 0x02: info.type = DeveloperComlogInfo.EType.OutData; break;
+                        case 0x03: info.type = DeveloperComlogInfo.EType.Log; break;
                     }
 
                     info.name = Encoding.UTF8.GetString(name, 0, name.Length).Trim('\0');

@@ -28,79 +28,79 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
 
         /// <summary>
-        /// Maps a protocol unit byte to EUnit; any code above 0x15 falls back to NONE rather than
+        /// Maps a protocol unit byte to EUnit; any code above 0x15 falls back to None rather than
         /// failing.
         /// </summary>
         public static EUnit ConvertUnit(byte unit)
         {
             switch (unit)
             {
-                case (byte)0x00: return EUnit.NONE;
-                case (byte)0x01: return EUnit.NR;
-                case (byte)0x02: return EUnit.DB;
-                case (byte)0x03: return EUnit.DB_SPL;
-                case (byte)0x04: return EUnit.DB_HL;
-                case (byte)0x05: return EUnit.DBV;
-                case (byte)0x06: return EUnit.DBVRMS;
-                case (byte)0x07: return EUnit.PERC;
-                case (byte)0x08: return EUnit.KHZ;
-                case (byte)0x09: return EUnit.HZ;
-                case (byte)0x0A: return EUnit.MS;
-                case (byte)0x0B: return EUnit.SEC;
-                case (byte)0x0C: return EUnit.MIN;
-                case (byte)0x0D: return EUnit.HR;
-                case (byte)0x0E: return EUnit.DINARY;
-                case (byte)0x0F: return EUnit.NIBBLE_INT;
-                case (byte)0x10: return EUnit.BYTE_INT;
-                case (byte)0x11: return EUnit.WORD_INT;
-                case (byte)0x12: return EUnit.LONG_INT;
-                case (byte)0x13: return EUnit.SIGNED_WORD_INT;
-                case (byte)0x14: return EUnit.SIGNED_LONG_INT;
-                case (byte)0x15: return EUnit.SIGNED_BYTE_INT;
+                case (byte)0x00: return EUnit.None;
+                case (byte)0x01: return EUnit.Alphanumeric;
+                case (byte)0x02: return EUnit.Ascii;
+                case (byte)0x03: return EUnit.Bitmask;
+                case (byte)0x04: return EUnit.Boolean;
+                case (byte)0x05: return EUnit.Counter;
+                case (byte)0x06: return EUnit.Date;
+                case (byte)0x07: return EUnit.Datetime;
+                case (byte)0x08: return EUnit.Day;
+                case (byte)0x09: return EUnit.Decibel;
+                case (byte)0x0A: return EUnit.DecibelSPL;
+                case (byte)0x0B: return EUnit.Flagfield;
+                case (byte)0x0C: return EUnit.Hertz;
+                case (byte)0x0D: return EUnit.Millisecond;
+                case (byte)0x0E: return EUnit.Percent;
+                case (byte)0x0F: return EUnit.Sample;
+                case (byte)0x10: return EUnit.Second;
+                case (byte)0x11: return EUnit.Specialread;
+                case (byte)0x12: return EUnit.Text;
+                case (byte)0x13: return EUnit.Time;
+                case (byte)0x14: return EUnit.Voltage;
+                case (byte)0x15: return EUnit.Year;
 
                 default:
-                    return EUnit.NONE;
+                    return EUnit.None;
             }
         }
 
 
         /// <summary>
-        /// Maps a protocol type byte to EType; unknown codes become UINT8, which then decides how
+        /// Maps a protocol type byte to EType; unknown codes become Uint8, which then decides how
         /// many bytes ReadValues consumes for that value.
         /// </summary>
         public static EType ConvertType(byte typevalue)
         {
             switch (typevalue)
             {
-                case (byte)0x00: return EType.UINT8;
-                case (byte)0x01: return EType.UINT16;
-                case (byte)0x02: return EType.UINT32;
-                case (byte)0x03: return EType.INT8;
-                case (byte)0x04: return EType.INT16;
-                case (byte)0x05: return EType.INT32;
-                case (byte)0x06: return EType.FLOAT32;
-                case (byte)0x07: return EType.BOOLEAN;
+                case (byte)0x00: return EType.Uint8;
+                case (byte)0x01: return EType.Uint16;
+                case (byte)0x02: return EType.Uint32;
+                case (byte)0x03: return EType.Int8;
+                case (byte)0x04: return EType.Int16;
+                case (byte)0x05: return EType.Int32;
+                case (byte)0x06: return EType.Float;
+                case (byte)0x07: return EType.Boolean;
                 default:
-                    return EType.UINT8;
+                    return EType.Uint8;
             }
         }
 
 
         /// <summary>
-        /// Unknown interval codes fall back to AUTO.
+        /// Unknown interval codes fall back to Unknown.
         /// </summary>
         public static EInterval ConvertInterval(byte interval)
         {
             switch (interval)
             {
-                case (byte)0x00: return EInterval.AUTO;
-                case (byte)0x01: return EInterval.MULTIPLE;
-                case (byte)0x02: return EInterval.RANGE;
-                case (byte)0x03: return EInterval.STEP;
-                case (byte)0x04: return EInterval.EXACT;
-                case (byte)0x05: return EInterval.ZERO;
+                case (byte)0x00: return EInterval.Unknown;
+                case (byte)0x01: return EInterval.Event;
+                case (byte)0x02: return EInterval.OneSecond;
+                case (byte)0x03: return EInterval.Hours24;
+                case (byte)0x04: return EInterval.AutoSelect;
+                case (byte)0x05: return EInterval.PerHour;
                 default:
-                    return EInterval.AUTO;
+                    return EInterval.Unknown;
             }
         }
 
@@ -448,49 +448,49 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
                 foreach (Attribute attrib in attributes)
                 {
-                    if (attrib.property.eType == EType.INT8)
+                    if (attrib.property.eType == EType.Int8)
                     {
                         sbyte val;
                         ts.Get(out val);
                         attrib.value = val;
                     }
-                    else if (attrib.property.eType == EType.INT16)
+                    else if (attrib.property.eType == EType.Int16)
                     {
                         short val;
                         ts.Get(out val);
                         attrib.value = val;
                     }
-                    else if (attrib.property.eType == EType.INT32)
+                    else if (attrib.property.eType == EType.Int32)
                     {
                         int val;
                         ts.Get(out val);
                         attrib.value = val;
                     }
-                    else if (attrib.property.eType == EType.UINT8)
+                    else if (attrib.property.eType == EType.Uint8)
                     {
                         byte val;
                         ts.Get(out val);
                         attrib.value = val;
                     }
-                    else if (attrib.property.eType == EType.UINT16)
+                    else if (attrib.property.eType == EType.Uint16)
                     {
                         ushort val;
                         ts.Get(out val);
                         attrib.value = val;
                     }
-                    else if (attrib.property.eType == EType.UINT32)
+                    else if (attrib.property.eType == EType.Uint32)
                     {
                         uint val;
                         ts.Get(out val);
                         attrib.value = val;
                     }
-                    else if (attrib.property.eType == EType.FLOAT32)
+                    else if (attrib.property.eType == EType.Float)
                     {
                         float val;
                         ts.Get(out val);
                         attrib.value = val;
                     }
-                    else if (attrib.property.eType == EType.BOOLEAN)
+                    else if (attrib.property.eType == EType.Boolean)
                     {
                         byte val;
                         ts.Get(out val);

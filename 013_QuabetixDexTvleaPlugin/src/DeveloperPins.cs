@@ -140,25 +140,25 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
                 switch (pin_configuration[pin])
                 {
-                    case (0x00): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.CONFIG_INPUT_FLOATING; break;
-                    case (0x01): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.CONFIG_INPUT_PULLUP; break;
-                    case (0x02): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.CONFIG_INPUT_PULLDOWN; break;
-                    case (0x03): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.CONFIG_OUTPUT; break;
-                    case (0x04): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.CONFIG_OUTPUT_OPENDRAIN; break;
-                    case (0x05): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.CONFIG_OUTPUT_OPENDRAIN_PULLUP; break;
-                    case (0x06): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.INVALID_PIN; break;
-                    case (0x07): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.INVALID_PIN; break;
-                    default: pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.INVALID_PIN; break;
+                    case (0x00): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationInputFloating; break;
+                    case (0x01): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationInputPullup; break;
+                    case (0x02): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationInputPulldown; break;
+                    case (0x03): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationOutput; break;
+                    case (0x04): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrain; break;
+                    case (0x05): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrainPullup; break;
+                    case (0x06): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationReserved0; break;
+                    case (0x07): pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1; break;
+                    default: pinEntry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1; break;
                 }
 
-                // This cast overwrites the switch result, so codes 0x06 and above keep their raw
-                // value instead of INVALID_PIN.
+                // This cast overwrites the switch result, so codes above 0x07 keep their raw
+                // value instead of eConfigurationReserved1.
                 pinEntry.ePinConfiguration = (DeveloperPinEntry.EPinConfiguration)(pin_configuration[pin]);
 
                 pinList.Add(pinEntry);
 
                 // Output pins report the driven level, all others the sensed level.
-                if (pinEntry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.CONFIG_OUTPUT || pinEntry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.CONFIG_OUTPUT_OPENDRAIN || pinEntry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.CONFIG_OUTPUT_OPENDRAIN_PULLUP)
+                if (pinEntry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.eConfigurationOutput || pinEntry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrain || pinEntry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrainPullup)
                 {
                     // One bit per pin, so only pins 0 to 31 can carry a value. Example:
                     // output_values 0b0100 gives pin 2 the value 1.

@@ -223,7 +223,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
         /// <summary>
         /// Builds one entry per LED that the device reports. If the device returns a nonzero id for
-        /// an LED, the entry keeps its defaults: name only, single mode, color off, and value, min
+        /// an LED, the entry keeps its defaults: name only, mode eOff, color eBlack, and value, min
         /// and max all 0.
         /// </summary>
         public List<DeveloperLedEntry> Info ()
@@ -247,8 +247,8 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 data.value = 0;
                 data.min   = 0;
                 data.max   = 0;
-                data.mode  = DeveloperLedEntry.EMode.single;
-                data.color = DeveloperLedEntry.EColor.off;
+                data.mode  = DeveloperLedEntry.EMode.eOff;
+                data.color = DeveloperLedEntry.EColor.eBlack;
 
                 byte id;
                 byte mode;
@@ -264,16 +264,16 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
                     // An id of zero marks a valid reply; only then are the device fields copied.
                     if (id == 0) {
-                        // Unknown color or mode codes keep the defaults of off and single.
+                        // Unknown color or mode codes keep the defaults of eBlack and eOff.
                         switch (color) {
-                            case 0:  data.color = DeveloperLedEntry.EColor.red;   break;
-                            case 1:  data.color = DeveloperLedEntry.EColor.green; break;
-                            case 2:  data.color = DeveloperLedEntry.EColor.blue;  break;
-                            case 3:  data.color = DeveloperLedEntry.EColor.off;   break;
+                            case 0:  data.color = DeveloperLedEntry.EColor.eRed;   break;
+                            case 1:  data.color = DeveloperLedEntry.EColor.eGreen; break;
+                            case 2:  data.color = DeveloperLedEntry.EColor.eBlue;  break;
+                            case 3:  data.color = DeveloperLedEntry.EColor.eBlack; break;
                         }
                         switch (mode) {
-                            case 0:  data.mode = DeveloperLedEntry.EMode.single; break;
-                            case 1:  data.mode = DeveloperLedEntry.EMode.singleMulti;  break;
+                            case 0:  data.mode = DeveloperLedEntry.EMode.eOff; break;
+                            case 1:  data.mode = DeveloperLedEntry.EMode.eOn;  break;
                         }
 
                         data.group = group;

@@ -46,18 +46,18 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
         public void SuccessMessage(string s)
         {
-            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.Success, s, true));
+            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.SUCCESS, s, true));
         }
 
         public void ErrorMessage(string s)
         {
-            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.Error, s, true));
+            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, s, true));
         }
 
         public void OngoingMessage(string s)
         {
             // Ongoing status is sent with the final flag false; success and error send true.
-            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.Ongoing, s, false));
+            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.ONGOING, s, false));
         }
 
         public void ProgressMessage(double percentage)

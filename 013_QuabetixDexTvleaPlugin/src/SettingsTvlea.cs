@@ -582,21 +582,21 @@ namespace Quabetix.Dex.Tvlea.Plugin
             {
                 default:
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_UINT8:
-                    return EType.SSET_UINT8_T;
+                    return EType.UINT8;
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_UINT16:
-                    return EType.SSET_UINT16_T;
+                    return EType.UINT16;
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_UINT32:
-                    return EType.SSET_UINT32_T;
+                    return EType.UINT32;
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_INT8:
-                    return EType.SSET_INT8_T;
+                    return EType.INT8;
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_INT16:
-                    return EType.SSET_INT16_T;
+                    return EType.INT16;
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_INT32:
-                    return EType.SSET_INT32_T;
+                    return EType.INT32;
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_STRING:
-                    return EType.SSET_STRING_T;
+                    return EType.STRING;
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_FLOAT:
-                    return EType.SSET_FLOAT_T;
+                    return EType.FLOAT;
             }
         }
 
@@ -609,9 +609,9 @@ namespace Quabetix.Dex.Tvlea.Plugin
             {
                 default:
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_PERMISSION_RW:
-                    return EPermission.SSET_RW;
+                    return EPermission.READ_WRITE;
                 case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_PERMISSION_RO:
-                    return EPermission.SSET_RO;
+                    return EPermission.READ_ONLY;
             }
         }
 

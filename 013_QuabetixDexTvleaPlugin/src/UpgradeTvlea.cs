@@ -71,7 +71,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             }
             catch (ProtocolException)
             {
-                UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FIRMWARE_UPGRADE_ERROR, "FWU status request", true));
+                UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, "FWU status request", true));
                 return false;
             }
 
@@ -188,7 +188,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                             // through the outer catch.
                             ctsUpgrade.Dispose();
                             ctsUpgrade = null;
-                            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FIRMWARE_UPGRADE_ERROR, ex.Message, true));
+                            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, ex.Message, true));
                         }
                         else
                         {
