@@ -6,6 +6,7 @@ using Quabetix.Dex.DeviceInterface;
 using Quabetix.Dex.Ag5ProtocolUsb;
 using Quabetix.Dex.Driver.UsbDriver;
 using Quabetix.Dex.Ag5Protocol;
+using Quabetix.Dex.Utilities;
 
 namespace Quabetix.Dex.Ag5.Plugin
 {

@@ -104,9 +104,9 @@ namespace Quabetix.Dex.Ag5.Plugin
                 // m_failOnMultiple.
                 if (m_usbDriver == null)
                     m_usbDriver = new UsbDriver(m_ag5UsbPid,
-                            Constants.DeviceString.DEVICE_STRING_SERIAL_NUMBER,
+                            Constants.DeviceString.Na,
                             m_failOnMultiple,
-                            Constants.EDeviceMode.DEVICE_MODE_HUDSON,
+                            Constants.EDeviceMode.APPLICATION,
                             new HudsonChannelConfiguration[] { m_hudsonConfiguration });
                 m_usbDriver.Open();
             }
@@ -168,7 +168,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             {
                 List<Quabetix.Dex.UsbGenericHid.DiscoveryRecord> deviceList = UsbDriver.GetDeviceList(
                         m_ag5UsbPid,
-                        Constants.DeviceString.DEVICE_STRING_SERIAL_NUMBER);
+                        Constants.DeviceString.Na);
 
                 // The first record whose description, device string, instance ID or location
                 // equals match wins. With no match the driver stays null, and Connect() then opens
@@ -178,10 +178,10 @@ namespace Quabetix.Dex.Ag5.Plugin
                 if (record != null)
                 {
                     m_usbDriver = new UsbDriver(m_ag5UsbPid,
-                    Constants.DeviceString.DEVICE_STRING_SERIAL_NUMBER,
+                    Constants.DeviceString.Na,
                     record.InstanceId,
                     m_failOnMultiple,
-                    Constants.EDeviceMode.DEVICE_MODE_HUDSON,
+                    Constants.EDeviceMode.APPLICATION,
                     new HudsonChannelConfiguration[] { m_hudsonConfiguration });
                 }
             }
@@ -366,11 +366,11 @@ namespace Quabetix.Dex.Ag5.Plugin
             // with a mode other than application or bootloader.
             string sMode = "UNDEFINED";
 
-            if (iMode == (byte)ProtocolSys.EGenericModeIsModeResp.APPL)
+            if (iMode == (byte)ProtocolSys.EGenericModeMode.APPLICATION)
             {
                 sMode = "APPLICATION";
             }
-            else if (iMode == (byte)ProtocolSys.EGenericModeIsModeResp.BOOTLD)
+            else if (iMode == (byte)ProtocolSys.EGenericModeMode.BOOTLOADER)
             {
                 sMode = "BOOTLOADER";
             }
@@ -391,7 +391,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             // Get a list of devices matching the PID and device string.
             List<Quabetix.Dex.UsbGenericHid.DiscoveryRecord> deviceInstPaths = Quabetix.Dex.Driver.UsbDriver.UsbDriver.GetDeviceList(
                     m_ag5UsbPid,
-                    Constants.DeviceString.DEVICE_STRING_SERIAL_NUMBER);
+                    Constants.DeviceString.Na);
 
             foreach (Quabetix.Dex.UsbGenericHid.DiscoveryRecord dev in deviceInstPaths)
             {

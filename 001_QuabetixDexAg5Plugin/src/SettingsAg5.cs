@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Quabetix.Dex.Ag5Protocol;
 using Quabetix.Dex.Utilities;
 using Quabetix.Dex.Ag5ProtocolUsb;
-using Quabetix.Dex.HudsonDefs;
 using Quabetix.Dex.DeviceInterface;
 using Quabetix.Dex.DeviceInterface.Settings;
 
@@ -259,34 +258,34 @@ namespace Quabetix.Dex.Ag5.Plugin
             // names, bad counts, range and permission failures apart.
             switch (status)
             {
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_OK:
+                case (int)ProtocolSys.ESettingSetStatus.OK:
                     break;
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_UNKNOWN_TARGET:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_TARGET:
                     error = "Target '{0}' is unknown";
                     error = string.Format(error, name);
                     throw new SettingNotFoundException(error);
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_UNKNOWN_NAME:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_NAME:
                     error = "Name '{0}' is unknown";
                     error = string.Format(error, name);
                     throw new SettingNotFoundException(error);
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_WRONG_COUNT:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_COUNT:
                     throw new SettingCountException("Value has too many elements");
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_VALUE_OUT_OF_RANGE:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_RANGE:
                     throw new SettingOutOfRangeException("Value is out of range");
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_WRONG_TYPE:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_TYPE:
                     throw new SettingInternalException("Value has unknown type");
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_READ_ONLY:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_READONLY:
                     throw new SettingReadOnlyException("Setting is read-only");
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_INTERNAL_ERROR:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_INTERNAL:
                     throw new SettingInternalException("Internal error in settings system");
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_FLASH_LOCKED:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_LOCKED:
                     throw new SettingInternalException("Settings system is locked for write access");
                 default:
                     throw new DexException("Status unknown");
@@ -447,19 +446,19 @@ namespace Quabetix.Dex.Ag5.Plugin
             // internal exception after the switch.
             switch (status)
             {
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_VALUE_OUT_OF_RANGE:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_RANGE:
                     throw new SettingInternalException();
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_WRONG_COUNT:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_COUNT:
                     throw new SettingInternalException();
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_UNKNOWN_NAME:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_NAME:
                     throw new SettingNotFoundException(sName);
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_UNKNOWN_TARGET:
+                case (int)ProtocolSys.ESettingSetStatus.ERROR_TARGET:
                     throw new SettingNotFoundException(sName);
 
-                case (int)ProtocolSys.ESettingMessageResult.STATUS_OK:
+                case (int)ProtocolSys.ESettingSetStatus.OK:
                     return SettingApplyStyleFormat(style, eType, valuedata);
             }
             throw new SettingInternalException();
@@ -491,27 +490,27 @@ namespace Quabetix.Dex.Ag5.Plugin
                     }
                 case (byte)3:
                     {
-                        style = Typeprinter.EFormatStyle.Dec;
+                        style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
                 case (byte)4:
                     {
-                        style = Typeprinter.EFormatStyle.Dec;
+                        style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
                 case (byte)5:
                     {
-                        style = Typeprinter.EFormatStyle.Dec;
+                        style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
                 case (byte)6:
                     {
-                        style = Typeprinter.EFormatStyle.Dec;
+                        style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
                 case (byte)7:
                     {
-                        style = Typeprinter.EFormatStyle.Dec;
+                        style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
                 default:
@@ -548,19 +547,19 @@ namespace Quabetix.Dex.Ag5.Plugin
             // than throwing.
             switch (type)
             {
-                case (byte)ProtocolSys.ESettingGetType.TYPE_UINT8:
+                case (byte)ProtocolSys.ESettingGetType.UINT8:
                     v = formatter.FromBytesUInt8(value); break;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_UINT16:
+                case (byte)ProtocolSys.ESettingGetType.UINT16:
                     v = formatter.FromBytesUInt16(value); break;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_UINT32:
+                case (byte)ProtocolSys.ESettingGetType.UINT32:
                     v = formatter.FromBytesUInt32(value); break;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_INT8:
+                case (byte)ProtocolSys.ESettingGetType.INT8:
                     v = formatter.FromBytesInt8(value); break;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_INT16:
+                case (byte)ProtocolSys.ESettingGetType.INT16:
                     v = formatter.FromBytesInt16(value); break;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_INT32:
+                case (byte)ProtocolSys.ESettingGetType.INT32:
                     v = formatter.FromBytesInt32(value); break;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_STRING:
+                case (byte)ProtocolSys.ESettingGetType.STRING:
                     // Strings return untrimmed and optionally quoted; all numeric results are
                     // trimmed of padding from the printer.
                     if (style.StringApostrophe == true)
@@ -571,7 +570,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     {
                         return formatter.FromBytesString(value);
                     }
-                case (byte)ProtocolSys.ESettingGetType.TYPE_FLOAT:
+                case (byte)ProtocolSys.ESettingGetType.FLOAT:
                     v = formatter.FromBytesFloat(value); break;
             }
             return v.Trim();
@@ -581,14 +580,14 @@ namespace Quabetix.Dex.Ag5.Plugin
         {
             switch (typevalue)
             {
-                case (byte)ProtocolSys.ESettingGetType.TYPE_UINT8: return EType.UINT8;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_UINT16: return EType.UINT16;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_UINT32: return EType.UINT32;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_INT8: return EType.INT8;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_INT16: return EType.INT16;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_INT32: return EType.INT32;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_FLOAT: return EType.FLOAT;
-                case (byte)ProtocolSys.ESettingGetType.TYPE_STRING: return EType.STRING;
+                case (byte)ProtocolSys.ESettingGetType.UINT8: return EType.UINT8;
+                case (byte)ProtocolSys.ESettingGetType.UINT16: return EType.UINT16;
+                case (byte)ProtocolSys.ESettingGetType.UINT32: return EType.UINT32;
+                case (byte)ProtocolSys.ESettingGetType.INT8: return EType.INT8;
+                case (byte)ProtocolSys.ESettingGetType.INT16: return EType.INT16;
+                case (byte)ProtocolSys.ESettingGetType.INT32: return EType.INT32;
+                case (byte)ProtocolSys.ESettingGetType.FLOAT: return EType.FLOAT;
+                case (byte)ProtocolSys.ESettingGetType.STRING: return EType.STRING;
 
             }
             // Unknown codes map to UINT8 instead of failing, so a new device type code will appear
@@ -600,8 +599,8 @@ namespace Quabetix.Dex.Ag5.Plugin
         {
             switch (permissionvalue)
             {
-                case (byte)ProtocolSys.ESettingPermission.READ_ONLY: return EPermission.READ_ONLY;
-                case (byte)ProtocolSys.ESettingPermission.READ_WRITE: return EPermission.READ_WRITE;
+                case (byte)ProtocolSys.ESettingDescriptorPermission.READONLY: return EPermission.READ_ONLY;
+                case (byte)ProtocolSys.ESettingDescriptorPermission.READWRITE: return EPermission.READ_WRITE;
             }
             // Unknown permission codes fall back to READ_ONLY.
             return EPermission.READ_ONLY;  // Should never get here
@@ -666,7 +665,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     {
                         ts.Add(Convert.ToSByte(item));
                     }
-                    eType = ProtocolSys.ESettingSetType.TYPE_INT8;
+                    eType = ProtocolSys.ESettingSetType.INT8;
                 }
                 else if (min >= (-32768) && max <= 32767)
                 {
@@ -674,7 +673,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     {
                         ts.Add(Convert.ToInt16(item));
                     }
-                    eType = ProtocolSys.ESettingSetType.TYPE_INT16;
+                    eType = ProtocolSys.ESettingSetType.INT16;
                 }
                 else if (min >= (-2147483648) && max <= 2147483647)
                 {
@@ -682,7 +681,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     {
                         ts.Add(Convert.ToInt32(item));
                     }
-                    eType = ProtocolSys.ESettingSetType.TYPE_INT32;
+                    eType = ProtocolSys.ESettingSetType.INT32;
                 }
                 else
                 {
@@ -701,7 +700,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     {
                         ts.Add(Convert.ToByte(item));
                     }
-                    eType = ProtocolSys.ESettingSetType.TYPE_UINT8;
+                    eType = ProtocolSys.ESettingSetType.UINT8;
                 }
                 else if (max <= 65535)
                 {
@@ -709,7 +708,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     {
                         ts.Add(Convert.ToUInt16(item));
                     }
-                    eType = ProtocolSys.ESettingSetType.TYPE_UINT16;
+                    eType = ProtocolSys.ESettingSetType.UINT16;
                 }
                 else if (max <= 4294967295)
                 {
@@ -717,7 +716,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     {
                         ts.Add(Convert.ToUInt32(item));
                     }
-                    eType = ProtocolSys.ESettingSetType.TYPE_UINT32;
+                    eType = ProtocolSys.ESettingSetType.UINT32;
                 }
                 else
                 {
@@ -751,7 +750,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                 // Each value is narrowed to a 32-bit float, so 0.1 is stored as about 0.100000001.
                 ts.Add((float)item);
             }
-            eType = ProtocolSys.ESettingSetType.TYPE_FLOAT;
+            eType = ProtocolSys.ESettingSetType.FLOAT;
         }
 
         protected virtual void Dispose(bool disposing)

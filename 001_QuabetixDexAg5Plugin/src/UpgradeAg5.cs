@@ -7,7 +7,6 @@ using System.Diagnostics;
 using Quabetix.Dex.Utilities;
 using Quabetix.Dex.Ag5Protocol;
 using Quabetix.Dex.Ag5ProtocolUsb;
-using Quabetix.Dex.HudsonDefs;
 using Quabetix.Dex.Driver.UsbDriver;
 using Quabetix.Dex.UsbGenericHid;
 using Quabetix.Dex.DeviceInterface;
@@ -91,7 +90,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
         private bool LogNew(byte logId, string sMessage)
         {
-            const byte seqnPlayload = (byte)ProtocolSys.ELogMessageSequence.SEQN_PLAYLOAD;
+            const byte seqnPlayload = (byte)ProtocolSys.ELogMessageType.INFO;
 
             // The message is sent NUL-terminated in UTF-8.
             var aMessage = Encoding.UTF8.GetBytes(sMessage + "\0");
@@ -107,8 +106,8 @@ namespace Quabetix.Dex.Ag5.Plugin
             {
                 return false;
             }
-            // Only an internal-error result counts as failure; any other log result is accepted.
-            if (logResult == (byte)ProtocolSys.ELogMessageResult.STATUS_INTERNAL_ERROR)
+            // Only an error result counts as failure.
+            if (logResult == (byte)ProtocolSys.ELogMessageStatus.ERROR)
             {
                 return false;
             }
@@ -262,9 +261,9 @@ namespace Quabetix.Dex.Ag5.Plugin
                 return false;
             }
 
-            // Any availability other than NOT_POSSIBLE counts as available, including when status
-            // reports a problem.
-            if (availability == (byte)ProtocolSys.EFwuAvailability.NOT_POSSIBLE)
+            // Any state but UPGRADING counts as available, whatever the second byte
+            // (the percentage) says.
+            if (availability == (byte)ProtocolSys.EFwuStatusState.UPGRADING)
             {
                 return false;
             }
@@ -338,11 +337,11 @@ namespace Quabetix.Dex.Ag5.Plugin
                     }
 
                     //  Interpret the signing format
-                    if (signing == (byte)ProtocolSys.ESigningType.RELEASE)
+                    if (signing == (byte)ProtocolSys.EFwuSigningType.RELEASE)
                     {
                         result = "release";
                     }
-                    else if (signing == (byte)ProtocolSys.ESigningType.DEVELOPER)
+                    else if (signing == (byte)ProtocolSys.EFwuSigningType.DEVELOPER)
                     {
                         result = "developer";
                     }

@@ -106,7 +106,7 @@ namespace Quabetix.Dex.Ag5Protocol
             // The text is sent with a trailing NUL terminator added.
             byte[] message = Encoding.UTF8.GetBytes(sMessage + "\0");
 
-            bool status1 = m_protocol.LogMessageReq(logId, (byte)EDexLogLevel.debug, message);
+            bool status1 = m_protocol.LogMessageReq(logId, (byte)ProtocolSysDef.ELogMessageType.INFO, message);
             if (!status1)
             {
                 throw new FirmwareUpgradeException("Failed to send LogMessageReq.");
@@ -120,7 +120,7 @@ namespace Quabetix.Dex.Ag5Protocol
                 throw new FirmwareUpgradeException("Failed to receive LogMessageResp.");
             }
 
-            if (status == (byte)EDexLogStatus.error)
+            if (status == (byte)ProtocolSysDef.ELogMessageStatus.ERROR)
             {
                 throw new FirmwareUpgradeException("Status ELogMessageStatus.ERROR.");
             }
@@ -321,7 +321,7 @@ namespace Quabetix.Dex.Ag5Protocol
             UInt32 iChecksum;
             byte[] cSectorHash = null;
             bool status2 = m_protocol.FwuSectorInfoResp(out iWriteState, out iChecksum, out cSectorHash, out iStatus);
-            if (!status2 || iStatus == (byte)EFwuSectorState.ERROR)
+            if (!status2 || iStatus == (byte)ProtocolSysDef.EFwuSectorInfoStatus.ERROR)
             {
                 throw new FirmwareUpgradeException("Failed to receive FwuSectorInfoResp.");
             }
@@ -333,7 +333,7 @@ namespace Quabetix.Dex.Ag5Protocol
             }
 
             // erase not needed i the sector is erased
-            if (iWriteState != (byte)EFwuSectorWriteState.SS_ERASED)
+            if (iWriteState != (byte)ProtocolSysDef.EFwuSectorInfoState.ERASED)
             {
                 bool status4 = m_protocol.FwuEraseSectorReq((UInt32)iSector);
                 if (!status4)
@@ -342,7 +342,7 @@ namespace Quabetix.Dex.Ag5Protocol
                 }
 
                 bool status5 = m_protocol.FwuEraseSectorResp(out iStatus);
-                if (!status5 || iStatus == (byte)EFwuEraseSectorStatus.ERROR)
+                if (!status5 || iStatus == (byte)ProtocolSysDef.EFwuEraseSectorStatus.ERROR)
                 {
                     throw new FirmwareUpgradeException("Failed to receive FwuEraseSectorResp.");
                 }
@@ -371,7 +371,7 @@ namespace Quabetix.Dex.Ag5Protocol
                     throw new FirmwareUpgradeException("Failed to receive FwuWritePageResp.");
                 }
 
-                if (iStatus == (byte)EFwuWritePageStatus.ERROR)
+                if (iStatus == (byte)ProtocolSysDef.EFwuWritePageStatus.ERROR)
                 {
                     throw new FirmwareUpgradeException("Status EFwuWritePageStatus.ERROR.");
                 }
@@ -384,7 +384,7 @@ namespace Quabetix.Dex.Ag5Protocol
             }
 
             bool status11 = m_protocol.FwuSectorInfoResp(out iWriteState, out iChecksum, out cSectorHash, out iStatus);
-            if (!status11 || iStatus == (byte)EFwuSectorState.ERROR)
+            if (!status11 || iStatus == (byte)ProtocolSysDef.EFwuSectorInfoStatus.ERROR)
             {
                 throw new FirmwareUpgradeException("Failed to receive FwuSectorInfoResp.");
             }
@@ -594,8 +594,8 @@ namespace Quabetix.Dex.Ag5Protocol
                 throw new FirmwareUpgradeException("Failed to receive FwuUpgradeResp.");
             }
 
-            // Any answer other than ABORT_NONE means the device refused to commit the image.
-            if (iState != (byte)EFwuUpgradeStatus.ABORT_NONE)
+            // Any answer other than OK means the device refused to commit the image.
+            if (iState != (byte)ProtocolSysDef.EFwuUpgradeStatus.OK)
             {
                 throw new FirmwareUpgradeException("Firmware image is not accepted by device.");
             }

@@ -1,4 +1,5 @@
 using System;
+using Quabetix.Dex.Utilities;
 
 namespace Quabetix.Dex.Ag5Protocol
 {

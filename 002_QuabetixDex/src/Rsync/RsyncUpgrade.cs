@@ -12,7 +12,7 @@ namespace Quabetix.Dex.Rsync
     /// </summary>
     public class RsyncUpgrade
     {
-        private RsyncDelegate m_protocol;
+        private RsyncUploadDelegate m_protocol;
         private ushort m_maxSendSize;
 
         private ProgressMonitor m_progressReadHashes;
@@ -28,7 +28,7 @@ namespace Quabetix.Dex.Rsync
         /// maxSendSize caps a single packet payload in bytes; block ids take two bytes each, so at
         /// most maxSendSize/2 ids go per packet.
         /// </summary>
-        public RsyncUpgrade(RsyncDelegate owner, ushort maxSendSize)
+        public RsyncUpgrade(RsyncUploadDelegate owner, ushort maxSendSize)
         {
             m_protocol = owner;
             m_maxSendSize = maxSendSize;

@@ -19,24 +19,24 @@ namespace Quabetix.Dex.Rsync
 		/// <summary>
 		/// done signals that no more weak hash batches follow.
 		/// </summary>
-		void RsyncReadWeakHash (out ushort IdNext, out uint[] hash, out bool done);
+		bool RsyncReadWeakHash (out ushort IdNext, out uint[] hash, out bool done);
 		
 		/// <summary>
 		/// Each tuple pairs a block id with a hash value; the idle buffer counts say how many more
 		/// ids or recipe chunks can be sent.
 		/// </summary>
-		void RsyncComputeStrongHash (ushort[] ids, out uint progress, out ushort idleIdBuffers, out ushort idleRecipeBuffers, out List<Tuple<UInt16, UInt32>> hashes);
+		bool RsyncComputeStrongHash (ushort[] ids, out uint progress, out ushort idleIdBuffers, out ushort idleRecipeBuffers, out List<Tuple<UInt16, UInt32>> hashes);
 		
 		// Recipe
-		void RsyncRecipeStart (uint fileoffset);
+		bool RsyncRecipeStart (uint fileoffset);
 		
-		void RsyncRecipeData (byte[] rawData, out uint progress, out ushort idleIdBuffers, out ushort idleRecipeBuffers, out List<Tuple<ushort, uint>> hashes);
+		bool RsyncRecipeData (byte[] rawData, out uint progress, out ushort idleIdBuffers, out ushort idleRecipeBuffers, out List<Tuple<ushort, uint>> hashes);
 		
-		void RsyncRecipeBlocks (ushort[] blockIds, out uint progress, out ushort idleIdBuffers, out ushort idleRecipeBuffers, out List<Tuple<ushort, uint>> hashes);
+		bool RsyncRecipeBlocks (ushort[] blockIds, out uint progress, out ushort idleIdBuffers, out ushort idleRecipeBuffers, out List<Tuple<ushort, uint>> hashes);
 		
 		/// <summary>
 		/// progress and done report the final state once the recipe is finished.
 		/// </summary>
-		void RsyncRecipeEnd (out uint progress, out bool done);
+		bool RsyncRecipeEnd (out uint progress, out bool done);
 	}
 }
