@@ -50,14 +50,17 @@ namespace Quabetix.Dex.StandIns
                     throw new IOException("The device is not attached.");
                 }
                 var stream = new StandInHidStream(device, this);
-                m_streams.Add(stream);
+                lock (m_streams)
+                {
+                    m_streams.Add(stream);
+                }
                 return stream;
             }
         }
 
         internal void CloseStream(StandInHidStream stream)
         {
-            lock (m_lock)
+            lock (m_streams)
             {
                 m_streams.Remove(stream);
             }
@@ -83,7 +86,12 @@ namespace Quabetix.Dex.StandIns
         {
             byte[] report = new byte[64];
             Array.Copy(data, report, Math.Min(data.Length, report.Length));
-            foreach (StandInHidStream stream in m_streams.ToArray())
+            StandInHidStream[] streams;
+            lock (m_streams)
+            {
+                streams = m_streams.ToArray();
+            }
+            foreach (StandInHidStream stream in streams)
             {
                 stream.Deliver(report);
             }
@@ -101,11 +109,14 @@ namespace Quabetix.Dex.StandIns
                 lock (m_lock)
                 {
                     Attached = false;
-                    foreach (StandInHidStream stream in m_streams)
+                    lock (m_streams)
                     {
-                        stream.Detach();
+                        foreach (StandInHidStream stream in m_streams)
+                        {
+                            stream.Detach();
+                        }
+                        m_streams.Clear();
                     }
-                    m_streams.Clear();
                     OnReboot();
                 }
                 Thread.Sleep(RebootMs);

@@ -1,0 +1,160 @@
+namespace Quabetix.Dex.Example
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Reflection;
+    using Quabetix.Dex.Ag5.Plugin;
+    using Quabetix.Dex.DeviceInterface;
+    using Quabetix.Dex.Logger;
+    using Quabetix.Dex.StandIns;
+    using Quabetix.Dex.UsbGenericHid;
+
+    /// <summary>
+    /// Does the Dex host program's part: loads one device plug-in and drives it through IDevice
+    /// and the interfaces it hands out, one typed command per line on standard input.
+    /// Usage: &lt;ag5&gt; [--stand-in] [--verbose]
+    /// </summary>
+    internal static partial class Host
+    {
+        private static IDevice s_device;
+
+        private static int Main(string[] args)
+        {
+            string kind = args.FirstOrDefault() ?? "";
+            if (args.Contains("--verbose"))
+            {
+                DexLoggerFactory.CurrentLevel = LogLevel.Trace;
+                DexLoggerFactory.LogEvent += (sender, e) => Console.WriteLine("log {0} {1}: {2}", e.Level, e.Identifier, e.Message);
+            }
+            if (args.Contains("--stand-in"))
+            {
+                Discovery.DeviceList = new StandInDeviceList(StandIn(kind));
+            }
+            s_device = Plugin(kind);
+            if (s_device == null)
+            {
+                Console.WriteLine("usage: <ag5> [--stand-in] [--verbose]");
+                return 2;
+            }
+            s_device.DisconnectedEvent += (sender, e) => Console.WriteLine("event: disconnected");
+
+            var commands = typeof(Host).GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
+                                       .Where(m => m.GetCustomAttribute<CommandAttribute>() != null)
+                                       .ToDictionary(m => m.GetCustomAttribute<CommandAttribute>().Name);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length > 0 && words[0] == "quit")
+                {
+                    break;
+                }
+                Console.WriteLine("> " + line);
+                MethodInfo command;
+                if (words.Length == 0 || !commands.TryGetValue(words[0], out command))
+                {
+                    foreach (CommandAttribute attribute in commands.Values.Select(m => m.GetCustomAttribute<CommandAttribute>()))
+                    {
+                        Console.WriteLine("  {0} {1}", attribute.Name, attribute.Usage);
+                    }
+                    Console.WriteLine("  quit");
+                    continue;
+                }
+                try
+                {
+                    command.Invoke(null, new object[] { words.Skip(1).ToArray() });
+                }
+                catch (TargetInvocationException e)
+                {
+                    Console.WriteLine("error: {0}: {1}", e.InnerException.GetType().Name, e.InnerException.Message);
+                }
+            }
+            s_device.Disconnect();
+            return 0;
+        }
+
+        private static IDevice Plugin(string kind)
+        {
+            switch (kind)
+            {
+                case "ag5": return new DeviceAg5();
+                default: return null;
+            }
+        }
+
+        private static DeviceModel StandIn(string kind)
+        {
+            switch (kind)
+            {
+                case "ag5": return new Ag5Model();
+                default: return null;
+            }
+        }
+
+        [Command("list", "")]
+        private static void List(string[] args)
+        {
+            string defaultText;
+            List<string> devices = s_device.GetAvailableDevices(out defaultText);
+            devices.ForEach(d => Console.WriteLine("device: " + d));
+            Console.WriteLine("default: " + defaultText);
+        }
+
+        [Command("connect", "[match]")]
+        private static void Connect(string[] args)
+        {
+            Console.WriteLine("connected: " + (args.Length > 0 ? s_device.Connect(args[0]) : s_device.Connect()));
+        }
+
+        [Command("info", "")]
+        private static void Info(string[] args)
+        {
+            Console.WriteLine("product: " + s_device.GetProductName());
+            Console.WriteLine("firmware: " + s_device.GetFirmwareVersion());
+            Console.WriteLine("hardware: " + s_device.GetHardwareName());
+            Console.WriteLine("mode: " + s_device.GetDeviceMode());
+            Console.WriteLine("protocol: " + ProtocolRevision());
+            IDeveloper developer = s_device.GetDeveloperInterface();
+            var interfaces = new Dictionary<string, object>
+            {
+                { "upgrade", s_device.GetUpgradeInterface() },
+                { "settings", s_device.GetSettingsInterface() },
+                { "localization", s_device.GetLocalizationInterface() },
+                { "developer", developer },
+                { "diagnostics", developer?.GetDiagnostics() },
+                { "pins", developer?.GetPins() },
+                { "leds", developer?.GetLeds() },
+                { "indicators", developer?.GetIndicators() },
+                { "comlog", developer?.GetComlog() },
+                { "monitor", developer?.GetMonitor() },
+                { "bluetooth", developer?.GetBluetooth() },
+                { "dac", developer?.GetDac() },
+            };
+            Console.WriteLine("interfaces: " + string.Join(" ", interfaces.Where(i => i.Value != null).Select(i => i.Key)));
+        }
+
+        private static string ProtocolRevision()
+        {
+            switch (s_device)
+            {
+                case DeviceAg5 ag5: return ag5.GetProtocolRevision().ToString();
+                default: return "";
+            }
+        }
+
+        [Command("reset", "")]
+        private static void Reset(string[] args)
+        {
+            s_device.Reset();
+            Console.WriteLine("reset sent");
+        }
+
+        [Command("disconnect", "")]
+        private static void Disconnect(string[] args)
+        {
+            s_device.Disconnect();
+            Console.WriteLine("connected: " + s_device.IsConnected());
+        }
+    }
+}

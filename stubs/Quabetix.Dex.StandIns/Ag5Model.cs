@@ -1,0 +1,47 @@
+// Stand-in: a simulated AG5 (PID 0x0150) answering the AG5 Sys commands from its own state.
+namespace Quabetix.Dex.StandIns
+{
+    using System.Text;
+
+    public partial class Ag5Model : HudsonFrameModel
+    {
+        public Ag5Model(string serialNumber = "AG5000001")
+            : base(0x0150, serialNumber, serialNumber)
+        {
+            On(0, request => Answer(Version));
+            On(4, request => Answer(Fixed(Board, 32)));
+            On(8, request => Answer(Mode));
+            On(20, request => Answer(ProtocolRevision));
+            On(28, request => Answer(BootloaderVersion));
+            On(32, request =>
+            {
+                Reboot();
+                return Answer();
+            });
+        }
+
+        public ushort[] Version { get; set; } = { 1, 4, 2 };
+
+        public string Board { get; set; } = "ag5-hw7";
+
+        /// <summary>
+        /// 0 bootloader, 1 application.
+        /// </summary>
+        public byte Mode { get; set; } = 1;
+
+        public ushort ProtocolRevision { get; set; } = 11;
+
+        public ushort[] BootloaderVersion { get; set; } = { 1, 2, 0 };
+
+        /// <summary>
+        /// Text in a field of a fixed size, NUL padded.
+        /// </summary>
+        protected static byte[] Fixed(string text, int size)
+        {
+            byte[] field = new byte[size];
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            System.Array.Copy(bytes, field, System.Math.Min(bytes.Length, size));
+            return field;
+        }
+    }
+}
