@@ -82,7 +82,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             if (!m_protocolSys.LocalizationSetLanguageResp())
                 return false;
 
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -317,18 +317,19 @@ namespace Quabetix.Dex.Ag5.Plugin
                         case (int)EMessage.WRITE:
                             try
                             {
-                                // A false result from WriteProcess raises neither the 100%
-                                // progress event nor a status event.
+                                // A false result from WriteProcess ends in a failed status.
                                 if (WriteProcess(ltm.data))
                                 {
                                     WriteProgress?.Invoke(this, 100);
                                     WriteStatus?.Invoke(this, new DeviceInterfaceLocalizationStatusArgs(DeviceInterfaceLocalizationStatusArgs.EWriteStatus.PROGRAMMING_SUCCESS, "File was correctly written", success: true));
                                 }
+                                else
+                                    WriteStatus?.Invoke(this, new DeviceInterfaceLocalizationStatusArgs(DeviceInterfaceLocalizationStatusArgs.EWriteStatus.PROGRAMMING_FAILED, "Write failed", success: false));
                             }
                             catch (Exception ex)
                             {
                                 if (ex is UsbDriverException)
-                                    WriteStatus?.Invoke(this, new DeviceInterfaceLocalizationStatusArgs(DeviceInterfaceLocalizationStatusArgs.EWriteStatus.PROGRAMMING_FAILED, "Write failed", success: true));
+                                    WriteStatus?.Invoke(this, new DeviceInterfaceLocalizationStatusArgs(DeviceInterfaceLocalizationStatusArgs.EWriteStatus.PROGRAMMING_FAILED, "Write failed", success: false));
                                 else
                                     throw ex;
                             }
@@ -357,10 +358,9 @@ namespace Quabetix.Dex.Ag5.Plugin
             // Erasing flash
             try
             {
-                // The pack always goes into the flash file named "sampleplayer". A false result
-                // from FileWrite is not checked here, so only cancellation makes this method
-                // return false.
-                FileWrite("sampleplayer", data);
+                // The pack always goes into the flash file named "sampleplayer".
+                if (!FileWrite("sampleplayer", data))
+                    return false;
             }
             catch(OperationCanceledException)
             {

@@ -224,9 +224,8 @@ namespace Quabetix.Dex.Ag5.Plugin
                 throw new SettingNotFoundException("wrong format (<target>.<name>)");
             }
             byte[] targetname;
-            // Only the target part is lower-cased; the setting part is sent with its case
-            // unchanged.
-            targetname = System.Text.Encoding.UTF8.GetBytes(splitname[0].ToLower());
+            // The target is sent as the descriptors name it.
+            targetname = System.Text.Encoding.UTF8.GetBytes(splitname[0]);
 
             byte[] settingname = new byte[32];
             settingname = System.Text.Encoding.UTF8.GetBytes(splitname[1]);
@@ -412,7 +411,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
         /// <summary>
         /// Reads one value by "target.setting" and formats it; name handling mirrors the write
-        /// path, lower-casing only the target.
+        /// path.
         /// </summary>
         private string SettingReadSingle(string sName, FormatStyle style)
         {
@@ -423,7 +422,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             }
 
             byte[] aTarget;
-            aTarget = Encoding.UTF8.GetBytes(splitname[0].ToLower());
+            aTarget = Encoding.UTF8.GetBytes(splitname[0]);
 
             byte[] aSetting;
             aSetting = Encoding.UTF8.GetBytes(splitname[1]);
