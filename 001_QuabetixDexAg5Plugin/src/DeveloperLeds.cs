@@ -66,10 +66,10 @@ namespace Quabetix.Dex.Ag5.Plugin
                     // default of off.
                     switch (color)
                     {
-                        case (byte)0: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eBlack; break;
-                        case (byte)1: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eRed; break;
-                        case (byte)2: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eGreen; break;
-                        case (byte)3: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eBlue; break;
+                        case (byte)0: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eRed; break;
+                        case (byte)1: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eGreen; break;
+                        case (byte)2: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eBlue; break;
+                        case (byte)3: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eBlack; break;
                     }
                     switch (modeAdjust)
                     {

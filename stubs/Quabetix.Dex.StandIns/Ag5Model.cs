@@ -18,6 +18,13 @@ namespace Quabetix.Dex.StandIns
                 Reboot();
                 return Answer();
             });
+            AddLogs();
+            AddPins();
+            AddLeds();
+            AddIndicators();
+            AddComlog();
+            AddMonitor();
+            AddBluetooth();
         }
 
         public ushort[] Version { get; set; } = { 1, 4, 2 };

@@ -86,6 +86,7 @@ namespace Quabetix.Dex.StandIns
                 return;
             }
             Requests.Add(frame);
+            Received(frame);
             ushort id = (ushort)(frame[2] | (frame[3] << 8));
             byte[] payload = new byte[frame.Length - 6];
             System.Array.Copy(frame, 4, payload, 0, payload.Length);
@@ -98,6 +99,13 @@ namespace Quabetix.Dex.StandIns
                     SendFrame(Frame((ushort)(id + 1), answer.ToBytes()));
                 }
             }
+        }
+
+        /// <summary>
+        /// Called with each good frame as it comes in, before it is answered.
+        /// </summary>
+        protected virtual void Received(byte[] frame)
+        {
         }
 
         protected void ClearReceived()
