@@ -20,6 +20,13 @@ namespace Quabetix.Dex.StandIns
             });
             AddSettings();
             AddLocalization();
+            AddLogs();
+            AddPins();
+            AddLeds();
+            AddIndicators();
+            AddComlog();
+            AddMonitor();
+            AddBluetooth();
         }
 
         public ushort[] Version { get; set; } = { 1, 4, 2 };
