@@ -5,6 +5,7 @@ namespace Quabetix.Dex.Example
     using System.Linq;
     using System.Reflection;
     using Quabetix.Dex.Ag5.Plugin;
+    using Quabetix.Dex.Audiodongle.Plugin;
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.Logger;
     using Quabetix.Dex.StandIns;
@@ -79,6 +80,7 @@ namespace Quabetix.Dex.Example
             switch (kind)
             {
                 case "ag5": return new DeviceAg5();
+                case "audiodongle": return new DeviceAudiodongle();
                 default: return null;
             }
         }
@@ -88,6 +90,7 @@ namespace Quabetix.Dex.Example
             switch (kind)
             {
                 case "ag5": return new Ag5Model();
+                case "audiodongle": return new AudiodongleModel();
                 default: return null;
             }
         }
@@ -139,6 +142,7 @@ namespace Quabetix.Dex.Example
             switch (s_device)
             {
                 case DeviceAg5 ag5: return ag5.GetProtocolRevision().ToString();
+                case DeviceAudiodongle audiodongle: return audiodongle.GetProtocolVersion().ToString();
                 default: return "";
             }
         }

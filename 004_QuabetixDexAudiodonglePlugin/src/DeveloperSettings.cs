@@ -136,8 +136,8 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
             //default to uint8
             uint elementcount = 0;
-            Typestream typestream = new Typestream();
-            ProtocolSysDef.ESettingSetType eSetType = ProtocolSysDef.ESettingSetType.eSettingSetTypeUInt8;
+            Quabetix.Dex.Utilities.Typestream typestream = new Quabetix.Dex.Utilities.Typestream();
+            ProtocolSysDef.ESettingSetType eSetType = ProtocolSysDef.ESettingSetType.UINT8;
 
             ArgumentParser parser = new ArgumentParser();
 
@@ -154,7 +154,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     typestream.Add((float)single);
                 }
 
-                eSetType = ProtocolSysDef.ESettingSetType.eSettingSetTypeFloat;
+                eSetType = ProtocolSysDef.ESettingSetType.FLOAT;
                 elementcount = (uint)floats.Count();
             }
             else
@@ -183,7 +183,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         {
                             typestream.Add(Convert.ToSByte(single));
                         }
-                        eSetType = ProtocolSysDef.ESettingSetType.eSettingSetTypeInt8;
+                        eSetType = ProtocolSysDef.ESettingSetType.INT8;
                     }
                     else if (min >= short.MinValue && max <= short.MaxValue)
                     {
@@ -191,7 +191,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         {
                             typestream.Add(Convert.ToInt16(single));
                         }
-                        eSetType = ProtocolSysDef.ESettingSetType.eSettingSetTypeInt16;
+                        eSetType = ProtocolSysDef.ESettingSetType.INT16;
                     }
                     else if (min >= int.MinValue && max <= int.MaxValue)
                     {
@@ -199,7 +199,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         {
                             typestream.Add(Convert.ToInt32(single));
                         }
-                        eSetType = ProtocolSysDef.ESettingSetType.eSettingSetTypeInt32;
+                        eSetType = ProtocolSysDef.ESettingSetType.INT32;
                     }
                     else
                     {
@@ -214,7 +214,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         {
                             typestream.Add(Convert.ToByte(single));
                         }
-                        eSetType = ProtocolSysDef.ESettingSetType.eSettingSetTypeUInt8;
+                        eSetType = ProtocolSysDef.ESettingSetType.UINT8;
                     }
                     else if (max <= ushort.MaxValue)
                     {
@@ -222,7 +222,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         {
                             typestream.Add(Convert.ToUInt16(single));
                         }
-                        eSetType = ProtocolSysDef.ESettingSetType.eSettingSetTypeUInt16;
+                        eSetType = ProtocolSysDef.ESettingSetType.UINT16;
                     }
                     else if (max <= uint.MaxValue)
                     {
@@ -230,7 +230,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         {
                             typestream.Add(Convert.ToUInt32(single));
                         }
-                        eSetType = ProtocolSysDef.ESettingSetType.eSettingSetTypeUInt32;
+                        eSetType = ProtocolSysDef.ESettingSetType.UINT32;
                     }
                     else
                     {
@@ -273,26 +273,25 @@ namespace Quabetix.Dex.Audiodongle.Plugin
             switch((ProtocolSysDef.ESettingSetStatus)statuscode)
             {
                 default:
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetUnknownError:
                     throw new DexException("Status unknown");
 
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetStatusSuccess: return;
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetUnknownTarget:
+                case ProtocolSysDef.ESettingSetStatus.OK: return;
+                case ProtocolSysDef.ESettingSetStatus.ERROR_TARGET:
                     s = "Target '{0}' is unknown";
                     s = String.Format(s, name);
                     throw new SettingNotFoundException(s);
 
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetUnknownName:
+                case ProtocolSysDef.ESettingSetStatus.ERROR_NAME:
                     s = "Name '{0}' is unknown";
                     s = String.Format(s, name);
                     throw new SettingNotFoundException(s);
 
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetTooManyElements: throw new SettingCountException("Value has too many elements");
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetOutOfRange: throw new SettingOutOfRangeException("Value is out of range");
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetUnknownType: throw new SettingInternalException("Value has unknown type");
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetNotWritable: throw new SettingReadOnlyException("Setting is read-only");
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetInternalError: throw new SettingInternalException("Internal error in settings system");
-                case ProtocolSysDef.ESettingSetStatus.eSettingSetLockedNotWritable: throw new SettingInternalException("Settings system is locked for write access");
+                case ProtocolSysDef.ESettingSetStatus.ERROR_COUNT: throw new SettingCountException("Value has too many elements");
+                case ProtocolSysDef.ESettingSetStatus.ERROR_RANGE: throw new SettingOutOfRangeException("Value is out of range");
+                case ProtocolSysDef.ESettingSetStatus.ERROR_TYPE: throw new SettingInternalException("Value has unknown type");
+                case ProtocolSysDef.ESettingSetStatus.ERROR_READONLY: throw new SettingReadOnlyException("Setting is read-only");
+                case ProtocolSysDef.ESettingSetStatus.ERROR_INTERNAL: throw new SettingInternalException("Internal error in settings system");
+                case ProtocolSysDef.ESettingSetStatus.ERROR_LOCKED: throw new SettingInternalException("Settings system is locked for write access");
             }
         }
 
@@ -384,8 +383,8 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         descriptor.max = data_max;
                         descriptor.ePermission = ConvertPermission(permission);
                         // Keys are "target.name", the same format SetSetting and SettingReadSingle
-                        // split on.
-                        descriptor.name = target + "." +
+                        // split on, with the target lower-cased as they send it.
+                        descriptor.name = target.ToLower() + "." +
                                           System.Text.Encoding.ASCII.GetString(bName).TrimEnd('\0');
 
                         try
@@ -464,18 +463,18 @@ namespace Quabetix.Dex.Audiodongle.Plugin
         private Typeprinter.EFormatStyle ChooseFormatStyle(byte eType,
                                                            Typeprinter.EFormatStyle eFormatStyle)
         {
-            Typeprinter.EFormatStyle eRes = Typeprinter.EFormatStyle.Decimal;
+            Typeprinter.EFormatStyle eRes = Typeprinter.EFormatStyle.DEFAULT;
 
             switch (eType)
             {
                 case 0: return eFormatStyle; //UInt8
                 case 1: return eFormatStyle; //UInt16
                 case 2: return eFormatStyle; //UInt32
-                case 3: return Typeprinter.EFormatStyle.Decimal; //Int8 - always decimal
-                case 4: return Typeprinter.EFormatStyle.Decimal; //Int16 - always decimal
-                case 5: return Typeprinter.EFormatStyle.Decimal; //Int32 - always decimal
-                case 6: return Typeprinter.EFormatStyle.Decimal; //String
-                case 7: return Typeprinter.EFormatStyle.Decimal; //Float
+                case 3: return Typeprinter.EFormatStyle.DEFAULT; //Int8 - always decimal
+                case 4: return Typeprinter.EFormatStyle.DEFAULT; //Int16 - always decimal
+                case 5: return Typeprinter.EFormatStyle.DEFAULT; //Int32 - always decimal
+                case 6: return Typeprinter.EFormatStyle.DEFAULT; //String
+                case 7: return Typeprinter.EFormatStyle.DEFAULT; //Float
             }
 
             return eRes;
@@ -549,14 +548,14 @@ namespace Quabetix.Dex.Audiodongle.Plugin
         }
 
         /// <summary>
-        /// Any code other than 1 is treated as read-write.
+        /// Any code other than 0 (read-only) is treated as read-write.
         /// </summary>
         private static EPermission ConvertPermission(byte permissionvalue)
         {
             switch (permissionvalue)
             {
-                case 0: return EPermission.READ_WRITE;
-                case 1: return EPermission.READ_ONLY;
+                case 0: return EPermission.READ_ONLY;
+                case 1: return EPermission.READ_WRITE;
             }
             return EPermission.READ_WRITE;
         }

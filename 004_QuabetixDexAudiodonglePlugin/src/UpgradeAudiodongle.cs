@@ -280,7 +280,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                 throw new DexException("FwuValidateResp");
             }
 
-            if (status != (Byte)EFwuValidateStatus.OK)
+            if (status != (Byte)ProtocolSysDef.EFwuValidateStatus.OK)
             {
                 throw new DexException("EFwuValidateStatus");
             }
@@ -401,7 +401,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     throw new DexException("FwuEraseSectorResp");
                 }
 
-                if (status != (Byte)EFwuEraseSectorStatus.OK)
+                if (status != (Byte)ProtocolSysDef.EFwuEraseSectorStatus.OK)
                 {
                     throw new DexException("EFwuEraseSectorStatus");
                 }
@@ -450,7 +450,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     throw new DexException("FwuWritePageResp");
                 }
 
-                if (status != (Byte)EFwuWritePageStatus.OK)
+                if (status != (Byte)ProtocolSysDef.EFwuWritePageStatus.OK)
                 {
                     throw new DexException("EFwuWritePageStatus");
                 }

@@ -7,8 +7,6 @@ using Quabetix.Dex.Utilities;
 
 namespace Quabetix.Dex.AudiodongleProtocol
 {
-    public delegate void AudiodongleDetachedHandler(object sender, EventArgs args);
-
     public class Protocol : ProtocolSysDef, IDisposable
     {
         public const ushort quabetixVid = 0x2E45;
@@ -60,7 +58,7 @@ namespace Quabetix.Dex.AudiodongleProtocol
                 Close();
             }
 
-            if (usbDriver.TryOpen() == false)
+            if (usbDriver.TryOpen(0) == false)
             {
                 bOpen = false;
                 throw new AudiodongleException("Failed to open protocol");
@@ -386,11 +384,11 @@ namespace Quabetix.Dex.AudiodongleProtocol
             info.Mode = mode;
 
             // Any other mode value leaves ModeName empty.
-            if (mode == (byte)EGenericVersionModes.TO_APPLICATION)
+            if (mode == (byte)EGenericVersionMode.APPLICATION)
             {
                 info.ModeName = "APPLICATION";
             }
-            else if (mode == (byte)EGenericVersionModes.TO_BOOTLOADER)
+            else if (mode == (byte)EGenericVersionMode.BOOTLOADER)
             {
                 info.ModeName = "BOOTLOADER";
             }
@@ -404,7 +402,7 @@ namespace Quabetix.Dex.AudiodongleProtocol
             public ushort Protocol = 0;
             public Version Bootloader = new Version(0, 0, 0);
             public Version Application = new Version(0, 0, 0);
-            public byte Mode = (byte)EGenericVersionModes.TO_APPLICATION;
+            public byte Mode = (byte)EGenericVersionMode.APPLICATION;
             public string ModeName = string.Empty;
             public string Hardware = string.Empty;
         }
