@@ -1,6 +1,7 @@
 // Stand-in: a simulated Audiodongle (PID 0x0301) answering the Audiodongle Sys commands from its
 // own state: version and mode, board, reset into a boot mode, a settings table, logs and LEDs.
-// The settings, log and LED commands are answered only in application mode (1).
+// The settings, log and LED commands are answered only in application mode (1); the firmware
+// updater (AudiodongleModel.Flash.cs) only in bootloader mode (0).
 namespace Quabetix.Dex.StandIns
 {
     using System.Collections.Generic;
@@ -56,6 +57,7 @@ namespace Quabetix.Dex.StandIns
                 return Answer();
             });
             InMode(1, 0x050C, request => Answer(LedOf(request)?.Value ?? 0u));
+            OnFirmwareUpdateCommands();
         }
 
         public class Setting
