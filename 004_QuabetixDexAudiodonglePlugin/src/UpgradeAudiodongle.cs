@@ -280,7 +280,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                 throw new DexException("FwuValidateResp");
             }
 
-            if (status != (Byte)EFwuValidateStatus.OK)
+            if (status != (Byte)ProtocolSysDef.EFwuValidateStatus.OK)
             {
                 throw new DexException("EFwuValidateStatus");
             }
@@ -323,10 +323,11 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         }
                         catch (Exception ex)
                         {
-                            // A DexException is reported as ERROR and the loop goes on to the next
-                            // message. Any other exception is rethrown, reaches the outer catch,
-                            // and ends the thread, so later queued upgrades are never taken.
-                            if (ex is DexException)
+                            // A DexException or AudiodongleException is reported as ERROR and the
+                            // loop goes on to the next message. Any other exception is rethrown,
+                            // reaches the outer catch, and ends the thread, so later queued
+                            // upgrades are never taken.
+                            if (ex is DexException || ex is AudiodongleException)
                             {
                                 UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, ex.Message, true));
                             }
@@ -401,7 +402,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     throw new DexException("FwuEraseSectorResp");
                 }
 
-                if (status != (Byte)EFwuEraseSectorStatus.OK)
+                if (status != (Byte)ProtocolSysDef.EFwuEraseSectorStatus.OK)
                 {
                     throw new DexException("EFwuEraseSectorStatus");
                 }
@@ -450,7 +451,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     throw new DexException("FwuWritePageResp");
                 }
 
-                if (status != (Byte)EFwuWritePageStatus.OK)
+                if (status != (Byte)ProtocolSysDef.EFwuWritePageStatus.OK)
                 {
                     throw new DexException("EFwuWritePageStatus");
                 }
