@@ -10,8 +10,6 @@ using System.Threading;
 using Bluegiga.BLE.Responses.ATTClient;
 using Bluegiga.BLE.Events.Connection;
 using Bluegiga.BLE.Events.ATTClient;
-using Bluegiga.BLE.Responses.SM;
-using Bluegiga.BLE.Responses.GAP;
 using Bluegiga.BLE.Events.GAP;
 
 
