@@ -8,6 +8,7 @@ namespace Quabetix.Dex.Example
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.Logger;
     using Quabetix.Dex.StandIns;
+    using Quabetix.Dex.Ts3.Plugin;
     using Quabetix.Dex.UsbGenericHid;
 
     /// <summary>
@@ -79,6 +80,7 @@ namespace Quabetix.Dex.Example
             switch (kind)
             {
                 case "ag5": return new DeviceAg5();
+                case "ts3": return new DeviceTs3();
                 default: return null;
             }
         }
@@ -88,6 +90,7 @@ namespace Quabetix.Dex.Example
             switch (kind)
             {
                 case "ag5": return new Ag5Model();
+                case "ts3": return new Ts3Model();
                 default: return null;
             }
         }

@@ -32,6 +32,8 @@ namespace Quabetix.Dex.Driver.UsbDriver {
             APPLICATION = 0x00,
             
             BOOTLOADER = 0x01,
+            
+            eBlueTooth = 0x02,
         }
 
         /// <summary>

@@ -1,10 +1,5 @@
 using System;
-using Quabetix.Dex.Driver.Usb;
 using Quabetix.Dex.DeviceInterface;
-using Quabetix.Dex.Ts3.Protocol;
-using Quabetix.Dex.Ts3.Protocol.Ts3.Common;
-using Quabetix.Dex.Ts3.Protocol.Ts3.Common.System;
-using Quabetix.Dex.Ts3.Protocol.Ts3.Lincoln;
 
 namespace Quabetix.Dex.Ts3.Plugin
 {

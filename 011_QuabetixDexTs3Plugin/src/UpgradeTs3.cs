@@ -162,7 +162,7 @@ namespace Quabetix.Dex.Ts3.Plugin
             // The device expects a NUL-terminated string, so one is appended before encoding.
             Byte[] sMessageBytes = Encoding.UTF8.GetBytes(sMessage + "\0"); 
 
-            if (!m_protocolSys.LogMessageReq(logId, (byte)ts3.protocolSpec.log.ELogCoding.ASCII, sMessageBytes))
+            if (!m_protocolSys.LogMessageReq(logId, (byte)ProtocolSys.ELogMessageType.INFO, sMessageBytes))
             {
                 return false;
             }
@@ -175,7 +175,7 @@ namespace Quabetix.Dex.Ts3.Plugin
             }
 
             // Only an explicit failed result counts as failure. Any other result byte is accepted.
-            if(res == (byte)ts3.protocolSpec.log.ELogRes.failed)
+            if(res == (byte)ProtocolSys.ELogMessageStatus.ERROR)
             {
                 return false;
             }
@@ -220,7 +220,7 @@ namespace Quabetix.Dex.Ts3.Plugin
             }
 
             // A device that is already busy is refused before any page is erased.
-            if (status == (byte)ts3.protocolSpec.upgrade.EStatus.busy)
+            if (status == (byte)ProtocolSys.EUpgradeStatusStatus.UPGRADING)
             {
                 UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, "Device is already upgrading", true));
                 return false;
@@ -265,7 +265,7 @@ namespace Quabetix.Dex.Ts3.Plugin
                         UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, "Upgrade erase error", true));
                         return false;
                     }
-                    if (!m_protocolSys.UpgradeEraseResp(out status) || status == (byte)ts3.protocolSpec.upgrade.EStatus.error)
+                    if (!m_protocolSys.UpgradeEraseResp(out status) || status == (byte)ProtocolSys.EUpgradeEraseStatus.ERROR)
                     {
                         UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, "Upgrade erase status error", true));
                         return false;
@@ -294,7 +294,7 @@ namespace Quabetix.Dex.Ts3.Plugin
                     return false;
                 }
 
-                if (status == (byte)ts3.protocolSpec.upgrade.EStatus.error)
+                if (status == (byte)ProtocolSys.EUpgradeWritepageStatus.ERROR)
                 {
                     UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, "Upgrade write status error", true));
                     return false;
@@ -326,7 +326,7 @@ namespace Quabetix.Dex.Ts3.Plugin
             TimeSpan timeTotal = TimeEstimatedTotal();
 
             byte status;
-            if (!m_protocolSys.UpgradeRequestReq((byte)ts3.protocolSpec.upgrade.ERequest.apply))
+            if (!m_protocolSys.UpgradeRequestReq((byte)ProtocolSys.EUpgradeRequestMode.UPGRADE))
             {
                 UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, "Upgrade upgrade request", true));
                 return false;
@@ -445,12 +445,12 @@ namespace Quabetix.Dex.Ts3.Plugin
 
                 // Status is checked in a fixed order, and any value not listed here ends the
                 // upgrade as failed.
-                if (status == (byte)ts3.protocolSpec.upgrade.EStatus.failure)
+                if (status == (byte)ProtocolSys.EUpgradeStatusStatus.ERROR)
                 {
                     UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, "Upgrade failed when attempting to apply in the device ", true));
                     return false;
                 }
-                else if (status == (byte)ts3.protocolSpec.upgrade.EStatus.busy)
+                else if (status == (byte)ProtocolSys.EUpgradeStatusStatus.UPGRADING)
                 {
                     // The device's progress byte is used directly as the percentage of the
                     // UPGRADING step.
@@ -459,7 +459,7 @@ namespace Quabetix.Dex.Ts3.Plugin
                     UpgradeProgress?.Invoke(this, percentageCalculated);
                     UpgradeTimeEstimation?.Invoke(this, timeUsed, timeTotal - timeUsed);
                 }
-                else if (status == (byte)ts3.protocolSpec.upgrade.EStatus.success)
+                else if (status == (byte)ProtocolSys.EUpgradeStatusStatus.DONE)
                 {
                     timeUsed = TimeEstimatedPassed(ProgressItem.EIdentifier.UPGRADING, 100);
                     double percentageCalculated = 100 * (timeUsed.TotalSeconds / timeTotal.TotalSeconds);
@@ -467,7 +467,7 @@ namespace Quabetix.Dex.Ts3.Plugin
                     UpgradeTimeEstimation?.Invoke(this, timeUsed, timeTotal - timeUsed);
                     break;
                 }
-                else if (status == (byte)ts3.protocolSpec.upgrade.EStatus.idle)
+                else if (status == (byte)ProtocolSys.EUpgradeStatusStatus.NA)
                 {
                     // do nothing and repeat
                 }
@@ -570,7 +570,7 @@ namespace Quabetix.Dex.Ts3.Plugin
 
             // Returns false both when the device is busy upgrading and when the status cannot be
             // read.
-            if (status == (byte)ts3.protocolSpec.upgrade.EStatus.busy)
+            if (status == (byte)ProtocolSys.EUpgradeStatusStatus.UPGRADING)
             {
                 return false;
             }

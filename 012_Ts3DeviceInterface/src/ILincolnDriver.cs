@@ -1,5 +1,4 @@
 using System;
-using Quabetix.Dex.BleDriver;
 
 namespace Ts3DeviceInterface
 {

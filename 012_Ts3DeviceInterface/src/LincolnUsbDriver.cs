@@ -66,14 +66,12 @@ namespace Ts3DeviceInterface
             return true;
         }
 
-        /// <summary>
-        /// Does not subscribe UsbDetachedHandler, so DetachedEvent is raised only after Open.
-        /// </summary>
         public bool TryOpen(uint timeoutMs)
         {
             if (this.usbDriver.TryOpen(timeoutMs))
             {
                 this.protocol.Open(this);
+                usbDriver.UsbDetached += UsbDetachedHandler;
                 return true;
             }
             return false;

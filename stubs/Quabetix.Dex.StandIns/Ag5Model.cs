@@ -1,8 +1,6 @@
 // Stand-in: a simulated AG5 (PID 0x0150) answering the AG5 Sys commands from its own state.
 namespace Quabetix.Dex.StandIns
 {
-    using System.Text;
-
     public partial class Ag5Model : HudsonFrameModel
     {
         public Ag5Model(string serialNumber = "AG5000001")
@@ -32,16 +30,5 @@ namespace Quabetix.Dex.StandIns
         public ushort ProtocolRevision { get; set; } = 11;
 
         public ushort[] BootloaderVersion { get; set; } = { 1, 2, 0 };
-
-        /// <summary>
-        /// Text in a field of a fixed size, NUL padded.
-        /// </summary>
-        protected static byte[] Fixed(string text, int size)
-        {
-            byte[] field = new byte[size];
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
-            System.Array.Copy(bytes, field, System.Math.Min(bytes.Length, size));
-            return field;
-        }
     }
 }

@@ -4,6 +4,7 @@
 namespace Quabetix.Dex.StandIns
 {
     using System.Collections.Generic;
+    using System.Text;
     using Quabetix.Dex.Utilities;
 
     public abstract class FrameModel : DeviceModel
@@ -117,6 +118,17 @@ namespace Quabetix.Dex.StandIns
             frame[frame.Length - 2] = (byte)crc;
             frame[frame.Length - 1] = (byte)(crc >> 8);
             return frame;
+        }
+
+        /// <summary>
+        /// Text in a field of a fixed size, NUL padded.
+        /// </summary>
+        protected static byte[] Fixed(string text, int size)
+        {
+            byte[] field = new byte[size];
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            System.Array.Copy(bytes, field, System.Math.Min(bytes.Length, size));
+            return field;
         }
 
         protected abstract void SendFrame(byte[] frame);

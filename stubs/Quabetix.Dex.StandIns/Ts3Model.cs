@@ -1,0 +1,218 @@
+// Stand-in: a simulated TS3 (PID 0x0120) answering the TS3 Sys commands from its own state:
+// identity, reset, logs and I/O ports. The commands are frame handlers (FrameModel), carried here
+// on Hudson endpoint 0 over USB; another transport can carry the same frames.
+namespace Quabetix.Dex.StandIns
+{
+    using System.Collections.Generic;
+    using System.Text;
+    using Quabetix.Dex.Utilities;
+
+    public partial class Ts3Model : HudsonFrameModel
+    {
+        /// <summary>
+        /// A device log: entries numbered from FirstId, each a type (0 fatal .. 4 binary) and a text.
+        /// </summary>
+        public class Log
+        {
+            public Log(string name, ushort firstId = 1)
+            {
+                Name = name;
+                FirstId = firstId;
+            }
+
+            public string Name { get; }
+
+            public ushort FirstId { get; }
+
+            public List<(byte Type, string Text)> Entries { get; } = new List<(byte, string)>();
+        }
+
+        /// <summary>
+        /// An I/O port: bit i of a mask is pin i; Configuration holds one code a pin (0 input
+        /// floating, 1 pull-up, 2 pull-down, 3 push-pull output, 4/5 open drain, 6 peripheral).
+        /// </summary>
+        public class Port
+        {
+            public Port(byte pinCount)
+            {
+                PinCount = pinCount;
+            }
+
+            public byte PinCount { get; }
+
+            /// <summary>
+            /// The levels read on the pins.
+            /// </summary>
+            public uint Inputs { get; set; }
+
+            /// <summary>
+            /// The output latches.
+            /// </summary>
+            public uint Outputs { get; set; }
+
+            public byte[] Configuration { get; } = new byte[32];
+        }
+
+        public Ts3Model(string serialNumber = "TS3000001")
+            : base(0x0120, serialNumber, serialNumber)
+        {
+            On(0x0000, request => Answer(Version));
+            On(0x0004, request => Answer(Fixed(Board, 32)));
+            On(0x0008, request => Answer(Mode));
+            On(0x001C, request => Answer(BootloaderVersion));
+            On(0x0304, request =>
+            {
+                Reboot();
+                return Answer();
+            });
+            On(0x0900, request => Answer((uint)Logs.Count));
+            On(0x0904, LogInfo);
+            On(0x0908, LogMessage);
+            On(0x090C, LogIdGet);
+            On(0x0A00, request => Answer((byte)Ports.Count));
+            On(0x0A04, PortState);
+            On(0x0A08, request => PinOutput(request, true));
+            On(0x0A0C, request => PinOutput(request, false));
+            On(0x0A10, PinConfigure);
+            Logs[1].Entries.Add((3, "power on"));
+            Logs[1].Entries.Add((2, "battery low"));
+            Ports[0].Inputs = 0x00080018;
+            for (int pin = 0; pin < 3; pin++)
+            {
+                Ports[0].Configuration[pin] = 3;
+            }
+        }
+
+        public ushort[] Version { get; set; } = { 3, 2, 1 };
+
+        public string Board { get; set; } = "ts3-hw4";
+
+        /// <summary>
+        /// 0 bootloader, 1 application.
+        /// </summary>
+        public byte Mode { get; set; } = 1;
+
+        public ushort[] BootloaderVersion { get; set; } = { 1, 3, 0 };
+
+        public List<Log> Logs { get; } = new List<Log> { new Log("upgrade"), new Log("system", 40) };
+
+        public List<Port> Ports { get; } = new List<Port> { new Port(32), new Port(15) };
+
+        private Log FindLog(byte log)
+        {
+            return log < Logs.Count ? Logs[log] : null;
+        }
+
+        /// <summary>
+        /// u8 log -> u16 first id, u16 last id (first - 1 when empty), u32 n, name.
+        /// </summary>
+        private Typestream LogInfo(Typestream request)
+        {
+            byte index;
+            request.Get(out index);
+            Log log = FindLog(index) ?? new Log("");
+            byte[] name = Encoding.UTF8.GetBytes(log.Name);
+            return Answer(log.FirstId, (ushort)(log.FirstId + log.Entries.Count - 1), (uint)name.Length, name);
+        }
+
+        /// <summary>
+        /// u8 log, u8 type, u32 n, text -> u8 status, u16 id of the new entry.
+        /// </summary>
+        private Typestream LogMessage(Typestream request)
+        {
+            byte index, type;
+            uint length;
+            byte[] text;
+            request.Get(out index);
+            request.Get(out type);
+            request.Get(out length);
+            request.Get(out text, (int)length);
+            Log log = FindLog(index);
+            if (log == null)
+            {
+                return Answer((byte)1, (ushort)0);
+            }
+            log.Entries.Add((type, Encoding.UTF8.GetString(text).TrimEnd('\0')));
+            return Answer((byte)0, (ushort)(log.FirstId + log.Entries.Count - 1));
+        }
+
+        /// <summary>
+        /// u8 log, u16 id -> u8 status (1 not found), u8 type, u32 n, text.
+        /// </summary>
+        private Typestream LogIdGet(Typestream request)
+        {
+            byte index;
+            ushort id;
+            request.Get(out index);
+            request.Get(out id);
+            Log log = FindLog(index);
+            if (log == null || id < log.FirstId || id - log.FirstId >= log.Entries.Count)
+            {
+                return Answer((byte)1, (byte)0, 0u);
+            }
+            var entry = log.Entries[id - log.FirstId];
+            byte[] text = Encoding.UTF8.GetBytes(entry.Text);
+            return Answer((byte)0, entry.Type, (uint)text.Length, text);
+        }
+
+        /// <summary>
+        /// u8 port -> u8 status (2 no such port), u8 pin count, u32 inputs, u32 outputs,
+        /// byte[32] configuration.
+        /// </summary>
+        private Typestream PortState(Typestream request)
+        {
+            byte index;
+            request.Get(out index);
+            Port port = index < Ports.Count ? Ports[index] : null;
+            if (port == null)
+            {
+                return Answer((byte)2, (byte)0, 0u, 0u, new byte[32]);
+            }
+            return Answer((byte)0, port.PinCount, port.Inputs, port.Outputs, port.Configuration);
+        }
+
+        /// <summary>
+        /// Reads u8 port, u8 pin; the status of a bad one (2 port, 3 pin), else 0.
+        /// </summary>
+        private byte ReadPin(Typestream request, out Port port, out byte pin)
+        {
+            byte index;
+            request.Get(out index);
+            request.Get(out pin);
+            port = index < Ports.Count ? Ports[index] : null;
+            return port == null ? (byte)2 : pin >= port.PinCount ? (byte)3 : (byte)0;
+        }
+
+        private Typestream PinOutput(Typestream request, bool set)
+        {
+            Port port;
+            byte pin;
+            byte status = ReadPin(request, out port, out pin);
+            if (status == 0)
+            {
+                port.Outputs = set ? port.Outputs | (1u << pin) : port.Outputs & ~(1u << pin);
+            }
+            return Answer(status);
+        }
+
+        /// <summary>
+        /// u8 port, u8 pin, u8 configuration (0 to 3, else status 4) -> u8 status.
+        /// </summary>
+        private Typestream PinConfigure(Typestream request)
+        {
+            Port port;
+            byte pin, configuration;
+            byte status = ReadPin(request, out port, out pin);
+            request.Get(out configuration);
+            if (status == 0 && configuration > 3)
+            {
+                status = 4;
+            }
+            if (status == 0)
+            {
+                port.Configuration[pin] = configuration;
+            }
+            return Answer(status);
+        }
+    }
+}
