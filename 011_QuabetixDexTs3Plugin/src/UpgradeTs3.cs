@@ -536,7 +536,7 @@ namespace Quabetix.Dex.Ts3.Plugin
                                         UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.SUCCESS, "Image was correctly upgraded", true));
                                     }
                                 }
-                                catch (UsbDriverException)
+                                catch (Exception)
                                 {
                                     UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, "Upgrade failed", true));
                                 }

@@ -74,6 +74,7 @@ namespace Quabetix.Dex.StandIns
             On(0x0A08, request => PinOutput(request, true));
             On(0x0A0C, request => PinOutput(request, false));
             On(0x0A10, PinConfigure);
+            AddUpgradeHandlers();
             Logs[1].Entries.Add((3, "power on"));
             Logs[1].Entries.Add((2, "battery low"));
             Ports[0].Inputs = 0x00080018;

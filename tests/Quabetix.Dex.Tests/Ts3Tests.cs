@@ -11,7 +11,7 @@ namespace Quabetix.Dex.Tests
     [Collection("stand-in devices")]
     public class Ts3Tests
     {
-        private static DeviceTs3 Connected(Ts3Model model)
+        internal static DeviceTs3 Connected(Ts3Model model)
         {
             Discovery.DeviceList = new StandInDeviceList(model);
             var device = new DeviceTs3();
