@@ -9,6 +9,7 @@ namespace Quabetix.Dex.Example
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.Logger;
     using Quabetix.Dex.StandIns;
+    using Quabetix.Dex.Ts3.Plugin;
     using Quabetix.Dex.UsbGenericHid;
 
     /// <summary>
@@ -81,6 +82,7 @@ namespace Quabetix.Dex.Example
             {
                 case "ag5": return new DeviceAg5();
                 case "audiodongle": return new DeviceAudiodongle();
+                case "ts3": return new DeviceTs3();
                 default: return null;
             }
         }
@@ -91,6 +93,7 @@ namespace Quabetix.Dex.Example
             {
                 case "ag5": return new Ag5Model();
                 case "audiodongle": return new AudiodongleModel();
+                case "ts3": return new Ts3Model();
                 default: return null;
             }
         }
