@@ -8,6 +8,7 @@ namespace Quabetix.Dex.Example
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.Logger;
     using Quabetix.Dex.StandIns;
+    using Quabetix.Dex.Tvlea.Plugin;
     using Quabetix.Dex.UsbGenericHid;
 
     /// <summary>
@@ -79,6 +80,7 @@ namespace Quabetix.Dex.Example
             switch (kind)
             {
                 case "ag5": return new DeviceAg5();
+                case "tvlea": return new DeviceTvlea();
                 default: return null;
             }
         }
@@ -88,6 +90,7 @@ namespace Quabetix.Dex.Example
             switch (kind)
             {
                 case "ag5": return new Ag5Model();
+                case "tvlea": return new TvleaModel();
                 default: return null;
             }
         }
@@ -139,6 +142,7 @@ namespace Quabetix.Dex.Example
             switch (s_device)
             {
                 case DeviceAg5 ag5: return ag5.GetProtocolRevision().ToString();
+                case DeviceTvlea tvlea: return tvlea.GetProtocolVersion().ToString();
                 default: return "";
             }
         }

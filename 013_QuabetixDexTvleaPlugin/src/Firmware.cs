@@ -6,6 +6,7 @@ using Quabetix.Dex.TvleaProtocol;
 using Quabetix.Dex.Utilities;
 using System.Security.Cryptography;
 using System.Linq;
+using static Quabetix.Dex.TvleaProtocol.ProtocolSysDef;
 
 namespace Quabetix.Dex.Tvlea.Plugin
 {
@@ -167,7 +168,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         /// <summary>
         /// Stores a NUL-terminated UTF-8 message in device log slot logId and asks the device to
         /// persist it. Devices below protocol 4 have no log, so the method returns true without
-        /// sending anything. It returns false only when the device answers NotSupported.
+        /// sending anything. It returns false only when the device answers ERROR.
         /// </summary>
         bool LogNew(byte logId, string sMessage)
         {
@@ -175,16 +176,16 @@ namespace Quabetix.Dex.Tvlea.Plugin
             {
                 byte[] msg = Encoding.UTF8.GetBytes(sMessage + "\0");
 
-                protocol.LogMessageReq(logId, (byte)LogOpType.Set, msg);
+                protocol.LogMessageReq(logId, (byte)ELogMessageType.INFO, msg);
                 protocol.LogMessageResp(out var status, out var size);
-                if (status == (byte)LogStatusResp.NotSupported)
+                if (status == (byte)ELogMessageStatus.ERROR)
                 {
                     return false;
                 }
 
                 protocol.LogPersistReq(logId);
                 protocol.LogPersistResp(out status);
-                if (status == (byte)LogStatusResp.NotSupported)
+                if (status == (byte)ELogPersistStatus.ERROR)
                 {
                     return false;
                 }
@@ -371,7 +372,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             }
 
             // Check if sector needs erasing
-            if (devStatus != (byte)EFwuSectorStatus.ERASED)
+            if (devStatus != (byte)EFwuSectorInfoState.ERASED)
             {
                 protocol.FwuEraseSectorReq(iSector);
                 protocol.FwuEraseSectorResp(out procStatus);
@@ -394,7 +395,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 protocol.FwuWritePageReq(iSector, (ushort)iPage, outDataPage);
                 protocol.FwuWritePageResp(out procStatus);
 
-                if (procStatus == (byte)EFwuWritePageStatus.EFWUWRITEPAGE_ERROR)
+                if (procStatus == (byte)EFwuWritePageStatus.ERROR)
                 {
                     throw new FirmwareUpgradeException("Status EFwuWritePageStatus.ERROR.");
                 }
@@ -462,15 +463,15 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 protocol.FwuStatusReq();
                 protocol.FwuStatusResp(out var state, out var percent);
 
-                // QUEUED and UPGRADING keep polling once per second with no upper limit.
-                // NOTRUNNING, SUCCESS and RESERVED_0 all end the wait as success.
+                // TRANSFER and UPGRADING keep polling once per second with no upper limit.
+                // NA, SUCCESS and WAIT all end the wait as success.
                 switch (state)
                 {
                     case (byte)EFwuStatusState.ERROR:
                         {
                             throw new FirmwareUpgradeException("Status EFwuStatusState.ERROR.");
                         }
-                    case (byte)EFwuStatusState.QUEUED:
+                    case (byte)EFwuStatusState.TRANSFER:
                     case (byte)EFwuStatusState.UPGRADING:
                         {
                             Thread.Sleep(1000);
@@ -478,9 +479,9 @@ namespace Quabetix.Dex.Tvlea.Plugin
                             counter++;
                         }
                         break;
-                    case (byte)EFwuStatusState.NOTRUNNING:
+                    case (byte)EFwuStatusState.NA:
                     case (byte)EFwuStatusState.SUCCESS:
-                    case (byte)EFwuStatusState.RESERVED_0:
+                    case (byte)EFwuStatusState.WAIT:
                         {
                             return;
                         }

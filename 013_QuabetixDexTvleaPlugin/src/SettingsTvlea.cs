@@ -298,31 +298,31 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
             switch (Status)
             {
-                case ProtocolSysDef.SETTING_STATUS_SUCCESS:
+                case (byte)ProtocolSysDef.ESettingSetStatus.OK:
                     return;
-                case ProtocolSysDef.SETTING_STATUS_UNKNOWN_TARGET:
+                case (byte)ProtocolSysDef.ESettingSetStatus.ERROR_TARGET:
                     {
                         string out_msg = "Target '{0}' is unknown";
                         out_msg = string.Format(out_msg, name);
                         throw new SettingNotFoundException(out_msg);
                     }
-                case ProtocolSysDef.SETTING_STATUS_UNKNOWN_SETTING:
+                case (byte)ProtocolSysDef.ESettingSetStatus.ERROR_NAME:
                     {
                         string out_msg = "Name '{0}' is unknown";
                         out_msg = string.Format(out_msg, name);
                         throw new SettingNotFoundException(out_msg);
                     }
-                case ProtocolSysDef.SETTING_STATUS_VALUECOUNT_ERR:
+                case (byte)ProtocolSysDef.ESettingSetStatus.ERROR_COUNT:
                     throw new SettingCountException("Value has too many elements");
-                case ProtocolSysDef.SETTING_STATUS_VALUE_BOUNDS:
+                case (byte)ProtocolSysDef.ESettingSetStatus.ERROR_RANGE:
                     throw new SettingOutOfRangeException("Value is out of range");
-                case ProtocolSysDef.SETTING_STATUS_VALUE_TYPE:
+                case (byte)ProtocolSysDef.ESettingSetStatus.ERROR_TYPE:
                     throw new SettingInternalException("Value has unknown type");
-                case ProtocolSysDef.SETTING_STATUS_RO:
+                case (byte)ProtocolSysDef.ESettingSetStatus.ERROR_READONLY:
                     throw new SettingReadOnlyException("Setting is read-only");
-                case ProtocolSysDef.SETTING_STATUS_INTERNAL_ERR:
+                case (byte)ProtocolSysDef.ESettingSetStatus.ERROR_INTERNAL:
                     throw new SettingInternalException("Internal error in settings system");
-                case ProtocolSysDef.SETTING_STATUS_LOCKED:
+                case (byte)ProtocolSysDef.ESettingSetStatus.ERROR_LOCKED:
                     throw new SettingInternalException("Settings system is locked for write access");
                 default:
                     throw new DexException("Status unknown");
@@ -404,7 +404,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     {
                         throw new DexException("SettingDescriptor");
                     }
-                    if (Status == ProtocolSysDef.SETTING_STATUS_SUCCESS)
+                    if (Status == (byte)ProtocolSysDef.ESettingDescriptorStatus.OK)
                     {
                         Quabetix.Dex.DeviceInterface.Settings.Descriptor descriptor = new Quabetix.Dex.DeviceInterface.Settings.Descriptor();
 
@@ -466,19 +466,19 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
             switch (Status)
             {
-                case ProtocolSysDef.SETTING_STATUS_VALUE_BOUNDS:
+                case (byte)ProtocolSysDef.ESettingGetStatus.ERROR_INTERNAL:
                     throw new SettingInternalException();
-                case ProtocolSysDef.SETTING_STATUS_VALUECOUNT_ERR:
+                case (byte)ProtocolSysDef.ESettingGetStatus.ERROR_LENGTH:
                     throw new SettingInternalException();
-                case ProtocolSysDef.SETTING_STATUS_UNKNOWN_SETTING:
+                case (byte)ProtocolSysDef.ESettingGetStatus.ERROR_NAME:
                     throw new SettingNotFoundException(sName);
-                case ProtocolSysDef.SETTING_STATUS_UNKNOWN_TARGET:
+                case (byte)ProtocolSysDef.ESettingGetStatus.ERROR_TARGET:
                     throw new SettingNotFoundException(sName);
                 // The default case sits before success. That is legal in C#, because the order of
                 // switch cases does not affect matching.
                 default:
                     throw new SettingInternalException();
-                case ProtocolSysDef.SETTING_STATUS_SUCCESS:
+                case (byte)ProtocolSysDef.ESettingGetStatus.OK:
                     return SettingApplyStyleFormat(style, Type, Data);
             }
         }
@@ -500,15 +500,15 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 case 2:
                     return eFormatStyle;
                 case 3:
-                    return Typeprinter.EFormatStyle.SF_DEC;
+                    return Typeprinter.EFormatStyle.DEFAULT;
                 case 4:
-                    return Typeprinter.EFormatStyle.SF_DEC;
+                    return Typeprinter.EFormatStyle.DEFAULT;
                 case 5:
-                    return Typeprinter.EFormatStyle.SF_DEC;
+                    return Typeprinter.EFormatStyle.DEFAULT;
                 case 6:
-                    return Typeprinter.EFormatStyle.SF_DEC;
+                    return Typeprinter.EFormatStyle.DEFAULT;
                 case 7:
-                    return Typeprinter.EFormatStyle.SF_DEC;
+                    return Typeprinter.EFormatStyle.DEFAULT;
             }
             return eSetFormatStyle;
         }
@@ -523,7 +523,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 throw new SettingFormatStyleException(style.Style);
             }
 
-            // The style is chosen from the raw type code, not from the SETTING_TYPE constants used
+            // The style is chosen from the raw type code, not from the ESettingGetType names used
             // in the switch below.
             _set_style = ChooseFormatStyle(type, _set_style);
 
@@ -534,25 +534,25 @@ namespace Quabetix.Dex.Tvlea.Plugin
             switch (type)
             {
                 /*uint8*/
-                case ProtocolSysDef.SETTING_TYPE_UINT8:
+                case (byte)ProtocolSysDef.ESettingGetType.UINT8:
                     msg = Print.FromBytesUInt8(value);
                     break;
-                case ProtocolSysDef.SETTING_TYPE_UINT16:
+                case (byte)ProtocolSysDef.ESettingGetType.UINT16:
                     msg = Print.FromBytesUInt16(value);
                     break;
-                case ProtocolSysDef.SETTING_TYPE_UINT32:
+                case (byte)ProtocolSysDef.ESettingGetType.UINT32:
                     msg = Print.FromBytesUInt32(value);
                     break;
-                case ProtocolSysDef.SETTING_TYPE_INT8:
+                case (byte)ProtocolSysDef.ESettingGetType.INT8:
                     msg = Print.FromBytesInt8(value);
                     break;
-                case ProtocolSysDef.SETTING_TYPE_INT16:
+                case (byte)ProtocolSysDef.ESettingGetType.INT16:
                     msg = Print.FromBytesInt16(value);
                     break;
-                case ProtocolSysDef.SETTING_TYPE_INT32:
+                case (byte)ProtocolSysDef.ESettingGetType.INT32:
                     msg = Print.FromBytesInt32(value);
                     break;
-                case ProtocolSysDef.SETTING_TYPE_STRING:
+                case (byte)ProtocolSysDef.ESettingGetType.STRING:
                     // Strings return early and are not trimmed, so their padding is kept.
                     if (style.StringApostrophe)
                     {
@@ -562,7 +562,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     {
                         return Print.FromBytesString(value);
                     }
-                case ProtocolSysDef.SETTING_TYPE_FLOAT:
+                case (byte)ProtocolSysDef.ESettingGetType.FLOAT:
                     msg = Print.FromBytesFloat(value);
                     break;
             }
@@ -581,21 +581,21 @@ namespace Quabetix.Dex.Tvlea.Plugin
             switch (typevalue)
             {
                 default:
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_UINT8:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorType.UINT8:
                     return EType.UINT8;
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_UINT16:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorType.UINT16:
                     return EType.UINT16;
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_UINT32:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorType.UINT32:
                     return EType.UINT32;
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_INT8:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorType.INT8:
                     return EType.INT8;
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_INT16:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorType.INT16:
                     return EType.INT16;
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_INT32:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorType.INT32:
                     return EType.INT32;
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_STRING:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorType.STRING:
                     return EType.STRING;
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_TYPE_FLOAT:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorType.FLOAT:
                     return EType.FLOAT;
             }
         }
@@ -608,9 +608,9 @@ namespace Quabetix.Dex.Tvlea.Plugin
             switch (permissionvalue)
             {
                 default:
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_PERMISSION_RW:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorPermission.READWRITE:
                     return EPermission.READ_WRITE;
-                case Quabetix.Dex.TvleaProtocol.ProtocolSysDef.SETTING_PERMISSION_RO:
+                case (byte)Quabetix.Dex.TvleaProtocol.ProtocolSysDef.ESettingDescriptorPermission.READONLY:
                     return EPermission.READ_ONLY;
             }
         }
@@ -650,7 +650,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     {
                         ts.Add(Convert.ToSByte(value));
                     }
-                    eType = ProtocolSysDef.ESettingSetType.SSET_INT8_T;
+                    eType = ProtocolSysDef.ESettingSetType.INT8;
                 }
                 else if (min >= short.MinValue && max <= short.MaxValue)
                 {
@@ -658,7 +658,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     {
                         ts.Add(Convert.ToInt16(value));
                     }
-                    eType = ProtocolSysDef.ESettingSetType.SSET_INT16_T;
+                    eType = ProtocolSysDef.ESettingSetType.INT16;
                 }
                 else if (min >= int.MinValue && max <= int.MaxValue)
                 {
@@ -666,7 +666,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     {
                         ts.Add(Convert.ToInt32(value));
                     }
-                    eType = ProtocolSysDef.ESettingSetType.SSET_INT32_T;
+                    eType = ProtocolSysDef.ESettingSetType.INT32;
                 }
                 else
                 {
@@ -682,7 +682,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     {
                         ts.Add(Convert.ToByte(value));
                     }
-                    eType = ProtocolSysDef.ESettingSetType.SSET_UINT8_T;
+                    eType = ProtocolSysDef.ESettingSetType.UINT8;
                 }
                 else if (max <= ushort.MaxValue)
                 {
@@ -690,7 +690,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     {
                         ts.Add(Convert.ToUInt16(value));
                     }
-                    eType = ProtocolSysDef.ESettingSetType.SSET_UINT16_T;
+                    eType = ProtocolSysDef.ESettingSetType.UINT16;
                 }
                 else if (max <= uint.MaxValue)
                 {
@@ -698,7 +698,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     {
                         ts.Add(Convert.ToUInt32(value));
                     }
-                    eType = ProtocolSysDef.ESettingSetType.SSET_UINT32_T;
+                    eType = ProtocolSysDef.ESettingSetType.UINT32;
                 }
                 else
                 {
@@ -718,7 +718,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 ts.Add((float)value);
             }
 
-            eType = ProtocolSysDef.ESettingSetType.SSET_FLOAT_T;
+            eType = ProtocolSysDef.ESettingSetType.FLOAT;
         }
 
         #endregion private stuff
