@@ -1,6 +1,6 @@
 // Stand-in: a simulated TVLEA (PID 0x0303) answering the TVLEA Sys commands from its own state:
 // VERSION, HARDWARE, VERIFICATION, RESET (answer, then reboot) and FWU STATUS here, the settings
-// table in TvleaModel.Settings.cs.
+// table, the developer tools and the monitor in the other TvleaModel.*.cs files.
 namespace Quabetix.Dex.StandIns
 {
     using System.Text;
@@ -21,6 +21,8 @@ namespace Quabetix.Dex.StandIns
             On(36, request => Answer(Signing));
             On(4612, request => Answer(FwuState, FwuPercent));
             OnSettings();
+            OnDeveloper();
+            OnMonitor();
         }
 
         public ushort ProtocolVersion { get; set; } = 5;
