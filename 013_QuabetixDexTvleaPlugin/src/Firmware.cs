@@ -253,7 +253,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             }
 
             // Load public key
-            RSACng rsa = new RSACng();
+            RSA rsa = RSA.Create();
             RSAParameters rsaParameters = new RSAParameters();
 
             SHA256Managed sha = new SHA256Managed();
@@ -276,14 +276,23 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     "Device does not support any known image signing");
             }
             rsaParameters.Exponent = publicExponent;
-            rsa.ImportParameters(rsaParameters);
+            bool verified;
+            try
+            {
+                rsa.ImportParameters(rsaParameters);
 
-            //Generate hash
-            byte[] hash = sha.ComputeHash(imageToVerify);
+                //Generate hash
+                byte[] hash = sha.ComputeHash(imageToVerify);
 
-            //Verify signature
-            var verified = rsa.VerifyHash(hash, header.signature,
-                HashAlgorithmName.SHA256, RSASignaturePadding.Pss);
+                //Verify signature
+                verified = rsa.VerifyHash(hash, header.signature,
+                    HashAlgorithmName.SHA256, RSASignaturePadding.Pss);
+            }
+            catch (CryptographicException)
+            {
+                // A key that can't be imported verifies nothing: the image is refused as unsigned.
+                verified = false;
+            }
             if (!verified)
             {
                 var message = string.Format(
