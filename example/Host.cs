@@ -10,6 +10,7 @@ namespace Quabetix.Dex.Example
     using Quabetix.Dex.Logger;
     using Quabetix.Dex.StandIns;
     using Quabetix.Dex.Ts3.Plugin;
+    using Quabetix.Dex.Tvlea.Plugin;
     using Quabetix.Dex.UsbGenericHid;
 
     /// <summary>
@@ -83,6 +84,7 @@ namespace Quabetix.Dex.Example
                 case "ag5": return new DeviceAg5();
                 case "audiodongle": return new DeviceAudiodongle();
                 case "ts3": return new DeviceTs3();
+                case "tvlea": return new DeviceTvlea();
                 default: return null;
             }
         }
@@ -94,6 +96,7 @@ namespace Quabetix.Dex.Example
                 case "ag5": return new Ag5Model();
                 case "audiodongle": return new AudiodongleModel();
                 case "ts3": return new Ts3Model();
+                case "tvlea": return new TvleaModel();
                 default: return null;
             }
         }
@@ -146,6 +149,7 @@ namespace Quabetix.Dex.Example
             {
                 case DeviceAg5 ag5: return ag5.GetProtocolRevision().ToString();
                 case DeviceAudiodongle audiodongle: return audiodongle.GetProtocolVersion().ToString();
+                case DeviceTvlea tvlea: return tvlea.GetProtocolVersion().ToString();
                 default: return "";
             }
         }
