@@ -18,6 +18,8 @@ namespace Quabetix.Dex.StandIns
                 Reboot();
                 return Answer();
             });
+            RegisterUpgrade();
+            RegisterRsync();
         }
 
         public ushort[] Version { get; set; } = { 1, 4, 2 };

@@ -31,7 +31,7 @@ namespace Quabetix.Dex.Tests
             hudsonEndpoint = 0, bSlip = false, bCrc8 = false, bReliable = false, iRetryTimeout = 500, iRetryMaxCount = 10,
         };
 
-        private static UsbDriver Driver()
+        internal static UsbDriver Driver()
         {
             return new UsbDriver(0x0150, Constants.DeviceString.Na, true, Constants.EDeviceMode.APPLICATION, new[] { Endpoint0 });
         }

@@ -8,7 +8,7 @@ namespace Quabetix.Dex.Tests
 
     public class DexImageTests
     {
-        private static byte[] Block(DexImage.EBlockId eBlockId, Typestream body)
+        internal static byte[] Block(DexImage.EBlockId eBlockId, Typestream body)
         {
             byte[] bytes = body.ToBytes();
             var block = new Typestream();
@@ -18,7 +18,7 @@ namespace Quabetix.Dex.Tests
             return block.ToBytes();
         }
 
-        private static byte[] Firmware(string name, uint address, byte[] data)
+        internal static byte[] Firmware(string name, uint address, byte[] data)
         {
             var body = new Typestream();
             body.Add(Encoding.UTF8.GetBytes("main"), 32);
@@ -30,7 +30,7 @@ namespace Quabetix.Dex.Tests
             return Block(DexImage.EBlockId.HeaderTypeFirmware, body);
         }
 
-        private static byte[] Image(params byte[][] blocks)
+        internal static byte[] Image(params byte[][] blocks)
         {
             var image = new Typestream();
             image.Add((ushort)DexImage.EBlockId.HeaderTypeMagic);

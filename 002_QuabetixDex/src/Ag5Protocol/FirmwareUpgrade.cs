@@ -496,7 +496,8 @@ namespace Quabetix.Dex.Ag5Protocol
                 sw.Start();
                 int sectors_ok = FastForwardSector(image, info,
                     sectors_checked, hash_count, sectors_in_hash);
-                int millis = (int)sw.Elapsed.TotalMilliseconds;
+                // At least 1 ms, so a reply within the millisecond does not divide by zero.
+                int millis = Math.Max(1, (int)sw.Elapsed.TotalMilliseconds);
 
                 // Only fully matching groups are skipped, so the returned offset always falls on a
                 // sector boundary.
@@ -510,7 +511,7 @@ namespace Quabetix.Dex.Ag5Protocol
                 // Keep communication duration roughly constant
                 const double TARGET_DURATION_MS = 1000;
                 // Scales the batch toward a 1 s round trip. Example: 200 ms gives sqrt(1200/400) ≈
-                // 1.73. A 0 ms reading divides by zero, and the result becomes infinite or NaN.
+                // 1.73.
                 double mult = Math.Pow((TARGET_DURATION_MS + millis) / (2 * millis), 0.5);
                 hash_count = (int)(mult * hash_count + 0.5);
                 if (hash_count < 1)

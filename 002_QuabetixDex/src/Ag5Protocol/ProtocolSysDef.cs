@@ -10,7 +10,7 @@ namespace Quabetix.Dex.Ag5Protocol
    /// method returns false only when ReadResponse fails; its out values then keep the defaults set
    /// at the top of the method.
    /// </summary>
-   public abstract class ProtocolSysDef : ProtocolBase
+   public abstract partial class ProtocolSysDef : ProtocolBase
    {
       /// <summary>
       /// Enum values are implicit from 0 in declaration order unless set. Request methods take them
