@@ -25,6 +25,8 @@ namespace Quabetix.Dex.StandIns
             AddComlog();
             AddMonitor();
             AddBluetooth();
+            AddUpgrade();
+            AddRsync();
         }
 
         public ushort[] Version { get; set; } = { 1, 4, 2 };
