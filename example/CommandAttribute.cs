@@ -1,6 +1,7 @@
 namespace Quabetix.Dex.Example
 {
     using System;
+    using System.Linq;
 
     /// <summary>
     /// Marks a host method as a typed command: the method takes the words after the command name.
@@ -17,5 +18,15 @@ namespace Quabetix.Dex.Example
         public string Name { get; }
 
         public string Usage { get; }
+
+        /// <summary>
+        /// The kinds the command is offered for, space separated; null: every kind with a plug-in.
+        /// </summary>
+        public string Kinds { get; set; }
+
+        public bool IsFor(string kind, bool plugin)
+        {
+            return Kinds == null ? plugin : Kinds.Split(' ').Contains(kind);
+        }
     }
 }

@@ -30,20 +30,24 @@ namespace Quabetix.Dex.Example
                 DexLoggerFactory.CurrentLevel = LogLevel.Trace;
                 DexLoggerFactory.LogEvent += (sender, e) => Console.WriteLine("log {0} {1}: {2}", e.Level, e.Identifier, e.Message);
             }
-            if (args.Contains("--stand-in"))
+            if (args.Contains("--stand-in") && kind != "ts3-ble")
             {
                 Discovery.DeviceList = new StandInDeviceList(StandIn(kind));
             }
             s_device = Plugin(kind);
-            if (s_device == null)
+            if (s_device == null && !OpenBle(kind, args))
             {
                 Console.WriteLine("usage: <ag5> [--stand-in] [--verbose]");
+                Console.WriteLine("   or: ts3-ble --stand-in | ts3-ble --port <serial port> [--name <device name>]");
                 return 2;
             }
-            s_device.DisconnectedEvent += (sender, e) => Console.WriteLine("event: disconnected");
+            if (s_device != null)
+            {
+                s_device.DisconnectedEvent += (sender, e) => Console.WriteLine("event: disconnected");
+            }
 
             var commands = typeof(Host).GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
-                                       .Where(m => m.GetCustomAttribute<CommandAttribute>() != null)
+                                       .Where(m => m.GetCustomAttribute<CommandAttribute>()?.IsFor(kind, s_device != null) == true)
                                        .ToDictionary(m => m.GetCustomAttribute<CommandAttribute>().Name);
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -73,7 +77,8 @@ namespace Quabetix.Dex.Example
                     Console.WriteLine("error: {0}: {1}", e.InnerException.GetType().Name, e.InnerException.Message);
                 }
             }
-            s_device.Disconnect();
+            s_device?.Disconnect();
+            CloseLink();
             return 0;
         }
 

@@ -444,9 +444,19 @@ namespace Quabetix.Dex.BleDriver
              SerialDataReceivedEventArgs e)
         {
             SerialPort sp = (SerialPort)sender;
-            int bytesToRead = sp.BytesToRead;
-            byte[] recvBuffer = new byte[bytesToRead];
-            sp.Read(recvBuffer, 0, bytesToRead);
+            byte[] recvBuffer;
+            try
+            {
+                int bytesToRead = sp.BytesToRead;
+                recvBuffer = new byte[bytesToRead];
+                sp.Read(recvBuffer, 0, bytesToRead);
+            }
+            catch (InvalidOperationException)
+            {
+                // The comm loop closes the port right after the disconnect commands, so their
+                // answers may come to a closed port (ObjectDisposedException is one of these).
+                return;
+            }
 
             switch (m_appState)
             {
@@ -536,8 +546,8 @@ namespace Quabetix.Dex.BleDriver
                     ReturnQueueMessage(m_scanQueue, EBleDriverCommMessage.SCAN_RESULT, new List<Object> { e.sender, null, m_deviceValues[e.sender] });
             }
 
-            // Limits are checked only when a scan response arrives, and elapsed time is truncated
-            // to whole seconds.
+            // Limits are checked here when a scan response arrives (elapsed time truncated to whole
+            // seconds); with none, ScanForDevices stops waiting at the time limit.
             int scantime = (int)m_scanStartTime.Elapsed.TotalSeconds;
             bool timedOut = scantime >= m_maxScanTime;
             bool reachedMax = m_approvedDevices.Count >= m_maxScannedDevices;
@@ -951,7 +961,7 @@ namespace Quabetix.Dex.BleDriver
             // port still closes.
             if (m_serialApi.IsOpen)
             {
-                if (m_appState != STATE_IDLE || m_appState != STATE_STANDBY)
+                if (m_appState != STATE_IDLE && m_appState != STATE_STANDBY)
                 {
                     try { CommClose(); }
                     catch (Exception) { }
@@ -969,8 +979,8 @@ namespace Quabetix.Dex.BleDriver
         }
 
         /// <summary>
-        /// Blocks until SCAN_COMPLETE. ScanResult is raised on this caller's thread, not on the
-        /// serial thread.
+        /// Blocks until SCAN_COMPLETE or the time limit. ScanResult is raised on this caller's
+        /// thread, not on the serial thread.
         /// </summary>
         public void ScanForDevices(Dictionary<byte, byte[]> deviceFilter, int maxDevices, int maxSeconds, bool bleObserver)
         {
@@ -980,9 +990,11 @@ namespace Quabetix.Dex.BleDriver
                 data = new List<Object> { deviceFilter, maxDevices, maxSeconds, bleObserver },
             };
             m_commQueue.Add(msg);
+            DateTime end = DateTime.Now.AddSeconds(maxSeconds);
             for (; ; )
             {
-                msg = m_scanQueue.Take();
+                if (!m_scanQueue.TryTake(out msg, (int)Math.Max(0, (end - DateTime.Now).TotalMilliseconds)))
+                    break;
                 if (msg.id == (int)EBleDriverCommMessage.SCAN_RESULT)
                     ScanResult?.Invoke(this, (byte[])msg.data[0], (string)msg.data[1], (Dictionary<byte, byte[]>)msg.data[2]);
 

@@ -1,6 +1,7 @@
 // Stand-in: a simulated TS3 (PID 0x0120) answering the TS3 Sys commands from its own state:
-// identity, reset, logs and I/O ports. The commands are frame handlers (FrameModel), carried here
-// on Hudson endpoint 0 over USB; another transport can carry the same frames.
+// identity, reset, logs, I/O ports and the radio's HCI test commands. The commands are frame
+// handlers (FrameModel), carried on Hudson endpoint 0 over USB, or by another transport (the
+// BLED112 stand-in) through ReceiveFrames and FrameSink.
 namespace Quabetix.Dex.StandIns
 {
     using System.Collections.Generic;
@@ -75,6 +76,7 @@ namespace Quabetix.Dex.StandIns
             On(0x0A0C, request => PinOutput(request, false));
             On(0x0A10, PinConfigure);
             AddUpgradeHandlers();
+            On(0x0700, SpiTransfer);
             Logs[1].Entries.Add((3, "power on"));
             Logs[1].Entries.Add((2, "battery low"));
             Ports[0].Inputs = 0x00080018;
@@ -98,6 +100,34 @@ namespace Quabetix.Dex.StandIns
         public List<Log> Logs { get; } = new List<Log> { new Log("upgrade"), new Log("system", 40) };
 
         public List<Port> Ports { get; } = new List<Port> { new Port(32), new Port(15) };
+
+        /// <summary>
+        /// Takes the answers instead of Hudson when another transport carries the frames.
+        /// </summary>
+        public System.Action<byte[]> FrameSink { get; set; }
+
+        /// <summary>
+        /// Bytes of the host's frame stream carried by another transport.
+        /// </summary>
+        public void ReceiveFrames(byte[] bytes)
+        {
+            lock (m_lock)
+            {
+                AddReceived(bytes);
+            }
+        }
+
+        protected override void SendFrame(byte[] frame)
+        {
+            if (FrameSink == null)
+            {
+                base.SendFrame(frame);
+            }
+            else
+            {
+                FrameSink(frame);
+            }
+        }
 
         private Log FindLog(byte log)
         {
