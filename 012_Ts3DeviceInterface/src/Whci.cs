@@ -128,8 +128,7 @@ namespace Ts3DeviceInterface
         }
 
         /// <summary>
-        /// pOutput points at the buffer allocated locally, not at the array returned by the
-        /// transfer, which replaces returnBuffer.
+        /// pOutput gets size bytes of the reply, from offset on.
         /// </summary>
         public bool GetReadCommand(out byte[] pOutput, byte length, byte size, byte offset)
         {
@@ -159,7 +158,7 @@ namespace Ts3DeviceInterface
             PrintHex(buffer, "GetReadCommand - write");
             PrintHex(returnBuffer, "GetReadCommand - read");
 
-            Array.Copy(pOutput, 0, returnBuffer, offset, size);
+            Array.Copy(returnBuffer, offset, pOutput, 0, size);
 
             return true;
         }

@@ -61,6 +61,11 @@ namespace Quabetix.Dex.Tests
             Assert.True(packets >= 160, packets.ToString()); // one each 625 µs
             Assert.Equal(model.RadioPackets, (uint)packets);
             Assert.Equal(packets, radio.ReadTestPacketCounterCmd());
+
+            byte[] hciEvent;
+            Assert.True(radio.ResetTest());
+            Assert.True(radio.GetReadCommand(out hciEvent, 8, 7, 1));
+            Assert.Equal(new byte[] { 0x04, 0x0E, 0x04, 0x01, 0x03, 0x0C, 0x00 }, hciEvent.Take(7));
         }
 
         [Fact]
