@@ -16,7 +16,7 @@ namespace Quabetix.Dex.Example
     /// <summary>
     /// Does the Dex host program's part: loads one device plug-in and drives it through IDevice
     /// and the interfaces it hands out, one typed command per line on standard input.
-    /// Usage: &lt;ag5&gt; [--stand-in] [--verbose]
+    /// Usage: &lt;ag5|audiodongle|ts3|tvlea&gt; [--stand-in] [--verbose]
     /// </summary>
     internal static partial class Host
     {
@@ -37,7 +37,7 @@ namespace Quabetix.Dex.Example
             s_device = Plugin(kind);
             if (s_device == null && !OpenBle(kind, args))
             {
-                Console.WriteLine("usage: <ag5> [--stand-in] [--verbose]");
+                Console.WriteLine("usage: <ag5|audiodongle|ts3|tvlea> [--stand-in] [--verbose]");
                 Console.WriteLine("   or: ts3-ble --stand-in | ts3-ble --port <serial port> [--name <device name>]");
                 return 2;
             }
