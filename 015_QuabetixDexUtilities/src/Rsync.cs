@@ -28,7 +28,7 @@ namespace Quabetix.Dex.Utilities {
     /// Weak rolling checksum with an offset of 31 per byte; m_sum holds count, byte sum and
     /// weighted sum.
     /// </summary>
-    class RollSum {
+    public class RollSum {
 
         private byte ROLLSUM_CHAR_OFFSET = 31;
         private uint[] m_sum;

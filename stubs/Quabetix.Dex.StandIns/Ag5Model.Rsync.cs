@@ -89,17 +89,17 @@ namespace Quabetix.Dex.StandIns
         }
 
         /// <summary>
-        /// The low 16 bits of the weighted sum over the low 16 bits of the sum of (byte + 31).
+        /// The rolling sum RsyncSource compares with, over one whole block.
         /// </summary>
         private uint WeakHash(int block)
         {
-            uint sum = 0, weighted = 0;
+            var sum = new RollSum();
+            sum.Init();
             for (int i = block * m_blockSize; i < (block + 1) * m_blockSize; i++)
             {
-                sum += m_rsyncBlocks[i] + 31u;
-                weighted += sum;
+                sum.Rollin(m_rsyncBlocks[i]);
             }
-            return (weighted << 16) | (sum & 0xFFFF);
+            return sum.Digest();
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Quabetix.Dex.StandIns
             foreach (ushort id in ids.Where(id => id < BlockCount))
             {
                 pairs.Add(id);
-                pairs.Add(Crc32.Compute(m_rsyncBlocks, id * m_blockSize, m_blockSize, uint.MaxValue));
+                pairs.Add(Rsync.CalculateStrongHash(m_rsyncBlocks, id * m_blockSize, (id + 1) * m_blockSize));
             }
             byte[] bytes = pairs.ToBytes();
             return Answer(m_recipeAddress, RsyncIdBuffers, RsyncRecipeBuffers, (ushort)bytes.Length, bytes);
