@@ -145,12 +145,16 @@ namespace Quabetix.Dex.Ag5.Plugin
             return log_entries;
         }
 
-        /// <summary>
-        /// Clearing is accepted and does nothing; no request is sent to the device.
-        /// </summary>
         public void LogClear(byte key)
         {
-            return;
+            if (!m_protocolSys.LogClearReq(key))
+            {
+                throw new DexException("LogClearReq");
+            }
+            if (!m_protocolSys.LogClearResp(out byte status) || status != 0)
+            {
+                throw new DexException("LogClearResp");
+            }
         }
         #endregion
 

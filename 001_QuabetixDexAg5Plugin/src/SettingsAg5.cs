@@ -224,8 +224,9 @@ namespace Quabetix.Dex.Ag5.Plugin
                 throw new SettingNotFoundException("wrong format (<target>.<name>)");
             }
             byte[] targetname;
-            // The target is sent as the descriptors name it.
-            targetname = System.Text.Encoding.UTF8.GetBytes(splitname[0]);
+            // Only the target part is lower-cased; the setting part is sent with its case
+            // unchanged.
+            targetname = System.Text.Encoding.UTF8.GetBytes(splitname[0].ToLower());
 
             byte[] settingname = new byte[32];
             settingname = System.Text.Encoding.UTF8.GetBytes(splitname[1]);
@@ -339,7 +340,7 @@ namespace Quabetix.Dex.Ag5.Plugin
         private bool SettingReadTargetDescriptors(IEnumerable<string> targetList, out SortedDictionary<string, Descriptor> descriptors)
         {
 
-            descriptors = new SortedDictionary<string, Descriptor>();
+            var read = new SortedDictionary<string, Descriptor>();
 
             foreach (string t in targetList)
             {
@@ -394,7 +395,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                         {
                             // Add throws on a duplicate full name, so two settings with the same
                             // name in one target abort the whole descriptor read.
-                            descriptors.Add(d.name, d);
+                            read.Add(d.name, d);
                         }
                         catch (Exception e)
                         {
@@ -405,13 +406,14 @@ namespace Quabetix.Dex.Ag5.Plugin
             }
 
 
+            descriptors = read;
             return true;
         }
 
 
         /// <summary>
         /// Reads one value by "target.setting" and formats it; name handling mirrors the write
-        /// path.
+        /// path, lower-casing only the target.
         /// </summary>
         private string SettingReadSingle(string sName, FormatStyle style)
         {
@@ -422,7 +424,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             }
 
             byte[] aTarget;
-            aTarget = Encoding.UTF8.GetBytes(splitname[0]);
+            aTarget = Encoding.UTF8.GetBytes(splitname[0].ToLower());
 
             byte[] aSetting;
             aSetting = Encoding.UTF8.GetBytes(splitname[1]);

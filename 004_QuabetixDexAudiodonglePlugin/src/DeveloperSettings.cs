@@ -338,7 +338,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
         private bool SettingReadTargetDescriptors(IEnumerable<string> targetList, out SortedDictionary<string, Descriptor> descriptors)
         {
 
-            descriptors = new SortedDictionary<string, Descriptor>();
+            var read = new SortedDictionary<string, Descriptor>();
 
             foreach (var target in targetList)
             {
@@ -383,15 +383,15 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         descriptor.max = data_max;
                         descriptor.ePermission = ConvertPermission(permission);
                         // Keys are "target.name", the same format SetSetting and SettingReadSingle
-                        // split on, with the target lower-cased as they send it.
-                        descriptor.name = target.ToLower() + "." +
+                        // split on.
+                        descriptor.name = target + "." +
                                           System.Text.Encoding.ASCII.GetString(bName).TrimEnd('\0');
 
                         try
                         {
                             // A duplicate name makes Add throw, aborting the whole read;
                             // m_descriptors then stays null, so the next call reads again.
-                            descriptors.Add(descriptor.name, descriptor);
+                            read.Add(descriptor.name, descriptor);
                         }
                         catch (Exception ex)
                         {
@@ -400,6 +400,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     }
                 }
             }
+            descriptors = read;
             return true;
         }
 

@@ -369,7 +369,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         /// </summary>
         private bool SettingReadTargetDescriptors(IEnumerable<string> targetList, out SortedDictionary<string, Descriptor> descriptors)
         {
-            descriptors = new SortedDictionary<string, Descriptor>();
+            var read = new SortedDictionary<string, Descriptor>();
             foreach (string targetString in targetList)
             {
                 byte[] Target = new byte[32];
@@ -421,7 +421,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                         {
                             // Two identical names throw ArgumentException. Rethrowing with "throw
                             // ex" resets the stack trace.
-                            descriptors.Add(descriptor.name, descriptor);
+                            read.Add(descriptor.name, descriptor);
                         }
                         catch (Exception ex)
                         {
@@ -431,6 +431,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 }
             }
 
+            descriptors = read;
             return true;
         }
 

@@ -1,5 +1,5 @@
-// Stand-in: the AG5's diagnostic logs (LOG COUNT/INFO/MESSAGE/IDGET). Each log numbers its
-// entries on; MESSAGE appends one, IDGET reads one back.
+// Stand-in: the AG5's diagnostic logs (LOG COUNT/INFO/MESSAGE/IDGET/CLEAR). Each log numbers its
+// entries on; MESSAGE appends one, IDGET reads one back, CLEAR empties the log.
 namespace Quabetix.Dex.StandIns
 {
     using System.Collections.Generic;
@@ -74,6 +74,12 @@ namespace Quabetix.Dex.StandIns
                     return Answer((byte)1, (byte)0, 0u);
                 }
                 return Answer((byte)0, entry.Type, (uint)entry.Text.Length, entry.Text);
+            });
+            On(2336, request =>
+            {
+                Log log = LogOf(request);
+                log?.Entries.Clear();
+                return Answer(log == null ? (byte)1 : (byte)0);
             });
         }
 

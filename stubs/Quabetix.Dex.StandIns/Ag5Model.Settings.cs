@@ -1,6 +1,6 @@
 // Stand-in: the simulated AG5's settings system, a small table of targets and typed settings that
-// SETTING TARGETSINFO, SETTINGSINFO, DESCRIPTOR, GET and SET read and change. Names compare
-// exactly, as they are in the table.
+// SETTING TARGETSINFO, SETTINGSINFO, DESCRIPTOR, GET and SET read and change. Targets compare
+// without case (the plug-in sends them lower-cased), setting names exactly.
 namespace Quabetix.Dex.StandIns
 {
     using System;
@@ -91,14 +91,14 @@ namespace Quabetix.Dex.StandIns
             On(1548, request =>
             {
                 string target = SettingName(request);
-                return Answer((uint)Settings.Count(s => s.Target == target));
+                return Answer((uint)InTarget(target).Count());
             });
             On(1552, request =>
             {
                 string target = SettingName(request);
                 uint index;
                 request.Get(out index);
-                Setting[] settings = Settings.Where(s => s.Target == target).ToArray();
+                Setting[] settings = InTarget(target).ToArray();
                 if (index >= settings.Length)
                 {
                     return Answer((byte)(settings.Length == 0 ? 1 : 2), (byte)0, 0u, 0, 0u, (byte)0, new byte[32]);
@@ -113,8 +113,13 @@ namespace Quabetix.Dex.StandIns
         /// </summary>
         private byte FindSetting(string target, string name, out Setting setting)
         {
-            setting = Settings.Find(s => s.Target == target && s.Name == name);
-            return (byte)(setting != null ? 0 : Settings.Any(s => s.Target == target) ? 2 : 1);
+            setting = InTarget(target).FirstOrDefault(s => s.Name == name);
+            return (byte)(setting != null ? 0 : InTarget(target).Any() ? 2 : 1);
+        }
+
+        private IEnumerable<Setting> InTarget(string target)
+        {
+            return Settings.Where(s => string.Equals(s.Target, target, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>

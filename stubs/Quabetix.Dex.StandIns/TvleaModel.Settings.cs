@@ -41,8 +41,7 @@ namespace Quabetix.Dex.StandIns
         }
 
         /// <summary>
-        /// Target names are lower case, as the plug-in's GET and SET send them, so each setting has
-        /// one name.
+        /// Requests name a target in any case; the plug-in's GET and SET send it lower-cased.
         /// </summary>
         public List<Setting> Settings { get; } = new List<Setting>
         {
@@ -91,7 +90,7 @@ namespace Quabetix.Dex.StandIns
 
         private List<Setting> InTarget(string target)
         {
-            return Settings.Where(s => s.Target == target).ToList();
+            return Settings.Where(s => string.Equals(s.Target, target, System.StringComparison.OrdinalIgnoreCase)).ToList();
         }
 
         private static string Field(Typestream request)

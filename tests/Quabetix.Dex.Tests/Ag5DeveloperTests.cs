@@ -28,13 +28,16 @@ namespace Quabetix.Dex.Tests
         }
 
         [Fact]
-        public void DiagnosticsListAndReadTheLogs()
+        public void DiagnosticsListReadAndClearTheLogs()
         {
             DeviceAg5 device = Connect(new Ag5Model());
             IDiagnostics diagnostics = device.GetDeveloperInterface().GetDiagnostics();
 
             Assert.Equal(new Dictionary<byte, string> { { 0, "applog" }, { 1, "bootlog" } }, diagnostics.LogInfo());
             Assert.Equal(new[] { "0", "INFO", "boot" }, diagnostics.LogReadAll(1).Single().Items);
+            diagnostics.LogClear(1);
+            Assert.Empty(diagnostics.LogReadAll(1));
+            Assert.Throws<DexException>(() => diagnostics.LogClear(7));
             device.Disconnect();
         }
 

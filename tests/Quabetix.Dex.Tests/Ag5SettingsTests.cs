@@ -14,9 +14,9 @@ namespace Quabetix.Dex.Tests
         private static readonly FormatStyle Decimal = new FormatStyle { Style = "decimal" };
         private static readonly FormatStyle Hex = new FormatStyle { Style = "hex" };
 
-        private static DeviceAg5 Connect()
+        private static DeviceAg5 Connect(Ag5Model model = null)
         {
-            Discovery.DeviceList = new StandInDeviceList(new Ag5Model());
+            Discovery.DeviceList = new StandInDeviceList(model ?? new Ag5Model());
             var device = new DeviceAg5();
             Assert.True(device.Connect());
             return device;
@@ -50,6 +50,20 @@ namespace Quabetix.Dex.Tests
             Assert.Throws<SettingCountException>(() => settings.SetSetting("audiometer.volume", new double[] { 1, 2 }));
             Assert.Throws<SettingFormatStyleException>(() => settings.GetSetting("audiometer.volume", new FormatStyle { Style = "octal" }));
             Assert.Equal("50", settings.GetSetting("audiometer.volume", Decimal));
+            device.Disconnect();
+        }
+
+        [Fact]
+        public void ADescriptorReadThatFailsPartWayIsReadAgainInFull()
+        {
+            var model = new Ag5Model();
+            model.Settings.Insert(1, model.Settings[0]);
+            DeviceAg5 device = Connect(model);
+            ISettings settings = device.GetSettingsInterface();
+
+            Assert.ThrowsAny<System.ArgumentException>(() => settings.GetDescriptors());
+            model.Settings.RemoveAt(1);
+            Assert.Equal(7, settings.GetDescriptors().Count);
             device.Disconnect();
         }
     }

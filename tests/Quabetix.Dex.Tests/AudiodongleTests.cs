@@ -68,26 +68,26 @@ namespace Quabetix.Dex.Tests
         }
 
         [Fact]
-        public void SettingsAreDescribedReadAndWrittenUnderLowerCaseTargets()
+        public void SettingsAreDescribedReadAndWrittenUnderTheirListedNames()
         {
             var model = new AudiodongleModel();
             DeviceAudiodongle device = Connected(model);
             ISettings settings = device.GetSettingsInterface();
             var style = new FormatStyle { Style = "default" };
 
-            Assert.Equal(new[] { "dongle.eq", "dongle.hwrev", "dongle.serial", "dongle.volume", "eu.gain", "eu.timeout" },
+            Assert.Equal(new[] { "DONGLE.eq", "DONGLE.hwrev", "DONGLE.serial", "DONGLE.volume", "EU.gain", "EU.timeout" },
                          settings.GetDescriptors().Select(d => d.name));
-            Assert.Equal(EType.INT16, settings.GetDescriptor("dongle.eq").eType);
-            Assert.Equal(4, settings.GetSettingsStartWith("dongle", style).Count);
-            Assert.Equal("AD0000001", settings.GetSetting("dongle.serial", style));
+            Assert.Equal(EType.INT16, settings.GetDescriptor("DONGLE.eq").eType);
+            Assert.Equal(4, settings.GetSettingsStartWith("DONGLE", style).Count);
+            Assert.Equal("AD0000001", settings.GetSetting("DONGLE.serial", style));
 
             // "5" goes out as UINT8 and lands in the UINT32 setting
-            settings.SetSetting("eu.timeout", "5");
-            Assert.Equal("0x00000005 ", settings.GetSetting("eu.timeout", new FormatStyle { Style = "hex" }));
-            settings.SetSetting("dongle.eq", "-3,0,3");
+            settings.SetSetting("EU.timeout", "5");
+            Assert.Equal("0x00000005 ", settings.GetSetting("EU.timeout", new FormatStyle { Style = "hex" }));
+            settings.SetSetting("DONGLE.eq", "-3,0,3");
             Assert.Equal(new double[] { -3, 0, 3 }, model.Settings.Single(s => s.Name == "eq").Values);
-            Assert.Throws<SettingOutOfRangeException>(() => settings.SetSetting("dongle.volume", "101"));
-            Assert.Throws<SettingNotFoundException>(() => settings.GetSetting("dongle.none", style));
+            Assert.Throws<SettingOutOfRangeException>(() => settings.SetSetting("DONGLE.volume", "101"));
+            Assert.Throws<SettingNotFoundException>(() => settings.GetSetting("DONGLE.none", style));
             device.Disconnect();
         }
 
@@ -98,9 +98,9 @@ namespace Quabetix.Dex.Tests
             DeviceAudiodongle device = Connected(model);
             ISettings settings = device.GetSettingsInterface();
 
-            Assert.Equal(EPermission.READ_ONLY, settings.GetDescriptor("dongle.hwrev").ePermission);
-            Assert.Equal(EPermission.READ_WRITE, settings.GetDescriptor("dongle.volume").ePermission);
-            Assert.Throws<SettingReadOnlyException>(() => settings.SetSetting("dongle.hwrev", "4"));
+            Assert.Equal(EPermission.READ_ONLY, settings.GetDescriptor("DONGLE.hwrev").ePermission);
+            Assert.Equal(EPermission.READ_WRITE, settings.GetDescriptor("DONGLE.volume").ePermission);
+            Assert.Throws<SettingReadOnlyException>(() => settings.SetSetting("DONGLE.hwrev", "4"));
             Assert.Equal(new double[] { 3 }, model.Settings.Single(s => s.Name == "hwrev").Values);
             device.Disconnect();
         }
