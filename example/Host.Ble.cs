@@ -15,19 +15,19 @@ namespace Quabetix.Dex.Example
     /// </summary>
     internal static partial class Host
     {
-        private static readonly ProtocolSys s_protocol = new ProtocolSys();
+        private static readonly ProtocolSys m_protocol = new ProtocolSys();
 
         /// <summary>
-        /// The link s_protocol runs on; null while there is none.
+        /// The link m_protocol runs on; null while there is none.
         /// </summary>
-        private static ILincolnDriver s_link;
+        private static ILincolnDriver m_link;
 
-        private static string s_port;
-        private static string s_name;
+        private static string m_port;
+        private static string m_name;
 
         private static ProtocolSys Protocol
         {
-            get { return s_link != null ? s_protocol : throw new InvalidOperationException("not connected"); }
+            get { return m_link != null ? m_protocol : throw new InvalidOperationException("not connected"); }
         }
 
         private static bool OpenBle(string kind, string[] args)
@@ -36,9 +36,9 @@ namespace Quabetix.Dex.Example
             {
                 return false;
             }
-            s_port = args.Contains("--stand-in") ? new Bled112Dongle(new Ts3Model()).PortName : Option(args, "--port");
-            s_name = Option(args, "--name");
-            return s_port != null;
+            m_port = args.Contains("--stand-in") ? new Bled112Dongle(new Ts3Model()).PortName : Option(args, "--port");
+            m_name = Option(args, "--name");
+            return m_port != null;
         }
 
         private static string Option(string[] args, string name)
@@ -49,25 +49,25 @@ namespace Quabetix.Dex.Example
 
         private static void CloseLink()
         {
-            s_link?.Close();
-            s_link?.Dispose();
-            s_link = null;
+            m_link?.Close();
+            m_link?.Dispose();
+            m_link = null;
         }
 
         [Command("scan", "", Kinds = "ts3-ble")]
         private static void Scan(string[] args)
         {
-            if (s_link != null)
+            if (m_link != null)
             {
                 throw new InvalidOperationException("connected: disconnect first");
             }
             // the advertisement LincolnBleDriver connects to
             var filter = new Dictionary<byte, byte[]> { { 0xFF, new byte[] { 0xE0, 0x01, 0x00, 0xCB } } };
-            if (s_name != null)
+            if (m_name != null)
             {
-                filter.Add(0x09, Encoding.ASCII.GetBytes(s_name));
+                filter.Add(0x09, Encoding.ASCII.GetBytes(m_name));
             }
-            var driver = new BleDriver(s_port);
+            var driver = new BleDriver(m_port);
             driver.ScanResult += (sender, address, name, values) =>
                 Console.WriteLine("found: {0} address {1}manufacturer data {2}", name, BleDriver.ByteArrayToHexString(address), BleDriver.ByteArrayToHexString(values[0xFF]));
             driver.ScanForDevices(filter, 5, 3, false);
@@ -78,19 +78,19 @@ namespace Quabetix.Dex.Example
         [Command("connect", "", Kinds = "ts3-ble")]
         private static void ConnectBle(string[] args)
         {
-            if (s_link == null)
+            if (m_link == null)
             {
-                var driver = new LincolnBleDriver(s_port, s_name, s_protocol, false);
+                var driver = new LincolnBleDriver(m_port, m_name, m_protocol, false);
                 if (driver.Open())
                 {
-                    s_link = driver;
+                    m_link = driver;
                 }
                 else
                 {
                     driver.Dispose();
                 }
             }
-            Console.WriteLine("connected: " + (s_link != null));
+            Console.WriteLine("connected: " + (m_link != null));
         }
 
         [Command("info", "", Kinds = "ts3-ble")]
@@ -99,9 +99,9 @@ namespace Quabetix.Dex.Example
             ushort[] version;
             byte[] board;
             byte mode;
-            Console.WriteLine("firmware: " + (Protocol.GenericVersionReq() && s_protocol.GenericVersionResp(out version) ? string.Join(".", version) : "no answer"));
-            Console.WriteLine("hardware: " + (s_protocol.GenericHardwareReq() && s_protocol.GenericHardwareResp(out board) ? Encoding.UTF8.GetString(board).Trim('\0') : "no answer"));
-            Console.WriteLine("mode: " + (s_protocol.GenericModeReq() && s_protocol.GenericModeResp(out mode) ? mode + (mode == 1 ? " (application)" : mode == 0 ? " (bootloader)" : "") : "no answer"));
+            Console.WriteLine("firmware: " + (Protocol.GenericVersionReq() && m_protocol.GenericVersionResp(out version) ? string.Join(".", version) : "no answer"));
+            Console.WriteLine("hardware: " + (m_protocol.GenericHardwareReq() && m_protocol.GenericHardwareResp(out board) ? Encoding.UTF8.GetString(board).Trim('\0') : "no answer"));
+            Console.WriteLine("mode: " + (m_protocol.GenericModeReq() && m_protocol.GenericModeResp(out mode) ? mode + (mode == 1 ? " (application)" : mode == 0 ? " (bootloader)" : "") : "no answer"));
         }
 
         [Command("disconnect", "", Kinds = "ts3-ble")]

@@ -13,7 +13,7 @@ namespace Quabetix.Dex.Example
     {
         private static IDeveloper Developer
         {
-            get { return s_device.GetDeveloperInterface() ?? throw new InvalidOperationException("no developer interface"); }
+            get { return m_device.GetDeveloperInterface() ?? throw new InvalidOperationException("no developer interface"); }
         }
 
         private static T Tool<T>(T tool, string name) where T : class

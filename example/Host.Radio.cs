@@ -13,22 +13,22 @@ namespace Quabetix.Dex.Example
     {
         private static T Radio<T>(Func<Whci, T> test)
         {
-            if (s_device == null)
+            if (m_device == null)
             {
                 return test(new Whci(Protocol));
             }
-            if (s_device.IsConnected())
+            if (m_device.IsConnected())
             {
                 throw new InvalidOperationException("the plug-in holds the TS3: disconnect first");
             }
-            var usb = new LincolnUsbDriver(0x0120, s_protocol);
+            var usb = new LincolnUsbDriver(0x0120, m_protocol);
             if (!usb.Open())
             {
                 throw new InvalidOperationException("no TS3 on USB");
             }
             try
             {
-                return test(new Whci(s_protocol));
+                return test(new Whci(m_protocol));
             }
             finally
             {

@@ -42,7 +42,7 @@ namespace Quabetix.Dex.Example
         [Command("rsync", "<file> [blockSize] [offset]")]
         private static void Rsync(string[] args)
         {
-            if (s_device.IsConnected())
+            if (m_device.IsConnected())
             {
                 Console.WriteLine("rsync opens its own session: disconnect first");
                 return;

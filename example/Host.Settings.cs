@@ -11,12 +11,12 @@ namespace Quabetix.Dex.Example
     {
         private static ISettings Settings
         {
-            get { return s_device.GetSettingsInterface() ?? throw new InvalidOperationException("no settings interface"); }
+            get { return m_device.GetSettingsInterface() ?? throw new InvalidOperationException("no settings interface"); }
         }
 
         private static ILocalization Localization
         {
-            get { return s_device.GetLocalizationInterface() ?? throw new InvalidOperationException("no localization interface"); }
+            get { return m_device.GetLocalizationInterface() ?? throw new InvalidOperationException("no localization interface"); }
         }
 
         [Command("descriptors", "")]

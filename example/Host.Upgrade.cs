@@ -12,7 +12,7 @@ namespace Quabetix.Dex.Example
     {
         private static IUpgrade Upgrade
         {
-            get { return s_device.GetUpgradeInterface() ?? throw new InvalidOperationException("no upgrade interface"); }
+            get { return m_device.GetUpgradeInterface() ?? throw new InvalidOperationException("no upgrade interface"); }
         }
 
         [Command("verify", "<file>")]

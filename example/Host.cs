@@ -20,7 +20,7 @@ namespace Quabetix.Dex.Example
     /// </summary>
     internal static partial class Host
     {
-        private static IDevice s_device;
+        private static IDevice m_device;
 
         private static int Main(string[] args)
         {
@@ -34,20 +34,20 @@ namespace Quabetix.Dex.Example
             {
                 Discovery.DeviceList = new StandInDeviceList(StandIn(kind));
             }
-            s_device = Plugin(kind);
-            if (s_device == null && !OpenBle(kind, args))
+            m_device = Plugin(kind);
+            if (m_device == null && !OpenBle(kind, args))
             {
                 Console.WriteLine("usage: <ag5|audiodongle|ts3|tvlea> [--stand-in] [--verbose]");
                 Console.WriteLine("   or: ts3-ble --stand-in | ts3-ble --port <serial port> [--name <device name>]");
                 return 2;
             }
-            if (s_device != null)
+            if (m_device != null)
             {
-                s_device.DisconnectedEvent += (sender, e) => Console.WriteLine("event: disconnected");
+                m_device.DisconnectedEvent += (sender, e) => Console.WriteLine("event: disconnected");
             }
 
             var commands = typeof(Host).GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
-                                       .Where(m => m.GetCustomAttribute<CommandAttribute>()?.IsFor(kind, s_device != null) == true)
+                                       .Where(m => m.GetCustomAttribute<CommandAttribute>()?.IsFor(kind, m_device != null) == true)
                                        .ToDictionary(m => m.GetCustomAttribute<CommandAttribute>().Name);
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -77,7 +77,7 @@ namespace Quabetix.Dex.Example
                     Console.WriteLine("error: {0}: {1}", e.InnerException.GetType().Name, e.InnerException.Message);
                 }
             }
-            s_device?.Disconnect();
+            m_device?.Disconnect();
             CloseLink();
             return 0;
         }
@@ -110,7 +110,7 @@ namespace Quabetix.Dex.Example
         private static void List(string[] args)
         {
             string defaultText;
-            List<string> devices = s_device.GetAvailableDevices(out defaultText);
+            List<string> devices = m_device.GetAvailableDevices(out defaultText);
             devices.ForEach(d => Console.WriteLine("device: " + d));
             Console.WriteLine("default: " + defaultText);
         }
@@ -118,23 +118,23 @@ namespace Quabetix.Dex.Example
         [Command("connect", "[match]")]
         private static void Connect(string[] args)
         {
-            Console.WriteLine("connected: " + (args.Length > 0 ? s_device.Connect(args[0]) : s_device.Connect()));
+            Console.WriteLine("connected: " + (args.Length > 0 ? m_device.Connect(args[0]) : m_device.Connect()));
         }
 
         [Command("info", "")]
         private static void Info(string[] args)
         {
-            Console.WriteLine("product: " + s_device.GetProductName());
-            Console.WriteLine("firmware: " + s_device.GetFirmwareVersion());
-            Console.WriteLine("hardware: " + s_device.GetHardwareName());
-            Console.WriteLine("mode: " + s_device.GetDeviceMode());
+            Console.WriteLine("product: " + m_device.GetProductName());
+            Console.WriteLine("firmware: " + m_device.GetFirmwareVersion());
+            Console.WriteLine("hardware: " + m_device.GetHardwareName());
+            Console.WriteLine("mode: " + m_device.GetDeviceMode());
             Console.WriteLine("protocol: " + ProtocolRevision());
-            IDeveloper developer = s_device.GetDeveloperInterface();
+            IDeveloper developer = m_device.GetDeveloperInterface();
             var interfaces = new Dictionary<string, object>
             {
-                { "upgrade", s_device.GetUpgradeInterface() },
-                { "settings", s_device.GetSettingsInterface() },
-                { "localization", s_device.GetLocalizationInterface() },
+                { "upgrade", m_device.GetUpgradeInterface() },
+                { "settings", m_device.GetSettingsInterface() },
+                { "localization", m_device.GetLocalizationInterface() },
                 { "developer", developer },
                 { "diagnostics", developer?.GetDiagnostics() },
                 { "pins", developer?.GetPins() },
@@ -150,7 +150,7 @@ namespace Quabetix.Dex.Example
 
         private static string ProtocolRevision()
         {
-            switch (s_device)
+            switch (m_device)
             {
                 case DeviceAg5 ag5: return ag5.GetProtocolRevision().ToString();
                 case DeviceAudiodongle audiodongle: return audiodongle.GetProtocolVersion().ToString();
@@ -162,15 +162,15 @@ namespace Quabetix.Dex.Example
         [Command("reset", "")]
         private static void Reset(string[] args)
         {
-            s_device.Reset();
+            m_device.Reset();
             Console.WriteLine("reset sent");
         }
 
         [Command("disconnect", "")]
         private static void Disconnect(string[] args)
         {
-            s_device.Disconnect();
-            Console.WriteLine("connected: " + s_device.IsConnected());
+            m_device.Disconnect();
+            Console.WriteLine("connected: " + m_device.IsConnected());
         }
     }
 }

@@ -8,20 +8,11 @@ namespace Quabetix.Dex.Tests
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.DeviceInterface.Monitor;
     using Quabetix.Dex.StandIns;
-    using Quabetix.Dex.UsbGenericHid;
     using Xunit;
 
     [Collection("stand-in devices")]
     public class Ag5DeveloperTests
     {
-        private static DeviceAg5 Connect(Ag5Model model)
-        {
-            Discovery.DeviceList = new StandInDeviceList(model);
-            var device = new DeviceAg5();
-            Assert.True(device.Connect());
-            return device;
-        }
-
         private static double[] Values(IMonitor monitor, string query)
         {
             return monitor.ReadValues(query).Select(attribute => attribute.value).ToArray();
@@ -30,7 +21,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void DiagnosticsListReadAndClearTheLogs()
         {
-            DeviceAg5 device = Connect(new Ag5Model());
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
             IDiagnostics diagnostics = device.GetDeveloperInterface().GetDiagnostics();
 
             Assert.Equal(new Dictionary<byte, string> { { 0, "applog" }, { 1, "bootlog" } }, diagnostics.LogInfo());
@@ -50,7 +41,7 @@ namespace Quabetix.Dex.Tests
                 model.Logs[0].Append(2, Encoding.UTF8.GetBytes(text));
             }
             model.Logs[0].Entries.Remove(1);
-            DeviceAg5 device = Connect(model);
+            DeviceAg5 device = Helpers.Connect(model);
 
             var entries = device.GetDeveloperInterface().GetDiagnostics().LogReadAll(0);
 
@@ -61,7 +52,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void PinsAreNamedSetClearedAndConfigured()
         {
-            DeviceAg5 device = Connect(new Ag5Model());
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
             IPins pins = device.GetDeveloperInterface().GetPins();
 
             Assert.Equal(2, pins.PortCount());
@@ -91,7 +82,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void APinReadsTheOutputLatchOnlyWhenPushPull()
         {
-            DeviceAg5 device = Connect(new Ag5Model());
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
             IPins pins = device.GetDeveloperInterface().GetPins();
 
             pins.ConfigureOutputOpenDrain(0, 5);
@@ -107,7 +98,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void LedsAreListedSetAndReadBack()
         {
-            DeviceAg5 device = Connect(new Ag5Model());
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
             ILeds leds = device.GetDeveloperInterface().GetLeds();
 
             Assert.Equal(4u, leds.LedCount());
@@ -127,7 +118,7 @@ namespace Quabetix.Dex.Tests
         public void IndicatorsAndEffectsStartAndStop()
         {
             var model = new Ag5Model();
-            DeviceAg5 device = Connect(model);
+            DeviceAg5 device = Helpers.Connect(model);
             IIndicators indicators = device.GetDeveloperInterface().GetIndicators();
 
             Assert.Equal(new[] { "power", "bluetooth", "battery" }, indicators.GetIndicators());
@@ -157,7 +148,7 @@ namespace Quabetix.Dex.Tests
         public void ComlogHoldsTheRequestsTheDeviceReceived()
         {
             var model = new Ag5Model();
-            DeviceAg5 device = Connect(model);
+            DeviceAg5 device = Helpers.Connect(model);
             IComlog comlog = device.GetDeveloperInterface().GetComlog();
 
             DeveloperComlogInfo channel = comlog.Info()[0];
@@ -175,7 +166,7 @@ namespace Quabetix.Dex.Tests
         public void MonitorReadsValuesFromTheDevicesState()
         {
             var model = new Ag5Model();
-            DeviceAg5 device = Connect(model);
+            DeviceAg5 device = Helpers.Connect(model);
             IMonitor monitor = device.GetDeveloperInterface().GetMonitor();
             model.Leds[1].Value = 7;
 
@@ -189,7 +180,7 @@ namespace Quabetix.Dex.Tests
         public void MonitorQueriesTakeAWildcardAndMissUnknownNames()
         {
             var model = new Ag5Model();
-            DeviceAg5 device = Connect(model);
+            DeviceAg5 device = Helpers.Connect(model);
             IMonitor monitor = device.GetDeveloperInterface().GetMonitor();
             model.Leds[3].Value = 9;
 
@@ -203,41 +194,24 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void BluetoothCommandsChangeTheDevicesState()
         {
-            DeviceAg5 device = Connect(new Ag5Model());
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
             IDeveloper developer = device.GetDeveloperInterface();
             IBluetooth bt = developer.GetBluetooth();
-            Func<double[]> state = () => Values(developer.GetMonitor(), "bluetooth.*");
-
-            bt.RadioDisable();
-            bt.RadioPairing();
-            bt.RadioConnect();
-            Assert.Equal(new double[] { 0, 0, 0, 0, 0, 0, 0 }, state());
-            bt.RadioEnable();
-            bt.RadioPairing();
-            bt.RadioConnect();
-            bt.HfpVoice();
-            bt.AudioTelecoil();
-            bt.AvrcpPausePlay();
-            bt.AvrcpNextTrack();
-            bt.AvrcpNextTrack();
-            bt.AvrcpPrevTrack();
-            Assert.Equal(new double[] { 1, 1, 1, 5, 3, 1, 1 }, state());
-            var hfp = new Action[] { bt.HfpAccept, bt.HfpReject, bt.HfpTerminate, bt.HfpTransfer, bt.HfpVoice, bt.HfpLastNumber };
-            var audio = new Action[] { bt.AudioA2dp, bt.AudioPhonecall, bt.AudioTelecoil, bt.AudioStop };
-            for (int i = 0; i < 6; i++)
+            // Each command and the state the device reports after it: enabled, connected, pairing,
+            // hfp, audio, playing, track
+            var steps = new (Action command, string state)[]
             {
-                hfp[i]();
-                audio[i % 4]();
-                Assert.Equal(new double[] { i + 1, (i + 1) % 4 }, state().Skip(3).Take(2));
+                (bt.RadioDisable, "0000000"), (bt.RadioEnable, "1000000"), (bt.RadioPairing, "1010000"), (bt.RadioConnect, "1110000"),
+                (bt.RadioDisconnect, "1010000"), (bt.RadioClearPairing, "1000000"), (bt.HfpAccept, "1001000"), (bt.HfpReject, "1002000"),
+                (bt.HfpTerminate, "1003000"), (bt.HfpTransfer, "1004000"), (bt.HfpVoice, "1005000"), (bt.HfpLastNumber, "1006000"),
+                (bt.AudioA2dp, "1006100"), (bt.AudioPhonecall, "1006200"), (bt.AudioTelecoil, "1006300"), (bt.AudioStop, "1006000"),
+                (bt.AvrcpPausePlay, "1006010"), (bt.AvrcpNextTrack, "1006011"), (bt.AvrcpPrevTrack, "1006010"), (bt.RadioReset, "1000000"),
+            };
+            foreach (var step in steps)
+            {
+                step.command();
+                Assert.Equal(step.state, string.Concat(Values(developer.GetMonitor(), "bluetooth.*")));
             }
-            bt.RadioDisconnect();
-            Assert.Equal(new double[] { 1, 0, 1 }, state().Take(3));
-            bt.RadioConnect();
-            bt.RadioClearPairing();
-            Assert.Equal(new double[] { 1, 0, 0 }, state().Take(3));
-            bt.RadioPairing();
-            bt.RadioReset();
-            Assert.Equal(new double[] { 1, 0, 0, 0, 0, 0, 1 }, state());
             device.Disconnect();
         }
 
@@ -253,7 +227,7 @@ namespace Quabetix.Dex.Tests
             {
                 Version = version.Split('.').Select(ushort.Parse).ToArray(), Mode = mode, ProtocolRevision = revision,
             };
-            DeviceAg5 device = Connect(model);
+            DeviceAg5 device = Helpers.Connect(model);
             IDeveloper developer = device.GetDeveloperInterface();
 
             var offered = new Dictionary<string, object>

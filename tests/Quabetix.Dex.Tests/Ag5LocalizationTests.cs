@@ -2,12 +2,10 @@ namespace Quabetix.Dex.Tests
 {
     using System.Collections.Generic;
     using System.Text;
-    using System.Threading;
     using Quabetix.Dex.Ag5.Plugin;
     using Quabetix.Dex.Ag5ProtocolUsb;
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.StandIns;
-    using Quabetix.Dex.UsbGenericHid;
     using Quabetix.Dex.Utilities;
     using Xunit;
 
@@ -37,33 +35,17 @@ namespace Quabetix.Dex.Tests
             return pack.ToBytes();
         }
 
-        private static DeviceInterfaceLocalizationStatusArgs Write(ILocalization localization, byte[] pack)
-        {
-            DeviceInterfaceLocalizationStatusArgs status = null;
-            var done = new ManualResetEventSlim();
-            localization.WriteStatus += (sender, e) =>
-            {
-                status = e;
-                done.Set();
-            };
-            Assert.True(localization.WriteLanguageFile(pack));
-            Assert.True(done.Wait(20000));
-            return status;
-        }
-
         [Fact]
         public void AWrittenPackIsListedAndSelectable()
         {
-            Discovery.DeviceList = new StandInDeviceList(new Ag5Model());
-            var device = new DeviceAg5();
-            Assert.True(device.Connect());
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
             ILocalization localization = device.GetLocalizationInterface();
             byte[] pack = Pack("English", "Deutsch");
             var progress = new List<double>();
             localization.WriteProgress += (sender, percent) => progress.Add(percent);
 
             Assert.Equal(new[] { "English", "Deutsch" }, localization.VerifyLanguageFile(pack));
-            Assert.True(Write(localization, pack).Success);
+            Assert.True(Helpers.Write(localization, pack).Success);
             Assert.Contains(50.0, progress);
             Assert.Equal(new[] { "English", "Deutsch" }, localization.GetLanguages());
             Assert.True(localization.SelectLanguage(1));
@@ -76,11 +58,9 @@ namespace Quabetix.Dex.Tests
         {
             var model = new Ag5Model();
             model.Files.RemoveAll(f => f.Name == "sampleplayer");
-            Discovery.DeviceList = new StandInDeviceList(model);
-            var device = new DeviceAg5();
-            Assert.True(device.Connect());
+            DeviceAg5 device = Helpers.Connect(model);
 
-            DeviceInterfaceLocalizationStatusArgs status = Write(device.GetLocalizationInterface(), Pack("English"));
+            DeviceInterfaceLocalizationStatusArgs status = Helpers.Write(device.GetLocalizationInterface(), Pack("English"));
 
             Assert.False(status.Success);
             Assert.Equal(DeviceInterfaceLocalizationStatusArgs.EWriteStatus.PROGRAMMING_FAILED, status.Status);

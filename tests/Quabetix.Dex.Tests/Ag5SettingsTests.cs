@@ -5,7 +5,6 @@ namespace Quabetix.Dex.Tests
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.DeviceInterface.Settings;
     using Quabetix.Dex.StandIns;
-    using Quabetix.Dex.UsbGenericHid;
     using Xunit;
 
     [Collection("stand-in devices")]
@@ -14,18 +13,10 @@ namespace Quabetix.Dex.Tests
         private static readonly FormatStyle Decimal = new FormatStyle { Style = "decimal" };
         private static readonly FormatStyle Hex = new FormatStyle { Style = "hex" };
 
-        private static DeviceAg5 Connect(Ag5Model model = null)
-        {
-            Discovery.DeviceList = new StandInDeviceList(model ?? new Ag5Model());
-            var device = new DeviceAg5();
-            Assert.True(device.Connect());
-            return device;
-        }
-
         [Fact]
         public void SetThenGetReturnsTheNewValueInDecimalAndHex()
         {
-            DeviceAg5 device = Connect();
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
             ISettings settings = device.GetSettingsInterface();
 
             Assert.Contains("pluginPro.timeout", settings.GetDescriptors().Select(d => d.name));
@@ -41,7 +32,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void SetAndGetFailWithTheDevicesStatus()
         {
-            DeviceAg5 device = Connect();
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
             ISettings settings = device.GetSettingsInterface();
 
             Assert.Throws<SettingOutOfRangeException>(() => settings.SetSetting("audiometer.volume", 101));
@@ -58,7 +49,7 @@ namespace Quabetix.Dex.Tests
         {
             var model = new Ag5Model();
             model.Settings.Insert(1, model.Settings[0]);
-            DeviceAg5 device = Connect(model);
+            DeviceAg5 device = Helpers.Connect(model);
             ISettings settings = device.GetSettingsInterface();
 
             Assert.ThrowsAny<System.ArgumentException>(() => settings.GetDescriptors());

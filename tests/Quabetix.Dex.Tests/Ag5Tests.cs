@@ -40,9 +40,7 @@ namespace Quabetix.Dex.Tests
         public void ConnectsAndIdentifiesFromTheDevicesState()
         {
             var model = new Ag5Model { Version = new ushort[] { 2, 7, 9 }, Board = "ag5-hw3", ProtocolRevision = 4 };
-            Discovery.DeviceList = new StandInDeviceList(model);
-            var device = new DeviceAg5();
-            Assert.True(device.Connect());
+            DeviceAg5 device = Helpers.Connect(model);
             Assert.Equal("2.7.9", device.GetFirmwareVersion().ToString());
             Assert.Equal("ag5-hw3", device.GetHardwareName());
             Assert.Equal("APPLICATION", device.GetDeviceMode());

@@ -27,18 +27,13 @@ namespace Quabetix.Dex.Tests
 
         private const ushort WritePage = 4628, EraseSector = 4624, Upgrade = 4632, RecipeData = 5912;
 
-        private readonly List<DeviceInterfaceUpgradeStatusArgs> m_statuses = new List<DeviceInterfaceUpgradeStatusArgs>();
-        private readonly ManualResetEventSlim m_finished = new ManualResetEventSlim();
-
         /// <summary>
         /// An image of five sectors' worth of firmware (version 1.2.3) for the board given.
         /// </summary>
         private static byte[] AppImage(string board)
         {
-            var name = new Typestream();
-            name.Add(Encoding.UTF8.GetBytes(board), 32);
             byte[] data = Enumerable.Range(0, 18000).Select(i => (byte)(i * 7 + i / 251)).ToArray();
-            return DexImageTests.Image(DexImageTests.Block(DexImage.EBlockId.HeaderTypeBoard, name), DexImageTests.Firmware("app", 0x8000, data));
+            return Helpers.BoardImage(board, Helpers.Firmware("app", 0x8000, data));
         }
 
         private static ushort Id(byte[] frame)
@@ -46,36 +41,18 @@ namespace Quabetix.Dex.Tests
             return (ushort)(frame[2] | (frame[3] << 8));
         }
 
-        private IUpgrade Connect(Ag5Model model, DeviceAg5 device)
-        {
-            Discovery.DeviceList = new StandInDeviceList(model);
-            Assert.True(device.Connect());
-            IUpgrade upgrade = device.GetUpgradeInterface();
-            upgrade.UpgradeStatus += (sender, e) =>
-            {
-                m_statuses.Add(e);
-                if (e.Finished)
-                {
-                    m_finished.Set();
-                }
-            };
-            return upgrade;
-        }
-
         [Fact]
         public void UpgradeWritesTheImageAndRebootsIntoItAndASecondPassWritesNoPage()
         {
             var model = new Ag5Model();
-            var device = new DeviceAg5();
-            IUpgrade upgrade = Connect(model, device);
+            DeviceAg5 device = Helpers.Connect(model);
+            IUpgrade upgrade = device.GetUpgradeInterface();
             double progress = 0;
             upgrade.UpgradeProgress += (sender, percent) => progress = percent;
             byte[] image = AppImage("ag5-hw7");
 
-            Assert.True(upgrade.Upgrade(image));
+            Assert.Equal(EUpgradeStatus.SUCCESS, Helpers.Upgrade(upgrade, image).Status);
 
-            Assert.True(m_finished.Wait(TimeSpan.FromSeconds(90)));
-            Assert.Equal(EUpgradeStatus.SUCCESS, m_statuses.Last().Status);
             Assert.Equal(100, progress);
             Assert.Equal(image, model.Flash.Take(image.Length));
             Assert.Equal("1.2.3", device.GetFirmwareVersion().ToString());
@@ -91,8 +68,10 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void AnImageForAnotherBoardOrABrokenOneIsRefused()
         {
-            var device = new DeviceAg5();
-            IUpgrade upgrade = Connect(new Ag5Model(), device);
+            DeviceAg5 device = Helpers.Connect(new Ag5Model());
+            IUpgrade upgrade = device.GetUpgradeInterface();
+            var statuses = new List<DeviceInterfaceUpgradeStatusArgs>();
+            upgrade.UpgradeStatus += (sender, e) => statuses.Add(e);
             byte[] broken = AppImage("ag5-hw7");
             broken[100] ^= 1;
 
@@ -100,8 +79,8 @@ namespace Quabetix.Dex.Tests
             Assert.False(upgrade.Upgrade(broken));
 
             Assert.Equal(new[] { "Firmware image for 'ag5-hw3' is not compatible with attached board 'ag5-hw7'", "Firmware image not verified successfully by device" },
-                         m_statuses.Select(s => s.Message));
-            Assert.All(m_statuses, s => Assert.Equal(EUpgradeStatus.FAILED, s.Status));
+                         statuses.Select(s => s.Message));
+            Assert.All(statuses, s => Assert.Equal(EUpgradeStatus.FAILED, s.Status));
             device.Disconnect();
         }
 
@@ -109,8 +88,8 @@ namespace Quabetix.Dex.Tests
         public void CancelStopsTheWritingAndTheDevicesDownload()
         {
             var model = new Ag5Model();
-            var device = new DeviceAg5();
-            IUpgrade upgrade = Connect(model, device);
+            DeviceAg5 device = Helpers.Connect(model);
+            IUpgrade upgrade = device.GetUpgradeInterface();
             bool cancelled = false;
             // Cancelled once the first sector is written
             upgrade.UpgradeProgress += (sender, percent) =>
@@ -121,11 +100,10 @@ namespace Quabetix.Dex.Tests
                 }
             };
 
-            Assert.True(upgrade.Upgrade(AppImage("ag5-hw7")));
+            DeviceInterfaceUpgradeStatusArgs final = Helpers.Upgrade(upgrade, AppImage("ag5-hw7"));
 
-            Assert.True(m_finished.Wait(TimeSpan.FromSeconds(30)));
-            Assert.Equal("Upgrade was cancelled", m_statuses.Last().Message);
-            Assert.Equal(EUpgradeStatus.FAILED, m_statuses.Last().Status);
+            Assert.Equal("Upgrade was cancelled", final.Message);
+            Assert.Equal(EUpgradeStatus.FAILED, final.Status);
             // FWU CANCEL puts the device's state from TRANSFER back to NA
             Assert.True(SpinWait.SpinUntil(() => model.FwuState == 0, 5000));
             Assert.True(model.Flash.Skip((int)Ag5Model.SectorSize).All(b => b == 0xFF));
@@ -137,8 +115,8 @@ namespace Quabetix.Dex.Tests
         public void UpgradeInfoComesFromTheDevice()
         {
             var model = new Ag5Model { BootloaderVersion = new ushort[] { 3, 1, 7 }, SigningType = 2, FwuState = 3 };
-            var device = new DeviceAg5();
-            IUpgrade upgrade = Connect(model, device);
+            DeviceAg5 device = Helpers.Connect(model);
+            IUpgrade upgrade = device.GetUpgradeInterface();
 
             Assert.False(upgrade.UpgradeAvailable());
             model.FwuState = 4;

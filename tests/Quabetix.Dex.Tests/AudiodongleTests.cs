@@ -6,7 +6,6 @@ namespace Quabetix.Dex.Tests
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.DeviceInterface.Settings;
     using Quabetix.Dex.StandIns;
-    using Quabetix.Dex.UsbGenericHid;
     using Xunit;
 
     [Collection("stand-in devices")]
@@ -29,19 +28,11 @@ namespace Quabetix.Dex.Tests
             }
         }
 
-        internal static DeviceAudiodongle Connected(AudiodongleModel model)
-        {
-            Discovery.DeviceList = new StandInDeviceList(model);
-            var device = new DeviceAudiodongle();
-            Assert.True(device.Connect());
-            return device;
-        }
-
         [Fact]
         public void ConnectsAndIdentifiesFromTheDevicesState()
         {
             var model = new AudiodongleModel { Version = new ushort[] { 3, 1, 4 }, Board = "ad-hw9", ProtocolVersion = 7 };
-            DeviceAudiodongle device = Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
             Assert.Equal("3.1.4", device.GetFirmwareVersion().ToString());
             Assert.Equal("ad-hw9", device.GetHardwareName());
             Assert.Equal("APPLICATION", device.GetDeviceMode());
@@ -54,7 +45,7 @@ namespace Quabetix.Dex.Tests
         public void ResetRebootsTheDeviceAndTheLinkKeepsWorking()
         {
             var model = new AudiodongleModel();
-            DeviceAudiodongle device = Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
             var detached = new ManualResetEventSlim();
             device.DisconnectedEvent += (sender, e) => detached.Set();
 
@@ -71,7 +62,7 @@ namespace Quabetix.Dex.Tests
         public void SettingsAreDescribedReadAndWrittenUnderTheirListedNames()
         {
             var model = new AudiodongleModel();
-            DeviceAudiodongle device = Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
             ISettings settings = device.GetSettingsInterface();
             var style = new FormatStyle { Style = "default" };
 
@@ -95,7 +86,7 @@ namespace Quabetix.Dex.Tests
         public void AReadOnlySettingIsDescribedAndRefusedAsReadOnly()
         {
             var model = new AudiodongleModel();
-            DeviceAudiodongle device = Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
             ISettings settings = device.GetSettingsInterface();
 
             Assert.Equal(EPermission.READ_ONLY, settings.GetDescriptor("DONGLE.hwrev").ePermission);
@@ -108,7 +99,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void SettingsAndDeveloperToolsExistOnlyInApplicationMode()
         {
-            DeviceAudiodongle device = Connected(new AudiodongleModel { Mode = 0 });
+            DeviceAudiodongle device = Helpers.Connect(new AudiodongleModel { Mode = 0 });
             Assert.Equal("BOOTLOADER", device.GetDeviceMode());
             Assert.Null(device.GetSettingsInterface());
             Assert.Null(device.GetDeveloperInterface().GetLeds());
@@ -119,7 +110,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void LogsAreListedAndReadAndAnEmptyLogHasNoEntries()
         {
-            DeviceAudiodongle device = Connected(new AudiodongleModel());
+            DeviceAudiodongle device = Helpers.Connect(new AudiodongleModel());
             IDiagnostics diagnostics = device.GetDeveloperInterface().GetDiagnostics();
 
             Assert.Equal(new[] { "system", "radio" }, diagnostics.LogInfo().Values);
@@ -133,7 +124,7 @@ namespace Quabetix.Dex.Tests
         public void LedsAreDescribedSetAndRead()
         {
             var model = new AudiodongleModel();
-            DeviceAudiodongle device = Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
             ILeds leds = device.GetDeveloperInterface().GetLeds();
 
             DeveloperLedEntry link = leds.Info()[1];
@@ -151,7 +142,7 @@ namespace Quabetix.Dex.Tests
         public void AnAnswerWithABadCrcIsNotTaken()
         {
             var model = new CorruptingModel();
-            DeviceAudiodongle device = Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
             ILeds leds = device.GetDeveloperInterface().GetLeds();
 
             model.Corrupt = true;

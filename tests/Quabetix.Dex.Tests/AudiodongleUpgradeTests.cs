@@ -2,12 +2,9 @@ namespace Quabetix.Dex.Tests
 {
     using System;
     using System.Linq;
-    using System.Text;
-    using System.Threading;
     using Quabetix.Dex.Audiodongle.Plugin;
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.StandIns;
-    using Quabetix.Dex.Utilities;
     using Xunit;
 
     [Collection("stand-in devices")]
@@ -38,48 +35,21 @@ namespace Quabetix.Dex.Tests
         private static readonly byte[] App = Enumerable.Range(0, 3000).Select(i => (byte)(i * 7)).ToArray();
         private static readonly byte[] Radio = Enumerable.Range(0, 700).Select(i => (byte)(i * 13)).ToArray();
 
-        private static byte[] Board(string board)
-        {
-            var body = new Typestream();
-            body.Add(Encoding.UTF8.GetBytes(board), 32);
-            return DexImageTests.Block(DexImage.EBlockId.HeaderTypeBoard, body);
-        }
-
         private static byte[] Image(string board)
         {
-            return DexImageTests.Image(Board(board), DexImageTests.Firmware("app", 0x10000, App), DexImageTests.Firmware("radio", 0x40000, Radio));
-        }
-
-        /// <summary>
-        /// Runs one upgrade and gives its final status.
-        /// </summary>
-        private static DeviceInterfaceUpgradeStatusArgs Upgrade(DeviceAudiodongle device, byte[] image)
-        {
-            DeviceInterfaceUpgradeStatusArgs final = null;
-            var done = new ManualResetEventSlim();
-            device.GetUpgradeInterface().UpgradeStatus += (sender, e) =>
-            {
-                if (e.Finished)
-                {
-                    final = e;
-                    done.Set();
-                }
-            };
-            Assert.True(device.GetUpgradeInterface().Upgrade(image));
-            Assert.True(done.Wait(20000));
-            return final;
+            return Helpers.BoardImage(board, Helpers.Firmware("app", 0x10000, App), Helpers.Firmware("radio", 0x40000, Radio));
         }
 
         [Fact]
         public void AnUpgradeLeavesTheBlocksAndTheManifestInFlashAndEndsDone()
         {
             var model = new AudiodongleModel();
-            DeviceAudiodongle device = AudiodongleTests.Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
             Assert.Equal(new Version(1, 1, 0), device.GetUpgradeInterface().GetMinimalFirmwareVersion());
             Assert.Equal("release", device.GetUpgradeInterface().GetSigningType());
             byte[] image = Image(model.Board);
 
-            DeviceInterfaceUpgradeStatusArgs status = Upgrade(device, image);
+            DeviceInterfaceUpgradeStatusArgs status = Helpers.Upgrade(device.GetUpgradeInterface(), image);
 
             Assert.Equal(EUpgradeStatus.SUCCESS, status.Status);
             Assert.Equal(0, model.Mode);
@@ -94,13 +64,13 @@ namespace Quabetix.Dex.Tests
         public void AnUnansweredResetAndAnImageForAnotherBoardEndInErrorWithoutAWrite()
         {
             var model = new SilentResetModel();
-            DeviceAudiodongle device = AudiodongleTests.Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
 
-            DeviceInterfaceUpgradeStatusArgs status = Upgrade(device, Image(model.Board));
+            DeviceInterfaceUpgradeStatusArgs status = Helpers.Upgrade(device.GetUpgradeInterface(), Image(model.Board));
             Assert.Equal(EUpgradeStatus.FAILED, status.Status);
             Assert.Equal("GenericResetResp", status.Message);
 
-            status = Upgrade(device, Image("audiodongle-hw2"));
+            status = Helpers.Upgrade(device.GetUpgradeInterface(), Image("audiodongle-hw2"));
             Assert.Equal(EUpgradeStatus.FAILED, status.Status);
             Assert.Equal("Firmware image hardware does not match attached device", status.Message);
             Assert.DoesNotContain(model.Requests, frame => frame[3] == 0x12);
@@ -112,9 +82,9 @@ namespace Quabetix.Dex.Tests
         {
             var model = new StuckFlashModel();
             Array.Clear(model.Flash);
-            DeviceAudiodongle device = AudiodongleTests.Connected(model);
+            DeviceAudiodongle device = Helpers.Connect(model);
 
-            DeviceInterfaceUpgradeStatusArgs status = Upgrade(device, Image(model.Board));
+            DeviceInterfaceUpgradeStatusArgs status = Helpers.Upgrade(device.GetUpgradeInterface(), Image(model.Board));
 
             Assert.Equal(EUpgradeStatus.FAILED, status.Status);
             Assert.Equal("EFwuValidateStatus", status.Message);

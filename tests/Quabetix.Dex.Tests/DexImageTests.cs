@@ -8,53 +8,15 @@ namespace Quabetix.Dex.Tests
 
     public class DexImageTests
     {
-        internal static byte[] Block(DexImage.EBlockId eBlockId, Typestream body)
-        {
-            byte[] bytes = body.ToBytes();
-            var block = new Typestream();
-            block.Add((ushort)eBlockId);
-            block.Add((uint)(6 + bytes.Length));
-            block.Add(bytes);
-            return block.ToBytes();
-        }
-
-        internal static byte[] Firmware(string name, uint address, byte[] data)
-        {
-            var body = new Typestream();
-            body.Add(Encoding.UTF8.GetBytes("main"), 32);
-            body.Add(Encoding.UTF8.GetBytes(name), 32);
-            body.Add(address);
-            body.Add((uint)data.Length);
-            body.Add(new ushort[] { 1, 2, 3 });
-            body.Add(data);
-            return Block(DexImage.EBlockId.HeaderTypeFirmware, body);
-        }
-
-        internal static byte[] Image(params byte[][] blocks)
-        {
-            var image = new Typestream();
-            image.Add((ushort)DexImage.EBlockId.HeaderTypeMagic);
-            image.Add((uint)(6 + blocks.Sum(b => b.Length) + 4));
-            foreach (byte[] block in blocks)
-            {
-                image.Add(block);
-            }
-            byte[] bytes = image.ToBytes();
-            image.Add(Crc32.Compute(bytes, 0, bytes.Length, 0xFFFFFFFF));
-            return image.ToBytes();
-        }
-
         [Fact]
         public void ReadsBoardFirmwareAndSignatureAndRejectsABrokenImage()
         {
-            var board = new Typestream();
-            board.Add(Encoding.UTF8.GetBytes("ag5-hw7"), 32);
             var signature = new Typestream();
             signature.Add(Enumerable.Repeat((byte)0xAB, 128).ToArray());
-            byte[] image = Image(Block(DexImage.EBlockId.HeaderTypeBoard, board),
-                                 Firmware("boot", 0x1000, new byte[] { 1, 2, 3 }),
-                                 Firmware("app", 0x8000, new byte[] { 4, 5 }),
-                                 Block(DexImage.EBlockId.HeaderTypeRsa1024, signature));
+            byte[] image = Helpers.BoardImage("ag5-hw7",
+                                              Helpers.Firmware("boot", 0x1000, new byte[] { 1, 2, 3 }),
+                                              Helpers.Firmware("app", 0x8000, new byte[] { 4, 5 }),
+                                              Helpers.Block(DexImage.EBlockId.HeaderTypeRsa1024, signature));
             var dexImage = new DexImage(image);
 
             Assert.True(dexImage.VerifyImage());

@@ -11,19 +11,11 @@ namespace Quabetix.Dex.Tests
     [Collection("stand-in devices")]
     public class Ts3Tests
     {
-        internal static DeviceTs3 Connected(Ts3Model model)
-        {
-            Discovery.DeviceList = new StandInDeviceList(model);
-            var device = new DeviceTs3();
-            Assert.True(device.Connect());
-            return device;
-        }
-
         [Fact]
         public void ConnectsAndIdentifiesFromTheDevicesState()
         {
             var model = new Ts3Model { Version = new ushort[] { 4, 0, 12 }, Board = "ts3-hw2" };
-            DeviceTs3 device = Connected(model);
+            DeviceTs3 device = Helpers.Connect(model);
             Assert.Equal("TS3", device.GetProductName());
             Assert.Equal("4.0.12", device.GetFirmwareVersion().ToString());
             Assert.Equal("ts3-hw2", device.GetHardwareName());
@@ -38,7 +30,7 @@ namespace Quabetix.Dex.Tests
         public void GivesTheModeStringOfEachModeByte()
         {
             var model = new Ts3Model();
-            DeviceTs3 device = Connected(model);
+            DeviceTs3 device = Helpers.Connect(model);
             foreach (var mode in new[] { (0, "BOOTLOADER"), (1, "APPLICATION"), (7, "UNDEFINED") })
             {
                 model.Mode = (byte)mode.Item1;
@@ -68,7 +60,7 @@ namespace Quabetix.Dex.Tests
         {
             var model = new Ts3Model();
             model.Logs[1].Entries.Add((1, "overheat"));
-            DeviceTs3 device = Connected(model);
+            DeviceTs3 device = Helpers.Connect(model);
             IDiagnostics diagnostics = device.GetDeveloperInterface().GetDiagnostics();
 
             Assert.Equal(new[] { "upgrade", "system" }, diagnostics.LogInfo().Values);
@@ -82,7 +74,7 @@ namespace Quabetix.Dex.Tests
         public void SetsClearsAndConfiguresPins()
         {
             var model = new Ts3Model();
-            DeviceTs3 device = Connected(model);
+            DeviceTs3 device = Helpers.Connect(model);
             IPins pins = device.GetDeveloperInterface().GetPins();
 
             Assert.Equal((byte)2, pins.PortCount());
@@ -112,7 +104,7 @@ namespace Quabetix.Dex.Tests
             port.Configuration[0] = 3;
             port.Configuration[1] = 3;
             port.Configuration[3] = 4;
-            DeviceTs3 device = Connected(model);
+            DeviceTs3 device = Helpers.Connect(model);
 
             var state = device.GetDeveloperInterface().GetPins().PortState(1);
 
@@ -123,7 +115,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void APortStateWithAnErrorStatusThrows()
         {
-            DeviceTs3 device = Connected(new Ts3Model());
+            DeviceTs3 device = Helpers.Connect(new Ts3Model());
             Assert.Throws<DexException>(() => device.GetDeveloperInterface().GetPins().PortState(2));
             device.Disconnect();
         }

@@ -1,12 +1,9 @@
 namespace Quabetix.Dex.Tests
 {
     using System.Linq;
-    using System.Text;
-    using System.Threading;
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.StandIns;
     using Quabetix.Dex.Ts3.Plugin;
-    using Quabetix.Dex.Utilities;
     using Xunit;
 
     [Collection("stand-in devices")]
@@ -25,42 +22,18 @@ namespace Quabetix.Dex.Tests
 
         private static byte[] Ts3Image(string board, int size)
         {
-            var name = new Typestream();
-            name.Add(Encoding.UTF8.GetBytes(board), 32);
             byte[] data = Enumerable.Range(0, size).Select(i => (byte)(i * 7)).ToArray();
-            return DexImageTests.Image(DexImageTests.Block(DexImage.EBlockId.HeaderTypeBoard, name),
-                                       DexImageTests.Firmware("app", 0, data));
-        }
-
-        /// <summary>
-        /// Upgrades the connected device and returns the final status event.
-        /// </summary>
-        private static DeviceInterfaceUpgradeStatusArgs Upgrade(DeviceTs3 device, byte[] image)
-        {
-            DeviceInterfaceUpgradeStatusArgs final = null;
-            var done = new ManualResetEventSlim();
-            IUpgrade upgrade = device.GetUpgradeInterface();
-            upgrade.UpgradeStatus += (sender, e) =>
-            {
-                if (e.Finished)
-                {
-                    final = e;
-                    done.Set();
-                }
-            };
-            Assert.True(upgrade.Upgrade(image));
-            Assert.True(done.Wait(60000));
-            return final;
+            return Helpers.BoardImage(board, Helpers.Firmware("app", 0, data));
         }
 
         [Fact]
         public void UpgradeWritesTheImageAndTheDeviceRunsItsVersion()
         {
             var model = new Ts3Model();
-            DeviceTs3 device = Ts3Tests.Connected(model);
+            DeviceTs3 device = Helpers.Connect(model);
             byte[] image = Ts3Image("ts3-hw4", 70000);
 
-            DeviceInterfaceUpgradeStatusArgs final = Upgrade(device, image);
+            DeviceInterfaceUpgradeStatusArgs final = Helpers.Upgrade(device.GetUpgradeInterface(), image);
 
             Assert.Equal(EUpgradeStatus.SUCCESS, final.Status);
             Assert.Equal(image, model.Flash.Take(image.Length));
@@ -73,7 +46,7 @@ namespace Quabetix.Dex.Tests
         public void AnImageForAnotherBoardIsRefused()
         {
             var model = new Ts3Model();
-            DeviceTs3 device = Ts3Tests.Connected(model);
+            DeviceTs3 device = Helpers.Connect(model);
             byte[] image = Ts3Image("ag5-hw7", 1000);
 
             Assert.False(device.GetUpgradeInterface().VerifyImage(image));
@@ -86,11 +59,11 @@ namespace Quabetix.Dex.Tests
         public void ADeviceRefusingToApplyTheImageEndsInFailed()
         {
             var model = new Ts3Model();
-            DeviceTs3 device = Ts3Tests.Connected(model);
+            DeviceTs3 device = Helpers.Connect(model);
             byte[] image = Ts3Image("ts3-hw4", 1000);
             image[image.Length - 1] ^= 1;
 
-            Assert.Equal(EUpgradeStatus.FAILED, Upgrade(device, image).Status);
+            Assert.Equal(EUpgradeStatus.FAILED, Helpers.Upgrade(device.GetUpgradeInterface(), image).Status);
             Assert.Equal("3.2.1", device.GetFirmwareVersion().ToString());
             device.Disconnect();
         }
@@ -98,8 +71,8 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void AShortAnswerDuringTheUpgradeEndsInFailed()
         {
-            DeviceTs3 device = Ts3Tests.Connected(new ShortStatusModel());
-            Assert.Equal(EUpgradeStatus.FAILED, Upgrade(device, Ts3Image("ts3-hw4", 1000)).Status);
+            DeviceTs3 device = Helpers.Connect(new ShortStatusModel());
+            Assert.Equal(EUpgradeStatus.FAILED, Helpers.Upgrade(device.GetUpgradeInterface(), Ts3Image("ts3-hw4", 1000)).Status);
             device.Disconnect();
         }
     }

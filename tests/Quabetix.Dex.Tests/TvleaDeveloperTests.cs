@@ -13,7 +13,7 @@ namespace Quabetix.Dex.Tests
         public void ReadsAndClearsALog()
         {
             var model = new TvleaModel();
-            DeviceTvlea device = TvleaTests.Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             IDiagnostics diagnostics = device.GetDeveloperInterface().GetDiagnostics();
 
             Assert.Equal(new[] { "events", "errors" }, diagnostics.LogInfo().Values);
@@ -31,7 +31,7 @@ namespace Quabetix.Dex.Tests
         public void ReadsAndSetsLeds()
         {
             var model = new TvleaModel();
-            DeviceTvlea device = TvleaTests.Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             ILeds leds = device.GetDeveloperInterface().GetLeds();
 
             Assert.Equal(3u, leds.LedCount());
@@ -50,7 +50,7 @@ namespace Quabetix.Dex.Tests
         public void ComlogReadsTheRequestsTheDeviceSawOnce()
         {
             var model = new TvleaModel();
-            DeviceTvlea device = TvleaTests.Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             IComlog comlog = device.GetDeveloperInterface().GetComlog();
 
             DeveloperComlogInfo channel = comlog.Info()[0];
@@ -72,7 +72,7 @@ namespace Quabetix.Dex.Tests
         public void PinsShowAndChangeThePortState()
         {
             var model = new TvleaModel();
-            DeviceTvlea device = TvleaTests.Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             IPins pins = device.GetDeveloperInterface().GetPins();
 
             Assert.Equal(2, pins.PortCount());
@@ -101,7 +101,7 @@ namespace Quabetix.Dex.Tests
         public void MonitorListsGroupsAndReadsValues()
         {
             var model = new TvleaModel();
-            DeviceTvlea device = TvleaTests.Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             IMonitor monitor = device.GetDeveloperInterface().GetMonitor();
 
             Assert.Equal(new[] { "power", "left", "right" }, monitor.Groups().Select(g => g.name));
@@ -119,7 +119,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void ToolsAreOfferedByModeAndProtocol()
         {
-            DeviceTvlea device = TvleaTests.Connect(new TvleaModel { Mode = 0, ProtocolVersion = 4 });
+            DeviceTvlea device = Helpers.Connect(new TvleaModel { Mode = 0, ProtocolVersion = 4 });
             IDeveloper developer = device.GetDeveloperInterface();
             Assert.NotNull(developer.GetDiagnostics());
             Assert.NotNull(developer.GetPins());
@@ -128,7 +128,7 @@ namespace Quabetix.Dex.Tests
             Assert.Null(developer.GetComlog());
             device.Disconnect();
 
-            device = TvleaTests.Connect(new TvleaModel { Mode = 1, ProtocolVersion = 3 });
+            device = Helpers.Connect(new TvleaModel { Mode = 1, ProtocolVersion = 3 });
             developer = device.GetDeveloperInterface();
             Assert.Null(developer.GetDiagnostics());
             Assert.NotNull(developer.GetLeds());

@@ -25,19 +25,11 @@ namespace Quabetix.Dex.Tests
             }
         }
 
-        internal static DeviceTvlea Connect(TvleaModel model)
-        {
-            Discovery.DeviceList = new StandInDeviceList(model);
-            var device = new DeviceTvlea();
-            Assert.True(device.Connect());
-            return device;
-        }
-
         [Fact]
         public void ConnectsAndIdentifiesFromTheDevicesState()
         {
             var model = new TvleaModel { Application = new ushort[] { 3, 1, 7 }, Board = "tvlea-hw2", ProtocolVersion = 4, Signing = 2 };
-            DeviceTvlea device = Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             Assert.Equal("TVLEA", device.GetProductName());
             Assert.Equal("3.1.7", device.GetFirmwareVersion().ToString());
             Assert.Equal("tvlea-hw2", device.GetHardwareName());
@@ -51,7 +43,7 @@ namespace Quabetix.Dex.Tests
         public void ResetRebootsTheDevice()
         {
             var model = new TvleaModel();
-            DeviceTvlea device = Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             var detached = new ManualResetEventSlim();
             device.DisconnectedEvent += (sender, e) => detached.Set();
 
@@ -67,7 +59,7 @@ namespace Quabetix.Dex.Tests
         public void ListsReadsAndWritesSettings()
         {
             var model = new TvleaModel();
-            DeviceTvlea device = Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             ISettings settings = device.GetSettingsInterface();
             var hex = new FormatStyle { Style = "hex" };
 
@@ -86,12 +78,12 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void SettingsInBootloaderModeOnlyFromProtocol4()
         {
-            DeviceTvlea device = Connect(new TvleaModel { Mode = 0, ProtocolVersion = 3 });
+            DeviceTvlea device = Helpers.Connect(new TvleaModel { Mode = 0, ProtocolVersion = 3 });
             Assert.Equal("BOOTLOADER", device.GetDeviceMode());
             Assert.Null(device.GetSettingsInterface());
             device.Disconnect();
 
-            device = Connect(new TvleaModel { Mode = 0, ProtocolVersion = 4 });
+            device = Helpers.Connect(new TvleaModel { Mode = 0, ProtocolVersion = 4 });
             Assert.NotNull(device.GetSettingsInterface());
             device.Disconnect();
         }
@@ -99,7 +91,7 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void ASetTheDeviceRefusesRaisesTheMatchingException()
         {
-            DeviceTvlea device = Connect(new TvleaModel());
+            DeviceTvlea device = Helpers.Connect(new TvleaModel());
             ISettings settings = device.GetSettingsInterface();
             Assert.Throws<SettingNotFoundException>(() => settings.SetSetting("video.volume", 1));
             Assert.Throws<SettingNotFoundException>(() => settings.SetSetting("audio.loudness", 1));

@@ -1,8 +1,6 @@
 namespace Quabetix.Dex.Tests
 {
-    using System.Collections.Concurrent;
     using System.Linq;
-    using System.Text;
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.StandIns;
     using Quabetix.Dex.Tvlea.Plugin;
@@ -18,50 +16,28 @@ namespace Quabetix.Dex.Tests
         /// </summary>
         private static byte[] Image(string board, bool signed = true)
         {
-            var name = new Typestream();
-            name.Add(Encoding.UTF8.GetBytes(board), 32);
             var signature = new Typestream();
             signature.Add(Enumerable.Range(0, 128).Select(i => (byte)i).ToArray());
             var blocks = new[]
             {
-                DexImageTests.Block(DexImage.EBlockId.HeaderTypeBoard, name),
-                DexImageTests.Firmware("app", 0x8000, new byte[3000]),
-                DexImageTests.Block(DexImage.EBlockId.HeaderTypeRsa1024, signature),
+                Helpers.Firmware("app", 0x8000, new byte[3000]),
+                Helpers.Block(DexImage.EBlockId.HeaderTypeRsa1024, signature),
             };
-            return DexImageTests.Image(signed ? blocks : blocks.Take(2).ToArray());
-        }
-
-        /// <summary>
-        /// Upgrades and returns the final status.
-        /// </summary>
-        private static DeviceInterfaceUpgradeStatusArgs Upgrade(IUpgrade upgrade, byte[] image)
-        {
-            var statuses = new BlockingCollection<DeviceInterfaceUpgradeStatusArgs>();
-            UpgradeStatusHandler handler = (sender, e) => statuses.Add(e);
-            upgrade.UpgradeStatus += handler;
-            Assert.True(upgrade.Upgrade(image));
-            DeviceInterfaceUpgradeStatusArgs status;
-            do
-            {
-                Assert.True(statuses.TryTake(out status, 10000), "no final status");
-            }
-            while (!status.Finished);
-            upgrade.UpgradeStatus -= handler;
-            return status;
+            return Helpers.BoardImage(board, signed ? blocks : blocks.Take(1).ToArray());
         }
 
         [Fact]
         public void AWellFormedImageIsRefusedAtTheSignatureAndTheWorkerLives()
         {
             var model = new TvleaModel();
-            DeviceTvlea device = TvleaTests.Connect(model);
+            DeviceTvlea device = Helpers.Connect(model);
             IUpgrade upgrade = device.GetUpgradeInterface();
             byte[] image = Image("tvlea-hw6");
             Assert.True(upgrade.VerifyImage(image));
 
             for (int i = 0; i < 2; i++)
             {
-                DeviceInterfaceUpgradeStatusArgs status = Upgrade(upgrade, image);
+                DeviceInterfaceUpgradeStatusArgs status = Helpers.Upgrade(upgrade, image);
                 Assert.Equal(EUpgradeStatus.FAILED, status.Status);
                 Assert.Equal("The device expects a firmware signed with a release signature", status.Message);
             }
@@ -72,15 +48,15 @@ namespace Quabetix.Dex.Tests
         [Fact]
         public void ImagesForAnotherBoardWithABadCrcOrNoSignatureAreRefused()
         {
-            DeviceTvlea device = TvleaTests.Connect(new TvleaModel());
+            DeviceTvlea device = Helpers.Connect(new TvleaModel());
             IUpgrade upgrade = device.GetUpgradeInterface();
             byte[] badCrc = Image("tvlea-hw6");
             badCrc[badCrc.Length - 1] ^= 1;
 
-            Assert.Equal("Firmware image for 'tvlea-hw3' is not compatible with attached board 'tvlea-hw6'", Upgrade(upgrade, Image("tvlea-hw3")).Message);
+            Assert.Equal("Firmware image for 'tvlea-hw3' is not compatible with attached board 'tvlea-hw6'", Helpers.Upgrade(upgrade, Image("tvlea-hw3")).Message);
             Assert.False(upgrade.VerifyImage(badCrc));
-            Assert.Equal("Firmware image has bad CRC or size", Upgrade(upgrade, badCrc).Message);
-            Assert.Equal("Firmware image is missing signature", Upgrade(upgrade, Image("tvlea-hw6", false)).Message);
+            Assert.Equal("Firmware image has bad CRC or size", Helpers.Upgrade(upgrade, badCrc).Message);
+            Assert.Equal("Firmware image is missing signature", Helpers.Upgrade(upgrade, Image("tvlea-hw6", false)).Message);
             device.Disconnect();
         }
     }
