@@ -39,7 +39,7 @@ namespace Quabetix.Dex.StandIns
         /// <summary>
         /// The external flash, erased (0xFF).
         /// </summary>
-        public byte[] ExternalFlash { get; } = Enumerable.Repeat((byte)0xFF, 32 * ExternalSectorSize).ToArray();
+        public byte[] ExternalFlash { get; } = Erased(32 * ExternalSectorSize);
 
         public List<FlashFile> Files { get; } = new List<FlashFile>
         {
@@ -97,12 +97,7 @@ namespace Quabetix.Dex.StandIns
                 uint sector;
                 request.Get(out device);
                 request.Get(out sector);
-                if (!InOpenFile(device, sector))
-                {
-                    return Answer((byte)1);
-                }
-                Array.Fill(ExternalFlash, (byte)0xFF, (int)sector * ExternalSectorSize, ExternalSectorSize);
-                return Answer((byte)0);
+                return Answer(InOpenFile(device, sector) ? EraseSector(ExternalFlash, ExternalSectorSize, sector) : (byte)1);
             });
             On(1036, request =>
             {
@@ -114,17 +109,8 @@ namespace Quabetix.Dex.StandIns
                 request.Get(out page);
                 request.Get(out length);
                 request.Get(out data, (int)length);
-                if (!InOpenFile(device, sector) || page >= ExternalSectorSize / ExternalPageSize || length > ExternalPageSize)
-                {
-                    return Answer((byte)1);
-                }
-                // Programming only clears bits, as on NOR flash: a page must be erased first.
-                int offset = (int)(sector * ExternalSectorSize + page * ExternalPageSize);
-                for (int i = 0; i < data.Length; i++)
-                {
-                    ExternalFlash[offset + i] &= data[i];
-                }
-                return Answer((byte)0);
+                bool fits = InOpenFile(device, sector) && length <= ExternalPageSize;
+                return Answer(fits ? WritePage(ExternalFlash, ExternalSectorSize, ExternalPageSize, sector, page, data) : (byte)1);
             });
             On(6656, request =>
             {

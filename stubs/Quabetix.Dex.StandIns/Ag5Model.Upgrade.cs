@@ -1,7 +1,7 @@
-// Stand-in: the firmware upgrade side of the simulated AG5. A flash of its own (sectors of pages,
-// erase fills 0xFF, a write can only clear bits), the FWU commands over it (sector CRC-32 and
-// SHA-256 computed from what is in it), and on the reboot after UPGRADE the firmware in flash: its
-// version is read from the image's firmware block.
+// Stand-in: the firmware upgrade side of the simulated AG5. A flash of its own (FrameModel's:
+// sectors of pages, erase fills 0xFF, a write can only clear bits), the FWU commands over it
+// (sector CRC-32 and SHA-256 computed from what is in it), and on the reboot after UPGRADE the
+// firmware in flash: its version is read from the image's firmware block.
 namespace Quabetix.Dex.StandIns
 {
     using System;
@@ -20,7 +20,7 @@ namespace Quabetix.Dex.StandIns
         /// <summary>
         /// The flash the upgrade and the rsync upload write, 64 sectors, erased at the start.
         /// </summary>
-        public byte[] Flash { get; } = Enumerable.Repeat((byte)0xFF, 64 * (int)SectorSize).ToArray();
+        public byte[] Flash { get; } = Erased(64 * (int)SectorSize);
 
         /// <summary>
         /// State byte of FWU STATUS: 0 NA, 1 ERROR, 2 TRANSFER, 3 UPGRADING, 4 SUCCESS, 5 WAIT.
@@ -74,13 +74,9 @@ namespace Quabetix.Dex.StandIns
             {
                 uint sector;
                 request.Get(out sector);
-                if (Sectors(sector, 1) == null)
-                {
-                    return Answer((byte)1);
-                }
-                Array.Fill(Flash, (byte)0xFF, (int)(sector * SectorSize), (int)SectorSize);
-                FwuState = 2;
-                return Answer((byte)0);
+                byte status = EraseSector(Flash, (int)SectorSize, sector);
+                FwuState = status == 0 ? (byte)2 : FwuState;
+                return Answer(status);
             });
             On(4628, request =>
             {
@@ -89,22 +85,13 @@ namespace Quabetix.Dex.StandIns
                 request.Get(out sector);
                 request.Get(out page);
                 request.Get(out data, 512);
-                if (Sectors(sector, 1) == null || page >= SectorSize / PageSize)
-                {
-                    return Answer((byte)1);
-                }
-                uint address = sector * SectorSize + page * PageSize;
-                for (int i = 0; i < PageSize; i++)
-                {
-                    Flash[address + i] &= data[i];
-                }
-                FwuState = 2;
-                return Answer((byte)0);
+                byte status = WritePage(Flash, (int)SectorSize, PageSize, sector, page, data);
+                FwuState = status == 0 ? (byte)2 : FwuState;
+                return Answer(status);
             });
             On(4632, request =>
             {
-                ushort[] version = FirmwareInFlash();
-                if (version == null)
+                if (FirmwareVersion(ImageInFlash(Flash, Board)) == null)
                 {
                     return Answer((byte)1);
                 }
@@ -132,7 +119,7 @@ namespace Quabetix.Dex.StandIns
             if (m_upgradePending)
             {
                 m_upgradePending = false;
-                Version = FirmwareInFlash();
+                Version = FirmwareVersion(ImageInFlash(Flash, Board));
                 FwuState = 4;
                 FwuPercent = 100;
             }
@@ -148,29 +135,6 @@ namespace Quabetix.Dex.StandIns
                 return null;
             }
             return Flash.AsSpan((int)(first * SectorSize), (int)(count * SectorSize)).ToArray();
-        }
-
-        /// <summary>
-        /// The version of the firmware block of a whole image for this board at the start of the
-        /// flash, or null when there is none.
-        /// </summary>
-        private ushort[] FirmwareInFlash()
-        {
-            uint length = BitConverter.ToUInt32(Flash, 2);
-            if (length > Flash.Length)
-            {
-                return null;
-            }
-            byte[] image = Flash.Take((int)length).ToArray();
-            var dexImage = new DexImage(image);
-            uint offset;
-            if (!dexImage.VerifyImage() || !dexImage.Verify(Board) || !dexImage.ImageFindFirmware(image, 0, out offset))
-            {
-                return null;
-            }
-            ushort[] version;
-            new Typestream(image, (int)offset + 6 + 72).Get(out version, 3);
-            return version;
         }
     }
 }

@@ -1,6 +1,10 @@
-// Stand-in: a simulated AG5 (PID 0x0150) answering the AG5 Sys commands from its own state.
+// Stand-in: a simulated AG5 (PID 0x0150) answering the AG5 Sys commands from its own state: here
+// its identity and reset, and through FrameModel its settings table, two I/O ports and a comlog of
+// the Sys requests it receives; the rest in the other Ag5Model.*.cs files.
 namespace Quabetix.Dex.StandIns
 {
+    using System.Collections.Generic;
+
     public partial class Ag5Model : HudsonFrameModel
     {
         public Ag5Model(string serialNumber = "AG5000001")
@@ -16,13 +20,13 @@ namespace Quabetix.Dex.StandIns
                 Reboot();
                 return Answer();
             });
-            AddSettings();
+            OnSettings(Settings, On, true, false);
             AddLocalization();
             AddLogs();
-            AddPins();
+            OnPins(Ports, 5, port => port.Input);
             AddLeds();
             AddIndicators();
-            AddComlog();
+            OnComlog(2, "sys requests", 512, 8192, false);
             AddMonitor();
             AddBluetooth();
             AddUpgrade();
@@ -41,5 +45,7 @@ namespace Quabetix.Dex.StandIns
         public ushort ProtocolRevision { get; set; } = 11;
 
         public ushort[] BootloaderVersion { get; set; } = { 1, 2, 0 };
+
+        public List<Port> Ports { get; } = new List<Port> { new Port(new byte[32]), new Port(new byte[16]) };
     }
 }

@@ -1,11 +1,11 @@
 // Stand-in: the simulated Audiodongle's bootloader side: the firmware updater commands over a flash
-// of its own (erase fills 0xFF, a write can only clear bits), answered only in bootloader mode (0),
-// and the bootloader version and signing level.
+// of its own (FrameModel's: erase fills 0xFF, a write can only clear bits), answered only in
+// bootloader mode (0), and the bootloader version and signing level. The version of the firmware
+// VALIDATE accepted is the application's after the next reset into it.
 namespace Quabetix.Dex.StandIns
 {
     using System;
     using System.Collections.Generic;
-    using System.Linq;
     using Quabetix.Dex.Utilities;
 
     public partial class AudiodongleModel
@@ -17,7 +17,9 @@ namespace Quabetix.Dex.StandIns
 
         private const int FirmwareHeaderSize = 84;
 
-        public byte[] Flash { get; } = Enumerable.Repeat((byte)0xFF, 0x100000).ToArray();
+        private ushort[] m_validatedVersion;
+
+        public byte[] Flash { get; } = Erased(0x100000);
 
         public uint SectorSize { get; set; } = 0x1000;
 
@@ -33,41 +35,29 @@ namespace Quabetix.Dex.StandIns
             On(0x001C, request => Answer(BootloaderVersion));
             On(0x0024, request => Answer(Signing));
             InMode(0, 0x1208, request => Answer((uint)Flash.Length, SectorSize, PageSize));
-            InMode(0, 0x120C, request =>
-            {
-                uint sector = Index32(request);
-                if ((sector + 1L) * SectorSize > Flash.Length)
-                {
-                    return Answer((byte)1);
-                }
-                Array.Fill(Flash, (byte)0xFF, (int)(sector * SectorSize), (int)SectorSize);
-                return Answer((byte)0);
-            });
+            InMode(0, 0x120C, request => Answer(EraseSector(Flash, (int)SectorSize, Index32(request))));
             InMode(0, 0x1210, request =>
             {
                 uint sector = Index32(request), page = Index32(request);
-                long address = (long)sector * SectorSize + page * PageSize;
                 byte[] data;
                 request.Get(out data, 512);
-                if (page >= SectorSize / PageSize || address + PageSize > Flash.Length)
-                {
-                    return Answer((byte)1);
-                }
-                for (int i = 0; i < PageSize; i++)
-                {
-                    Flash[address + i] &= data[i];
-                }
-                return Answer((byte)0);
+                return Answer(WritePage(Flash, (int)SectorSize, PageSize, sector, page, data));
             });
-            InMode(0, 0x1214, request => Answer((byte)(FlashHoldsAValidImage() ? 0 : 1)));
+            InMode(0, 0x1214, request =>
+            {
+                byte[] image = ImageInManifest();
+                m_validatedVersion = FirmwareVersion(image);
+                return Answer((byte)(image != null ? 0 : 1));
+            });
         }
 
         /// <summary>
-        /// The manifest holds the image's magic block, each block (a firmware block only up to its
-        /// data) and the image's CRC. With each firmware's data read back from the flash address
-        /// its header gives, it must make up the whole image again, length and CRC right.
+        /// The image the flash holds, or null. The manifest holds the image's magic block, each
+        /// block (a firmware block only up to its data) and the image's CRC. With each firmware's
+        /// data read back from the flash address its header gives, it must make up the whole image
+        /// again, length and CRC right.
         /// </summary>
-        private bool FlashHoldsAValidImage()
+        private byte[] ImageInManifest()
         {
             try
             {
@@ -80,7 +70,7 @@ namespace Quabetix.Dex.StandIns
                     int size = (int)BitConverter.ToUInt32(Flash, position + 2);
                     if (size < 6)
                     {
-                        return false;
+                        return null;
                     }
                     if (id != (ushort)DexImage.EBlockId.HeaderTypeFirmware)
                     {
@@ -94,11 +84,12 @@ namespace Quabetix.Dex.StandIns
                     position += FirmwareHeaderSize;
                 }
                 image.AddRange(new ArraySegment<byte>(Flash, position, 4));
-                return new DexImage(image.ToArray()).VerifyImage();
+                byte[] bytes = image.ToArray();
+                return new DexImage(bytes).VerifyImage() ? bytes : null;
             }
             catch (ArgumentException)
             {
-                return false;
+                return null;
             }
         }
     }

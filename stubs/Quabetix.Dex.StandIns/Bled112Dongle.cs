@@ -23,12 +23,12 @@ namespace Quabetix.Dex.StandIns
         private const byte Connection = 0;
         private const int PartSize = 20, SliceDataSize = 58;
 
-        private static readonly byte[] s_address = { 0x01, 0x00, 0x00, 0xCB, 0x01, 0xE0 };
-        private static readonly string[] s_writeData =
+        private static readonly byte[] m_address = { 0x01, 0x00, 0x00, 0xCB, 0x01, 0xE0 };
+        private static readonly string[] m_writeData =
         {
             "0edb7081-9226-407d-8d94-171d14ee0a13", "30d5c10f-fb42-42ef-a70f-023610d69741", "b429d40a-a161-4b9e-88e1-0d2fafe41d69",
         };
-        private static readonly string[] s_readData =
+        private static readonly string[] m_readData =
         {
             "c31a1316-e5b1-4421-b503-68480a644a54", "21972a04-71eb-4cd0-b6b0-4ac7aa347747", "27bc80be-c405-45cc-a703-f32fbd9d8c9a",
         };
@@ -141,7 +141,7 @@ namespace Quabetix.Dex.StandIns
             for (int i = 0; i < 6; i++)
             {
                 bool read = i >= 3;
-                byte[] uuid = Uuid(read ? s_readData[i - 3] : s_writeData[i]);
+                byte[] uuid = Uuid(read ? m_readData[i - 3] : m_writeData[i]);
                 byte properties = read ? (byte)0x10 : (byte)0x04; // notify : write without response
                 Add(Uuid(0x2803), new[] { properties }.Concat(BGLib.U16((ushort)(m_types.Count + 2))).Concat(uuid).ToArray());
                 ushort handle = Add(uuid, new byte[0]);
@@ -326,7 +326,7 @@ namespace Quabetix.Dex.StandIns
             byte[] data = new[] { (byte)(manufacturer.Length + 1), (byte)0xFF }.Concat(manufacturer)
                           .Concat(new[] { (byte)(name.Length + 1), (byte)0x09 }).Concat(name).ToArray();
             // rssi -60, packet type 4 (scan response), sender, public address, no bond, data
-            Event(BGLib.ClassGAP, 0, new byte[] { 0xC4, 4 }, s_address, new byte[] { 0, 0xFF }, BGLib.UInt8Array(data));
+            Event(BGLib.ClassGAP, 0, new byte[] { 0xC4, 4 }, m_address, new byte[] { 0, 0xFF }, BGLib.UInt8Array(data));
         }
 
         private void ProcedureCompleted(ushort handle)

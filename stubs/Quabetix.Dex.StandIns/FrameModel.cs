@@ -1,13 +1,14 @@
 // Stand-in: the request/answer side of a simulated device. Requests and answers are frames of
 // u16 payload length, u16 id, payload, u16 CRC-16 (seed 0x1D0F) over the rest; the answer to
-// request id n has id n + 1. Each command is one small handler over the model's state.
+// request id n has id n + 1. Each command is one small handler over the model's state; the pieces
+// several devices share are in the other FrameModel.*.cs files.
 namespace Quabetix.Dex.StandIns
 {
     using System.Collections.Generic;
     using System.Text;
     using Quabetix.Dex.Utilities;
 
-    public abstract class FrameModel : DeviceModel
+    public abstract partial class FrameModel : DeviceModel
     {
         /// <summary>
         /// Reads a request's payload and returns the answer's payload, or null for no answer.
@@ -87,7 +88,7 @@ namespace Quabetix.Dex.StandIns
                 return;
             }
             Requests.Add(frame);
-            Received(frame);
+            m_comlog?.Invoke(frame, false);
             ushort id = (ushort)(frame[2] | (frame[3] << 8));
             byte[] payload = new byte[frame.Length - 6];
             System.Array.Copy(frame, 4, payload, 0, payload.Length);
@@ -100,13 +101,7 @@ namespace Quabetix.Dex.StandIns
                     SendFrame(Frame((ushort)(id + 1), answer.ToBytes()));
                 }
             }
-        }
-
-        /// <summary>
-        /// Called with each good frame as it comes in, before it is answered.
-        /// </summary>
-        protected virtual void Received(byte[] frame)
-        {
+            m_comlog?.Invoke(frame, true);
         }
 
         protected void ClearReceived()
@@ -137,6 +132,16 @@ namespace Quabetix.Dex.StandIns
             byte[] bytes = Encoding.UTF8.GetBytes(text);
             System.Array.Copy(bytes, field, System.Math.Min(bytes.Length, size));
             return field;
+        }
+
+        /// <summary>
+        /// The text of a field of a fixed size read from the request, NUL padding dropped.
+        /// </summary>
+        protected static string Fixed(Typestream request, int size)
+        {
+            byte[] field;
+            request.Get(out field, size);
+            return Encoding.UTF8.GetString(field).TrimEnd('\0');
         }
 
         protected abstract void SendFrame(byte[] frame);

@@ -1,10 +1,9 @@
 // Stand-in: the simulated TS3's firmware upgrade. The host writes an image into the model's flash
-// (sectors of 128 pages of 512 bytes; erase fills 0xFF, a write clears bits as flash does), asks
+// (FrameModel's, sectors of 128 pages of 512 bytes: erase fills 0xFF, a write clears bits), asks
 // to apply it and resets; after the reboot the model applies it, reporting busy with a rising
 // percentage, then success, and runs the new firmware (the version in the image).
 namespace Quabetix.Dex.StandIns
 {
-    using System;
     using Quabetix.Dex.Utilities;
 
     public partial class Ts3Model
@@ -19,7 +18,7 @@ namespace Quabetix.Dex.StandIns
 
         private byte[] m_applyingImage;
 
-        public byte[] Flash { get; } = Filled(16 * SectorSize);
+        public byte[] Flash { get; } = Erased(16 * SectorSize);
 
         /// <summary>
         /// UPGRADE_STATUS: 0 idle, 1 error, 2 upgrading, 3 done.
@@ -28,13 +27,6 @@ namespace Quabetix.Dex.StandIns
 
         public byte UpgradePercentage { get; private set; }
 
-        private static byte[] Filled(int size)
-        {
-            byte[] bytes = new byte[size];
-            Array.Fill(bytes, (byte)0xFF);
-            return bytes;
-        }
-
         private void AddUpgradeHandlers()
         {
             On(0x0300, UpgradeRequest);
@@ -42,12 +34,7 @@ namespace Quabetix.Dex.StandIns
             {
                 uint sector;
                 request.Get(out sector);
-                if (sector >= Flash.Length / SectorSize)
-                {
-                    return Answer((byte)1);
-                }
-                Array.Fill(Flash, (byte)0xFF, (int)sector * SectorSize, SectorSize);
-                return Answer((byte)0);
+                return Answer(EraseSector(Flash, SectorSize, sector));
             });
             On(0x030C, request =>
             {
@@ -56,16 +43,7 @@ namespace Quabetix.Dex.StandIns
                 request.Get(out sector);
                 request.Get(out page);
                 request.Get(out data, PageSize);
-                long offset = (long)sector * SectorSize + (long)page * PageSize;
-                if (page >= SectorSize / PageSize || offset + PageSize > Flash.Length)
-                {
-                    return Answer((byte)1);
-                }
-                for (int i = 0; i < PageSize; i++)
-                {
-                    Flash[offset + i] &= data[i];
-                }
-                return Answer((byte)0);
+                return Answer(WritePage(Flash, SectorSize, PageSize, sector, page, data));
             });
             On(0x0310, request => UpgradeStatus());
         }
@@ -78,15 +56,8 @@ namespace Quabetix.Dex.StandIns
         {
             byte mode;
             request.Get(out mode);
-            uint length = BitConverter.ToUInt32(Flash, 2);
-            if (mode != 2 || length > Flash.Length)
-            {
-                return Answer((byte)1);
-            }
-            byte[] image = new byte[length];
-            Array.Copy(Flash, image, length);
-            var dexImage = new DexImage(image);
-            if (!dexImage.VerifyImage() || !dexImage.Verify(Board))
+            byte[] image = mode == 2 ? ImageInFlash(Flash, Board) : null;
+            if (image == null)
             {
                 return Answer((byte)1);
             }
@@ -106,14 +77,7 @@ namespace Quabetix.Dex.StandIns
                 UpgradeState = 2;
                 if (UpgradePercentage >= 100)
                 {
-                    uint offset;
-                    var dexImage = new DexImage(m_applyingImage);
-                    if (dexImage.ImageFindFirmware(m_applyingImage, 0, out offset))
-                    {
-                        ushort[] version;
-                        new Typestream(m_applyingImage, (int)offset + 6 + 32 + 32 + 4 + 4).Get(out version, 3);
-                        Version = version;
-                    }
+                    Version = FirmwareVersion(m_applyingImage) ?? Version;
                     m_applyingImage = null;
                     UpgradeState = 3;
                 }

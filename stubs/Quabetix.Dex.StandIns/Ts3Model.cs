@@ -1,7 +1,7 @@
 // Stand-in: a simulated TS3 (PID 0x0120) answering the TS3 Sys commands from its own state:
 // identity, reset, logs, I/O ports and the radio's HCI test commands. The commands are frame
-// handlers (FrameModel), carried on Hudson endpoint 0 over USB, or by another transport (the
-// BLED112 stand-in) through ReceiveFrames and FrameSink.
+// handlers (FrameModel, whose are the I/O ports), carried on Hudson endpoint 0 over USB, or by
+// another transport (the BLED112 stand-in) through ReceiveFrames and FrameSink.
 namespace Quabetix.Dex.StandIns
 {
     using System.Collections.Generic;
@@ -28,32 +28,6 @@ namespace Quabetix.Dex.StandIns
             public List<(byte Type, string Text)> Entries { get; } = new List<(byte, string)>();
         }
 
-        /// <summary>
-        /// An I/O port: bit i of a mask is pin i; Configuration holds one code a pin (0 input
-        /// floating, 1 pull-up, 2 pull-down, 3 push-pull output, 4/5 open drain, 6 peripheral).
-        /// </summary>
-        public class Port
-        {
-            public Port(byte pinCount)
-            {
-                PinCount = pinCount;
-            }
-
-            public byte PinCount { get; }
-
-            /// <summary>
-            /// The levels read on the pins.
-            /// </summary>
-            public uint Inputs { get; set; }
-
-            /// <summary>
-            /// The output latches.
-            /// </summary>
-            public uint Outputs { get; set; }
-
-            public byte[] Configuration { get; } = new byte[32];
-        }
-
         public Ts3Model(string serialNumber = "TS3000001")
             : base(0x0120, serialNumber, serialNumber)
         {
@@ -70,11 +44,7 @@ namespace Quabetix.Dex.StandIns
             On(0x0904, LogInfo);
             On(0x0908, LogMessage);
             On(0x090C, LogIdGet);
-            On(0x0A00, request => Answer((byte)Ports.Count));
-            On(0x0A04, PortState);
-            On(0x0A08, request => PinOutput(request, true));
-            On(0x0A0C, request => PinOutput(request, false));
-            On(0x0A10, PinConfigure);
+            OnPins(Ports, 3, port => port.Inputs);
             AddUpgradeHandlers();
             On(0x0700, SpiTransfer);
             Logs[1].Entries.Add((3, "power on"));
@@ -99,7 +69,10 @@ namespace Quabetix.Dex.StandIns
 
         public List<Log> Logs { get; } = new List<Log> { new Log("upgrade"), new Log("system", 40) };
 
-        public List<Port> Ports { get; } = new List<Port> { new Port(32), new Port(15) };
+        /// <summary>
+        /// The ports: their levels are the Inputs set on them; pins take configurations 0 to 3 only.
+        /// </summary>
+        public List<Port> Ports { get; } = new List<Port> { new Port(new byte[32]), new Port(new byte[15]) };
 
         /// <summary>
         /// Takes the answers instead of Hudson when another transport carries the frames.
@@ -153,17 +126,16 @@ namespace Quabetix.Dex.StandIns
         {
             byte index, type;
             uint length;
-            byte[] text;
             request.Get(out index);
             request.Get(out type);
             request.Get(out length);
-            request.Get(out text, (int)length);
+            string text = Fixed(request, (int)length);
             Log log = FindLog(index);
             if (log == null)
             {
                 return Answer((byte)1, (ushort)0);
             }
-            log.Entries.Add((type, Encoding.UTF8.GetString(text).TrimEnd('\0')));
+            log.Entries.Add((type, text));
             return Answer((byte)0, (ushort)(log.FirstId + log.Entries.Count - 1));
         }
 
@@ -184,66 +156,6 @@ namespace Quabetix.Dex.StandIns
             var entry = log.Entries[id - log.FirstId];
             byte[] text = Encoding.UTF8.GetBytes(entry.Text);
             return Answer((byte)0, entry.Type, (uint)text.Length, text);
-        }
-
-        /// <summary>
-        /// u8 port -> u8 status (2 no such port), u8 pin count, u32 inputs, u32 outputs,
-        /// byte[32] configuration.
-        /// </summary>
-        private Typestream PortState(Typestream request)
-        {
-            byte index;
-            request.Get(out index);
-            Port port = index < Ports.Count ? Ports[index] : null;
-            if (port == null)
-            {
-                return Answer((byte)2, (byte)0, 0u, 0u, new byte[32]);
-            }
-            return Answer((byte)0, port.PinCount, port.Inputs, port.Outputs, port.Configuration);
-        }
-
-        /// <summary>
-        /// Reads u8 port, u8 pin; the status of a bad one (2 port, 3 pin), else 0.
-        /// </summary>
-        private byte ReadPin(Typestream request, out Port port, out byte pin)
-        {
-            byte index;
-            request.Get(out index);
-            request.Get(out pin);
-            port = index < Ports.Count ? Ports[index] : null;
-            return port == null ? (byte)2 : pin >= port.PinCount ? (byte)3 : (byte)0;
-        }
-
-        private Typestream PinOutput(Typestream request, bool set)
-        {
-            Port port;
-            byte pin;
-            byte status = ReadPin(request, out port, out pin);
-            if (status == 0)
-            {
-                port.Outputs = set ? port.Outputs | (1u << pin) : port.Outputs & ~(1u << pin);
-            }
-            return Answer(status);
-        }
-
-        /// <summary>
-        /// u8 port, u8 pin, u8 configuration (0 to 3, else status 4) -> u8 status.
-        /// </summary>
-        private Typestream PinConfigure(Typestream request)
-        {
-            Port port;
-            byte pin, configuration;
-            byte status = ReadPin(request, out port, out pin);
-            request.Get(out configuration);
-            if (status == 0 && configuration > 3)
-            {
-                status = 4;
-            }
-            if (status == 0)
-            {
-                port.Configuration[pin] = configuration;
-            }
-            return Answer(status);
         }
     }
 }

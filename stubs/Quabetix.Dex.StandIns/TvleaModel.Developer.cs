@@ -1,23 +1,17 @@
 // Stand-in: the developer tools of the simulated TVLEA: logs (LOG COUNT, INFO, IDGET, MESSAGE,
-// CLEAR), LEDs (LED COUNT, INFO, SET, GET), the comlog (CHANNELCOUNT, CHANNELINFO, READ: the
-// request frames this device received, drained by READ) and the pins of a tvlea-hw6 (PIO
-// PORTCOUNT, PORTSTATE, OUTPUTSET, OUTPUTCLEAR, PINCONFIGURE), each answered from its own state.
+// CLEAR), LEDs (LED COUNT, INFO, SET, GET), and through FrameModel the comlog (CHANNELCOUNT,
+// CHANNELINFO, READ: the request frames this device received, drained by READ) and the pins of a
+// tvlea-hw6 (PIO PORTCOUNT, PORTSTATE, OUTPUTSET, OUTPUTCLEAR, PINCONFIGURE), each answered from
+// its own state.
 namespace Quabetix.Dex.StandIns
 {
     using System.Collections.Generic;
-    using System.Diagnostics;
     using System.Linq;
     using System.Text;
     using Quabetix.Dex.Utilities;
 
     public partial class TvleaModel
     {
-        private const int ComlogReadMax = 480;
-
-        private readonly Stopwatch m_clock = Stopwatch.StartNew();
-        private readonly List<uint> m_requestTimes = new List<uint>();
-        private int m_comlogRead;
-
         public class Log
         {
             public string Name;
@@ -60,40 +54,6 @@ namespace Quabetix.Dex.StandIns
             public uint Value;
         }
 
-        public class Port
-        {
-            /// <summary>
-            /// One code per pin: 0 input floating, 1 input pull-up, 2 input pull-down, 3 output,
-            /// 4 output open drain, 5 open drain with pull-up, 6 peripheral.
-            /// </summary>
-            public byte[] Configuration;
-
-            /// <summary>
-            /// The levels the output pins drive, bit n for pin n.
-            /// </summary>
-            public uint Output;
-
-            /// <summary>
-            /// The levels the pins read: driven outputs, pull-ups high, all else low.
-            /// </summary>
-            public uint Input
-            {
-                get
-                {
-                    uint input = 0;
-                    for (int pin = 0; pin < Configuration.Length; pin++)
-                    {
-                        byte c = Configuration[pin];
-                        if (c == 1 || ((c == 3 || c == 5) && ((Output >> pin) & 1) != 0))
-                        {
-                            input |= 1u << pin;
-                        }
-                    }
-                    return input;
-                }
-            }
-        }
-
         public List<Log> Logs { get; } = new List<Log>
         {
             new Log { Name = "events" },
@@ -113,8 +73,8 @@ namespace Quabetix.Dex.StandIns
         /// </summary>
         public List<Port> Ports { get; } = new List<Port>
         {
-            new Port { Configuration = Codes("06113600600366666636366633660333") },
-            new Port { Configuration = Codes("3300006606336163"), Output = 0x0003 },
+            new Port(Codes("06113600600366666636366633660333")),
+            new Port(Codes("3300006606336163")) { Outputs = 0x0003 },
         };
 
         private static byte[] Codes(string digits)
@@ -140,10 +100,8 @@ namespace Quabetix.Dex.StandIns
                 Log log = Logs[Byte(request)];
                 byte type = Byte(request);
                 uint length;
-                byte[] text;
                 request.Get(out length);
-                request.Get(out text, (int)length);
-                return Answer((byte)0, log.Add(type, Encoding.UTF8.GetString(text).TrimEnd('\0')));
+                return Answer((byte)0, log.Add(type, Fixed(request, (int)length)));
             });
             On(7436, request =>
             {
@@ -196,56 +154,8 @@ namespace Quabetix.Dex.StandIns
                 return Answer(id < Leds.Count ? Leds[(int)id].Value : 0u);
             });
 
-            On(5632, request => Answer((byte)1));
-            On(5636, request => Answer((byte)1, Text("usb requests", 32), (byte)3, Encoding.ASCII.GetBytes("sys")));
-            On(5640, request =>
-            {
-                var records = new Typestream();
-                int size = 0;
-                while (m_comlogRead < m_requestTimes.Count && size + Requests[m_comlogRead].Length + 8 <= ComlogReadMax)
-                {
-                    byte[] frame = Requests[m_comlogRead];
-                    records.Add((ushort)frame.Length);
-                    records.Add((byte)0);
-                    records.Add((byte)0);
-                    records.Add(m_requestTimes[m_comlogRead]);
-                    records.Add(frame);
-                    size += frame.Length + 8;
-                    m_comlogRead++;
-                }
-                int remaining = Requests.Skip(m_comlogRead).Take(m_requestTimes.Count - m_comlogRead).Sum(f => f.Length + 8);
-                return Answer((uint)remaining, (uint)size, records.ToBytes());
-            });
-
-            On(2560, request => Answer((byte)Ports.Count));
-            On(2564, request =>
-            {
-                byte port = Byte(request);
-                if (port >= Ports.Count)
-                {
-                    return Answer((byte)2, (byte)0, 0u, 0u, new byte[32]);
-                }
-                Port p = Ports[port];
-                byte[] configuration = Enumerable.Repeat((byte)7, 32).ToArray();
-                p.Configuration.CopyTo(configuration, 0);
-                return Answer((byte)0, (byte)p.Configuration.Length, p.Input, p.Output, configuration);
-            });
-            On(2568, request => Answer(Pin(Byte(request), Byte(request), (port, pin) => port.Output |= 1u << pin)));
-            On(2572, request => Answer(Pin(Byte(request), Byte(request), (port, pin) => port.Output &= ~(1u << pin))));
-            On(2576, request =>
-            {
-                byte port = Byte(request), pin = Byte(request), configuration = Byte(request);
-                return Answer(configuration > 5 ? (byte)4 : Pin(port, pin, (p, n) => p.Configuration[n] = configuration));
-            });
-        }
-
-        protected override void HandleReport(byte[] report)
-        {
-            base.HandleReport(report);
-            while (m_requestTimes.Count < Requests.Count)
-            {
-                m_requestTimes.Add((uint)m_clock.ElapsedMilliseconds);
-            }
+            OnComlog(1, "usb requests", 480, int.MaxValue, true);
+            OnPins(Ports, 5, port => port.Input);
         }
 
         protected override void OnReboot()
@@ -259,23 +169,6 @@ namespace Quabetix.Dex.StandIns
             byte value;
             request.Get(out value);
             return value;
-        }
-
-        /// <summary>
-        /// Changes a pin: 0 OK, 2 no such port, 3 no such pin.
-        /// </summary>
-        private byte Pin(byte port, byte pin, System.Action<Port, int> change)
-        {
-            if (port >= Ports.Count)
-            {
-                return 2;
-            }
-            if (pin >= Ports[port].Configuration.Length)
-            {
-                return 3;
-            }
-            change(Ports[port], pin);
-            return 0;
         }
     }
 }

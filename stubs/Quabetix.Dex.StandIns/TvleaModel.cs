@@ -3,16 +3,13 @@
 // table, the developer tools and the monitor in the other TvleaModel.*.cs files.
 namespace Quabetix.Dex.StandIns
 {
-    using System.Text;
-    using Quabetix.Dex.Utilities;
-
     public partial class TvleaModel : SlipFrameModel
     {
         public TvleaModel(string serialNumber = "TVLEA000001")
             : base(0x0303, serialNumber, serialNumber)
         {
             On(0, request => Answer(ProtocolVersion, Bootloader, Application, Mode));
-            On(4, request => Answer(Text(Board, 32)));
+            On(4, request => Answer(Fixed(Board, 32)));
             On(32, request =>
             {
                 Reboot();
@@ -20,7 +17,7 @@ namespace Quabetix.Dex.StandIns
             });
             On(36, request => Answer(Signing));
             On(4612, request => Answer(FwuState, FwuPercent));
-            OnSettings();
+            OnSettings(Settings, On, true, false);
             OnDeveloper();
             OnMonitor();
         }
@@ -49,15 +46,5 @@ namespace Quabetix.Dex.StandIns
         public byte FwuState { get; set; } = 0;
 
         public byte FwuPercent { get; set; } = 0;
-
-        /// <summary>
-        /// Text in a field of a fixed size, NUL padded.
-        /// </summary>
-        private static byte[] Text(string text, uint size)
-        {
-            var field = new Typestream();
-            field.Add(Encoding.ASCII.GetBytes(text), size);
-            return field.ToBytes();
-        }
     }
 }
