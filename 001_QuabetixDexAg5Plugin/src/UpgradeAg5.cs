@@ -44,6 +44,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
             cts = new CancellationTokenSource();
             thread = new Thread(() => UpgradeLoop(cts.Token));
+            thread.IsBackground = true;
             thread.Start();
         }
 
