@@ -112,6 +112,28 @@ namespace Quabetix.Dex.Tests
         }
 
         [Fact]
+        public void CancelWhileTheDeviceRebootsLeavesItConnected()
+        {
+            var model = new Ag5Model();
+            DeviceAg5 device = Helpers.Connect(model);
+            IUpgrade upgrade = device.GetUpgradeInterface();
+            upgrade.UpgradeStatus += (sender, e) =>
+            {
+                if (e.Message == "Rebooting")
+                {
+                    upgrade.Cancel();
+                }
+            };
+
+            Assert.Equal("Upgrade was cancelled", Helpers.Upgrade(upgrade, AppImage("ag5-hw7")).Message);
+
+            // The driver is open again: FWU CANCEL reaches the rebooted device
+            Assert.True(SpinWait.SpinUntil(() => model.FwuState == 0, 25000));
+            Assert.Equal("1.2.3", device.GetFirmwareVersion().ToString());
+            device.Disconnect();
+        }
+
+        [Fact]
         public void UpgradeInfoComesFromTheDevice()
         {
             var model = new Ag5Model { BootloaderVersion = new ushort[] { 3, 1, 7 }, SigningType = 2, FwuState = 3 };

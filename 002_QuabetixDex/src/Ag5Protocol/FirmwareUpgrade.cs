@@ -736,6 +736,7 @@ namespace Quabetix.Dex.Ag5Protocol
         public bool UpgradeProcess(byte[] image)
         {
             m_upgradeCancelationTokenSource = new CancellationTokenSource();
+            bool driverClosed = false;
 
             try
             {
@@ -770,6 +771,7 @@ namespace Quabetix.Dex.Ag5Protocol
                 }
                 CloseDriver();
                 RemoveDetachedHandler();
+                driverClosed = true;
                 if (!Reboot())
                 {
                     return false;
@@ -780,6 +782,7 @@ namespace Quabetix.Dex.Ag5Protocol
                     return false;
                 }
                 AddDetachedHandler();
+                driverClosed = false;
                 if (!Upgrade())
                 {
                     return false;
@@ -790,6 +793,11 @@ namespace Quabetix.Dex.Ag5Protocol
                 ErrorMessage("Upgrade was cancelled");
                 m_upgradeCancelationTokenSource.Dispose();
                 m_upgradeCancelationTokenSource = null;
+                if (driverClosed)
+                {
+                    OpenDriver();
+                    AddDetachedHandler();
+                }
                 DownloadModeCancel();
                 return false;
             }
