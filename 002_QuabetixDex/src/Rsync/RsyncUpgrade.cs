@@ -83,13 +83,12 @@ namespace Quabetix.Dex.Rsync
 
                 m_progressReadHashes.Accumulate(hashes.Length);
 
-                // The hashes arriving with the last flag are counted for progress but never passed
-                // to SetSums.
-                if (last)
-                    break;
-
                 // compute hashes while the targets cache buffer is filling
                 m_rsync.SetSums(remainder, hashes);
+
+                // The hashes arriving with the last flag are passed to SetSums before leaving.
+                if (last)
+                    break;
                 // Short pause between reads so the device can refill its cache of hash buffers.
                 Thread.Sleep(12);
             }
@@ -185,9 +184,9 @@ namespace Quabetix.Dex.Rsync
                 {
                     // compute strong hashes for next mass of blocks
                     ushort[] blockids = m_rsync.IdsNext(idleIdBuffers);
-                    // The result of this call is not checked, so a failure here does not stop the
-                    // upload.
-                    m_protocol.RsyncComputeStrongHash(blockids, out progress, out idleIdBuffers, out idleRecipeBuffers, out hashpairs);
+                    // A failure here stops the upload.
+                    if (!m_protocol.RsyncComputeStrongHash(blockids, out progress, out idleIdBuffers, out idleRecipeBuffers, out hashpairs))
+                        return false;
                     RsyncInput(progress, idleIdBuffers, idleRecipeBuffers, hashpairs);
                     matchesQueued += hashpairs.Count();
                     // Gives the device time to compute the hashes before the next poll.
