@@ -146,35 +146,43 @@ namespace Quabetix.Dex.Ag5ProtocolUsb
 
             var hudsonConnectDlg = _usbDriver.ShouldHudsonConnect;
             // Keeps the driver from reconnecting its Hudson side while the device reboots; the
-            // saved delegate is put back only once the device has reattached. If any step below
-            // throws, it stays as () => false.
+            // saved delegate is put back once the device has reattached. If any step below
+            // throws, it is put back before the exception leaves.
             _usbDriver.ShouldHudsonConnect = () => false;
 
-            if (!resetReq())
+            try
             {
-                throw new Exception("Couldn't send reset command to protocol sys");
+                if (!resetReq())
+                {
+                    throw new Exception("Couldn't send reset command to protocol sys");
+                }
+
+                if (!resetResp())
+                {
+                    throw new Exception("Didn't get a response to the reset request for protocol sys");
+                }
+
+                // Clear the buffer so any old Hudson packages are removed.
+                _protocol.ClearBuffer();
+
+                // Detach must come within a fixed 1500 ms, while reattach gets rebootTimeout, which
+                // counts from the detach and not from the request.
+                bool success = detachWaiter.WaitOne(1500);
+                if (!success)
+                {
+                    throw new Exception("Device didn't detach within 1500 ms");
+                }
+
+                success = attachWaiter.WaitOne(rebootTimeout);
+                if (!success)
+                {
+                    throw new Exception("Device didn't reattach within 2000ms after detaching");
+                }
             }
-
-            if (!resetResp())
+            catch
             {
-                throw new Exception("Didn't get a response to the reset request for protocol sys");
-            }
-
-            // Clear the buffer so any old Hudson packages are removed.
-            _protocol.ClearBuffer();
-
-            // Detach must come within a fixed 1500 ms, while reattach gets rebootTimeout, which
-            // counts from the detach and not from the request.
-            bool success = detachWaiter.WaitOne(1500);
-            if (!success)
-            {
-                throw new Exception("Device didn't detach within 1500 ms");
-            }
-
-            success = attachWaiter.WaitOne(rebootTimeout);
-            if (!success)
-            {
-                throw new Exception("Device didn't reattach within 2000ms after detaching");
+                _usbDriver.ShouldHudsonConnect = hudsonConnectDlg;
+                throw;
             }
 
             _usbDriver.ShouldHudsonConnect = hudsonConnectDlg;
