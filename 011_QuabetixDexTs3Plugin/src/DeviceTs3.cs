@@ -88,10 +88,11 @@ namespace Quabetix.Dex.Ts3.Plugin
             {
                 return false;
             }
-            // Unlike Connect, this path creates no upgrade module, so GetUpgradeInterface returns
-            // null after connecting here.
+            // As in Connect, this path creates the upgrade module, so GetUpgradeInterface is
+            // available after connecting here.
             m_driver.DetachedEvent += new DetachedHandler(DetachedHandler);
             m_developer = new DeveloperTs3(m_driver);
+            m_upgrade = new UpgradeTs3(m_driver, this);
             m_bConnected = true;
             return true;
         }

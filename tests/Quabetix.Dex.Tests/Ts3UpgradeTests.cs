@@ -4,6 +4,7 @@ namespace Quabetix.Dex.Tests
     using Quabetix.Dex.DeviceInterface;
     using Quabetix.Dex.StandIns;
     using Quabetix.Dex.Ts3.Plugin;
+    using Quabetix.Dex.UsbGenericHid;
     using Xunit;
 
     [Collection("stand-in devices")]
@@ -39,6 +40,17 @@ namespace Quabetix.Dex.Tests
             Assert.Equal(image, model.Flash.Take(image.Length));
             Assert.Equal("1.2.3", device.GetFirmwareVersion().ToString());
             Assert.StartsWith("APPLY: ", model.Logs[0].Entries.Single().Text);
+            device.Disconnect();
+        }
+
+        [Fact]
+        public void AfterTryConnectTheUpgradeVerifiesAnImage()
+        {
+            Discovery.DeviceList = new StandInDeviceList(new Ts3Model());
+            var device = new DeviceTs3();
+            Assert.True(device.TryConnect(2000));
+
+            Assert.True(device.GetUpgradeInterface().VerifyImage(Ts3Image("ts3-hw4", 1000)));
             device.Disconnect();
         }
 
