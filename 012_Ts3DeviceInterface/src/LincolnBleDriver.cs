@@ -231,6 +231,7 @@ namespace Ts3DeviceInterface
         }
 
         ConcurrentQueue<byte> m_receiveQueue;
+        List<byte> m_sliceBuffer = new List<byte>();
         long iLincolnSliceReceive=0;
 
         /// <summary>
@@ -375,23 +376,30 @@ namespace Ts3DeviceInterface
             if (message_seq == 0)
             {
                 iLincolnSliceReceive = 0;
+                m_sliceBuffer.Clear();
             }
 
             if (message_seq != iLincolnSliceReceive)
             {
                 iLincolnSliceReceive = 0;
+                m_sliceBuffer.Clear();
                 return ELincolnReceiveStatus.ERROR;
             }
 
             for (int i = 0; i < slice_data_length; i++)
             {
-                m_receiveQueue.Enqueue(data[i + LINCOLNSLICE_HEADER_LENGTH]);
+                m_sliceBuffer.Add(data[i + LINCOLNSLICE_HEADER_LENGTH]);
             }
             iLincolnSliceReceive++;
 
             //if this is the last slice, call the configured callback
             if (1 == message_status)
             {
+                foreach (byte b in m_sliceBuffer)
+                {
+                    m_receiveQueue.Enqueue(b);
+                }
+                m_sliceBuffer.Clear();
                 if (DataReceivedEvent != null)
                 {
                     DataReceivedEvent(this, null);
