@@ -44,6 +44,9 @@ namespace Ts3DeviceInterface
             bOpen = false;
             m_driver.DataReceivedEvent -= HudsonDataReceived;
             responseDict.Clear();
+            responseByteQueue.Clear();
+            byte[] stale;
+            while (blockingQueue.TryTake(out stale)) { }
         }
 
         private void FlushToQueue()
