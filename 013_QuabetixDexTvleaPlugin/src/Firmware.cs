@@ -566,6 +566,12 @@ namespace Quabetix.Dex.Tvlea.Plugin
             }
             catch (OperationCanceledException)
             {
+                if (!protocol.IsOpen())
+                {
+                    protocol.Open(30000);
+                }
+                protocol.silentDetach = false;
+
                 throw new FirmwareUpgradeException("Upgrade was cancelled");
             }
         }
