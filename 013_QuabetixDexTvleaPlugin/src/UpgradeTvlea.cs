@@ -179,22 +179,11 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     }
                     catch (Exception ex)
                     {
-                        if (ex is FirmwareUpgradeException ||
-                            ex is DexException ||
-                            ex is ProtocolException)
-                        {
-                            // Only errors of the expected kinds are reported through
-                            // UpgradeStatus. Any other exception is rethrown and ends the loop
-                            // through the outer catch.
-                            ctsUpgrade.Dispose();
-                            ctsUpgrade = null;
-                            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, ex.Message, true));
-                        }
-                        else
-                        {
-                            // any other exception is not expected
-                            throw ex;
-                        }
+                        // Errors of every kind are reported through UpgradeStatus and the loop
+                        // goes on.
+                        ctsUpgrade.Dispose();
+                        ctsUpgrade = null;
+                        UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, ex.Message, true));
                     }
                 }
                 catch (Exception) // ThreadAbortException:
