@@ -46,12 +46,10 @@ namespace Quabetix.Dex.Utilities {
                         byte[] settingBytes;
                         Setting.EType eType;
                         s.ConvertToBinary(out settingBytes, out eType);
-                        // Lengths are counted in characters of the original name while the bytes
-                        // written are the lowercased UTF-8 encoding; they agree only for
-                        // single-byte characters. The +1 is the zero terminator written after each
-                        // name.
-                        int iTargetNameLen = t.sName.Length + 1;
-                        int iSettingNameLen = s.sName.Length + 1;
+                        // Lengths are counted in bytes of the lowercased UTF-8 encoding that is
+                        // written. The +1 is the zero terminator written after each name.
+                        int iTargetNameLen = sTargetName.Length + 1;
+                        int iSettingNameLen = sSettingName.Length + 1;
                         // Record header is 2 (length) + 2 (element count) + 1 (type) + 2 (reserved
                         // zero) = 7 bytes. Example: target "amp", setting "gain", two UINT8 values
                         // gives 7 + 4 + 5 + 2 = 18.

@@ -1,6 +1,7 @@
 namespace Quabetix.Dex.Tests
 {
     using System.IO;
+    using System.Linq;
     using Quabetix.Dex.Utilities;
     using Xunit;
 
@@ -28,6 +29,12 @@ namespace Quabetix.Dex.Tests
             expected.Add(System.Text.Encoding.ASCII.GetBytes("sys\0offset\0"));
             expected.Add((byte)0xFD);
             Assert.Equal(expected.ToBytes(), File.ReadAllBytes(bin));
+
+            // A record's length counts the bytes of its UTF-8 names
+            File.WriteAllText(xml, "<dexsettings><target name=\"Ton\"><setting name=\"Lautstärke\">1</setting></target></dexsettings>");
+            Assert.True(DexSettings.ReadSettingsFile(xml).WriteDexImageSettingsBinary(bin));
+            byte[] record = File.ReadAllBytes(bin).Skip(2).ToArray();
+            Assert.Equal(record.Length, record[0] | record[1] << 8);
 
             File.WriteAllText(xml, "<dexsettings><target name=\"a\">");
             Assert.Null(DexSettings.ReadSettingsFile(xml));
