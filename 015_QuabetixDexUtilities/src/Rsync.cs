@@ -77,7 +77,7 @@ namespace Quabetix.Dex.Utilities {
 
         private int m_recipeFilePointer;
         private int m_recipeListPointer;
-        private ushort m_idsPointer;
+        private int m_idsPointer;
 
         public RsyncSource(byte[] fileData, int blockSize) {
             m_fileData = fileData;
@@ -149,12 +149,11 @@ namespace Quabetix.Dex.Utilities {
         }
 
         /// <summary>
-        /// Returns up to length ids not yet requested, in scan order; the pointer is a ushort, so
-        /// more than 65535 matches wrap it.
+        /// Returns up to length ids not yet requested, in scan order.
         /// </summary>
         public ushort[] IdsNext(int length) {
             List<ushort> ids = new List<ushort>();
-            ushort i = m_idsPointer;
+            int i = m_idsPointer;
             for (; i < m_positionList.Count() && ids.Count() < length; i++) {
                 ushort id = m_positionList[i].Item2;
                 if (!m_requestedIds.ContainsKey(id)) {

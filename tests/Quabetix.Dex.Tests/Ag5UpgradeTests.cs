@@ -170,6 +170,17 @@ namespace Quabetix.Dex.Tests
             Assert.Equal(file, model.Flash.Take(file.Length));
             protocol.Close();
             driver.Close();
+
+            // More than 65535 matched positions: the ids are all handed out and the scan ends
+            var rollSum = new RollSum();
+            rollSum.Init();
+            rollSum.Rollin(0);
+            var source = new RsyncSource(new byte[70000], 1);
+            source.SetSums(0, new[] { rollSum.Digest() });
+            source.ScanImage(0);
+            var ids = System.Threading.Tasks.Task.Run(() => source.IdsNext(100));
+            Assert.True(ids.Wait(10000));
+            Assert.Equal(new ushort[] { 0 }, ids.Result);
         }
     }
 }
