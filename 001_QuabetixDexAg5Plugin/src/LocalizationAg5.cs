@@ -46,6 +46,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             // The worker starts in the constructor and runs until Dispose cancels the token, so
             // every instance owns a live thread until it is disposed.
             this.thread = new Thread(() => Loop(cts.Token));
+            thread.IsBackground = true;
             thread.Start();
         }
 

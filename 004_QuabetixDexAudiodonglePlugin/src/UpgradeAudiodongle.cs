@@ -47,6 +47,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
             m_messageQueue = new BlockingCollection<UpgradeThreadMessage>();
             m_cts = new CancellationTokenSource();
             m_thread = new Thread(() => { UpgradeLoop(m_cts.Token); } );
+            m_thread.IsBackground = true;
             m_thread.Start();
         }
 

@@ -395,6 +395,7 @@ namespace Quabetix.Dex.BleDriver
             // The comm thread starts here, but only CommScan opens the serial port, so a scan must
             // be the first command.
             commThread = new Thread(() => { CommLoop(cts.Token); });
+            commThread.IsBackground = true;
             commThread.Start();
         }
 

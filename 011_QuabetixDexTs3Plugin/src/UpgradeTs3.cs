@@ -97,7 +97,7 @@ namespace Quabetix.Dex.Ts3.Plugin
             messageQueue = new BlockingCollection<UpgradeThreadMessage>();
             cts = new CancellationTokenSource();
             // The worker thread starts at construction and runs until Dispose cancels the token.
-            new Thread(() => UpgradeLoop(cts.Token)).Start();
+            new Thread(() => UpgradeLoop(cts.Token)) { IsBackground = true }.Start();
         }
 
         /// <summary>

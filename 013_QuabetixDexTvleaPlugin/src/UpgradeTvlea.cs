@@ -141,6 +141,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             // The worker starts in the constructor and runs until Dispose cancels cts.
             thread = new Thread(() => {
                 UpgradeLoop(cts.Token); });
+            thread.IsBackground = true;
             thread.Start();
         }
 
