@@ -110,38 +110,43 @@ namespace Ts3DeviceInterface
                 attachWaiter.Set();
             };
             // The original ShouldHudsonConnect delegate is kept here so it can be restored after
-            // reattach.
+            // reattach, or when a step below throws.
             Func<bool> resetReq = protocol.UpgradeResetReq;
             Func<bool> resetResp = protocol.UpgradeResetResp;
             Func<bool> hudsonShouldConnect = usbDriver.ShouldHudsonConnect;
             usbDriver.ShouldHudsonConnect = () => false;
-            if (!resetReq())
+            try
             {
-                throw new Exception("Couldn't send reset command to protocol sys");
-            }
+                if (!resetReq())
+                {
+                    throw new Exception("Couldn't send reset command to protocol sys");
+                }
 
-            if (!resetResp())
+                if (!resetResp())
+                {
+                    throw new Exception("Didn't get a response to the reset request for protocol sys");
+                }
+
+                // Discards buffered protocol data once the reset response has been read.
+                protocol.ClearBuffer();
+
+                const int detachTimeoutMs = 1500;
+                bool isDetached = detachWaiter.WaitOne(detachTimeoutMs);
+                if (!isDetached)
+                {
+                    throw new Exception($"Device didn't detach within {detachTimeoutMs} ms");
+                }
+
+                bool isAttached = attachWaiter.WaitOne(rebootTimeout);
+                if (!isAttached)
+                {
+                    throw new Exception($"Device didn't reattach within {rebootTimeout}ms after detaching");
+                }
+            }
+            finally
             {
-                throw new Exception("Didn't get a response to the reset request for protocol sys");
+                usbDriver.ShouldHudsonConnect = hudsonShouldConnect;
             }
-
-            // Discards buffered protocol data once the reset response has been read.
-            protocol.ClearBuffer();
-
-            const int detachTimeoutMs = 1500;
-            bool isDetached = detachWaiter.WaitOne(detachTimeoutMs);
-            if (!isDetached)
-            {
-                throw new Exception($"Device didn't detach within {detachTimeoutMs} ms");
-            }
-
-            bool isAttached = attachWaiter.WaitOne(rebootTimeout);
-            if (!isAttached)
-            {
-                throw new Exception($"Device didn't reattach within {rebootTimeout}ms after detaching");
-            }
-
-            usbDriver.ShouldHudsonConnect = hudsonShouldConnect;
 
             // Reopens after a 1 s pause so the driver binds to the device as it enumerates after
             // the reset.
