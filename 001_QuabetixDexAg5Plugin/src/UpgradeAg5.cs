@@ -212,22 +212,14 @@ namespace Quabetix.Dex.Ag5.Plugin
                                             true));
                             }
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
-                            // USB and upgrade failures are reported as a FAILED status and the
-                            // loop keeps serving; any other exception is rethrown to the outer
-                            // catch, which ends the loop.
-                            if (e is UsbDriverException || e is FirmwareUpgradeException)
-                            {
-                                UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(
-                                            EUpgradeStatus.FAILED,
-                                            "Upgrade failed",
-                                            true));
-                            }
-                            else
-                            {
-                                throw e;
-                            }
+                            // Failures of every kind are reported as a FAILED status and the loop
+                            // keeps serving.
+                            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(
+                                        EUpgradeStatus.FAILED,
+                                        "Upgrade failed",
+                                        true));
                         }
                     }
 

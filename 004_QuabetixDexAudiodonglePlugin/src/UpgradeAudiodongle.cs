@@ -324,18 +324,9 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                         }
                         catch (Exception ex)
                         {
-                            // A DexException or AudiodongleException is reported as ERROR and the
-                            // loop goes on to the next message. Any other exception is rethrown,
-                            // reaches the outer catch, and ends the thread, so later queued
-                            // upgrades are never taken.
-                            if (ex is DexException || ex is AudiodongleException)
-                            {
-                                UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, ex.Message, true));
-                            }
-                            else
-                            {
-                                throw ex;
-                            }
+                            // Failures of every kind are reported as FAILED and the loop goes on
+                            // to the next message.
+                            UpgradeStatus?.Invoke(this, new DeviceInterfaceUpgradeStatusArgs(EUpgradeStatus.FAILED, ex.Message, true));
                         }
                     }
                 }
