@@ -146,11 +146,14 @@ namespace Quabetix.Dex.Ag5Protocol
         }
 
         /// <summary>
-        /// Only parked replies are dropped; partial bytes and queued frames stay.
+        /// Parked replies, partial bytes and queued frames are all dropped.
         /// </summary>
         public void ClearBuffer()
         {
             _responseDict.Clear();
+            _responseByteQueue.Clear();
+            byte[] stale;
+            while (_blockingQueue.TryTake(out stale)) { }
         }
     }
 }
