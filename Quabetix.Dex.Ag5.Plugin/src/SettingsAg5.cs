@@ -443,23 +443,23 @@ namespace Quabetix.Dex.Ag5.Plugin
                 throw new DexException("SettingGetResp");
             }
 
-            // Statuses not listed here, such as read-only or locked, fall through to the generic
+            // Statuses not listed here fall through to the generic
             // internal exception after the switch.
             switch (status)
             {
-                case (int)ProtocolSys.ESettingSetStatus.ERROR_RANGE:
+                case (int)ProtocolSys.ESettingGetStatus.ERROR_INTERNAL:
                     throw new SettingInternalException();
 
-                case (int)ProtocolSys.ESettingSetStatus.ERROR_COUNT:
+                case (int)ProtocolSys.ESettingGetStatus.ERROR_LENGTH:
                     throw new SettingInternalException();
 
-                case (int)ProtocolSys.ESettingSetStatus.ERROR_NAME:
+                case (int)ProtocolSys.ESettingGetStatus.ERROR_NAME:
                     throw new SettingNotFoundException(sName);
 
-                case (int)ProtocolSys.ESettingSetStatus.ERROR_TARGET:
+                case (int)ProtocolSys.ESettingGetStatus.ERROR_TARGET:
                     throw new SettingNotFoundException(sName);
 
-                case (int)ProtocolSys.ESettingSetStatus.OK:
+                case (int)ProtocolSys.ESettingGetStatus.OK:
                     return SettingApplyStyleFormat(style, eType, valuedata);
             }
             throw new SettingInternalException();
