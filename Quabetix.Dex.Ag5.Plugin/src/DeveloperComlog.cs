@@ -77,7 +77,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             var entries = new List<DeveloperComlogEntry>();
             // At most five buffers are read per call, so a device that keeps reporting remaining
             // bytes cannot hold the call forever; later data waits for the next call.
-            for (int timeOut = 0; timeOut < 5; timeOut++)
+            for (int read = 0; read < 5; read++)
             {
                 if (!m_protocolSys.ComlogReadReq())
                 {

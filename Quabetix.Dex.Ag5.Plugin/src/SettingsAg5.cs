@@ -367,12 +367,12 @@ namespace Quabetix.Dex.Ag5.Plugin
                         throw new DexException("SettingDescriptorReq");
                     }
                     byte status, type;
-                    UInt32 count2;
+                    UInt32 elementCount;
                     Int32 min;
                     UInt32 max;
                     byte permission;
                     byte[] subname = null;
-                    if (m_protocol.SettingDescriptorResp(out status, out type, out count2, out min, out max, out permission, out subname) == false)
+                    if (m_protocol.SettingDescriptorResp(out status, out type, out elementCount, out min, out max, out permission, out subname) == false)
                     {
                         throw new DexException("SettingDescriptorResp");
                     }
@@ -383,7 +383,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     {
                         var d = new Descriptor();
                         d.eType = ConvertType(type);
-                        d.count = (int)count2;
+                        d.count = (int)elementCount;
                         d.min = min;
                         d.max = max;
                         d.ePermission = ConvertPermission(permission);

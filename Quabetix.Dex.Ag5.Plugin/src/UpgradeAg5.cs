@@ -91,12 +91,12 @@ namespace Quabetix.Dex.Ag5.Plugin
 
         private bool LogNew(byte logId, string sMessage)
         {
-            const byte seqnPlayload = (byte)ProtocolSys.ELogMessageType.INFO;
+            const byte messageType = (byte)ProtocolSys.ELogMessageType.INFO;
 
             // The message is sent NUL-terminated in UTF-8.
             var aMessage = Encoding.UTF8.GetBytes(sMessage + "\0");
 
-            if (m_protocolSys.LogMessageReq(logId, seqnPlayload, aMessage) == false)
+            if (m_protocolSys.LogMessageReq(logId, messageType, aMessage) == false)
             {
                 return false;
             }
@@ -248,15 +248,15 @@ namespace Quabetix.Dex.Ag5.Plugin
                 return false;
             }
 
-            byte availability, status;
-            if (m_protocolSys.FwuStatusResp(out availability, out status) == false)
+            byte state, percentage;
+            if (m_protocolSys.FwuStatusResp(out state, out percentage) == false)
             {
                 return false;
             }
 
             // Any state but UPGRADING counts as available, whatever the second byte
             // (the percentage) says.
-            if (availability == (byte)ProtocolSys.EFwuStatusState.UPGRADING)
+            if (state == (byte)ProtocolSys.EFwuStatusState.UPGRADING)
             {
                 return false;
             }

@@ -359,8 +359,8 @@ namespace Quabetix.Dex.Ag5Protocol
                 m_upgradeCancelationTokenSource.Token.ThrowIfCancellationRequested();
                 Array.Copy(sector, (long)(idx * iPageSize), page, 0, (long)iPageSize);
 
-                bool status6_1 = m_protocol.FwuWritePageReq((UInt32)iSector, (UInt16)idx, page);
-                if (!status6_1)
+                bool writePageSent = m_protocol.FwuWritePageReq((UInt32)iSector, (UInt16)idx, page);
+                if (!writePageSent)
                 {
                     throw new FirmwareUpgradeException("Failed to send FwuWritePageReq.");
                 }
@@ -377,14 +377,14 @@ namespace Quabetix.Dex.Ag5Protocol
                 }
             }
 
-            bool status6_2 = m_protocol.FwuSectorInfoReq((UInt32)iSector);
-            if (!status6_2)
+            bool verifyInfoSent = m_protocol.FwuSectorInfoReq((UInt32)iSector);
+            if (!verifyInfoSent)
             {
                 throw new FirmwareUpgradeException("Failed to send FwuSectorInfoReq.");
             }
 
-            bool status11 = m_protocol.FwuSectorInfoResp(out iWriteState, out iChecksum, out cSectorHash, out iStatus);
-            if (!status11 || iStatus == (byte)ProtocolSysDef.EFwuSectorInfoStatus.ERROR)
+            bool verifyInfoReceived = m_protocol.FwuSectorInfoResp(out iWriteState, out iChecksum, out cSectorHash, out iStatus);
+            if (!verifyInfoReceived || iStatus == (byte)ProtocolSysDef.EFwuSectorInfoStatus.ERROR)
             {
                 throw new FirmwareUpgradeException("Failed to receive FwuSectorInfoResp.");
             }

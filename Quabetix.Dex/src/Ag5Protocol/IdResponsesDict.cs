@@ -20,8 +20,8 @@ namespace Quabetix.Dex.Ag5Protocol
             // queue and one payload is lost.
             if(!_responseDict.ContainsKey(responseId))
             {
-                var newsQueue = new ConcurrentQueue<byte[]>();
-                _responseDict[responseId] = newsQueue;
+                var newQueue = new ConcurrentQueue<byte[]>();
+                _responseDict[responseId] = newQueue;
             }
 
             var respQueue = _responseDict[responseId];

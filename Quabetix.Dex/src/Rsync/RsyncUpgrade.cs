@@ -57,9 +57,9 @@ namespace Quabetix.Dex.Rsync
             // Set up the rsync source over the image
             m_rsync = new RsyncSource(m_fileData, blockSize);
 
-            ushort idleHashBuffers, idleBlockIDBuffers, idleBlockDataBuffers;
+            ushort totalWeak, idleBlockIDBuffers, idleBlockDataBuffers;
 
-            if (!m_protocol.RsyncStart(blockSize, out idleHashBuffers, out idleBlockIDBuffers, out idleBlockDataBuffers))
+            if (!m_protocol.RsyncStart(blockSize, out totalWeak, out idleBlockIDBuffers, out idleBlockDataBuffers))
             {
                 return false;
             }
@@ -69,22 +69,22 @@ namespace Quabetix.Dex.Rsync
 
             // The device reports its hash buffer count up front, so the hash stage's progress is
             // sized to that many entries.
-            m_progressReadHashes.UpdateWeight(idleHashBuffers);
+            m_progressReadHashes.UpdateWeight(totalWeak);
 
             while (true)
             {
-                ushort remainder;
+                ushort firstId;
                 uint[] hashes;
 
                 bool last;
 
-                if (!m_protocol.RsyncReadWeakHash(out remainder, out hashes, out last))
+                if (!m_protocol.RsyncReadWeakHash(out firstId, out hashes, out last))
                     return false;
 
                 m_progressReadHashes.Accumulate(hashes.Length);
 
                 // compute hashes while the targets cache buffer is filling
-                m_rsync.SetSums(remainder, hashes);
+                m_rsync.SetSums(firstId, hashes);
 
                 // The hashes arriving with the last flag are passed to SetSums before leaving.
                 if (last)
@@ -215,14 +215,14 @@ namespace Quabetix.Dex.Rsync
             // Rough byte counts for the bus: ids and matches cost 2 bytes each and raw data 1;
             // each weak hash read costs 4 and each strong-hash pair 6.
             int txTotal = (dataHit * 2 + matchesQueued * 2 + dataWithMisses * 1);
-            int rxTotal = (idleHashBuffers * 4 + matchesQueued * 6);
+            int rxTotal = (totalWeak * 4 + matchesQueued * 6);
             int busTotal = txTotal + rxTotal;
 
             Console.Error.WriteLine("ReadWeakHash    = {0,5:f1} seconds", m_progressReadHashes.m_estimate);
             Console.Error.WriteLine("RecipeData      = {0,5:f1} seconds", m_progressSendRecipe.m_estimate);
             Console.Error.WriteLine("Tx bandwidth    = {0,5:f1} kbytes/s", txTotal / estimateTotal / 1000);
             Console.Error.WriteLine("Effective bw    = {0,5:f1} kbytes/s", fileData.Length / estimateTotal / 1000);
-            Console.Error.WriteLine("Blocks total    = {0,5}", idleHashBuffers);
+            Console.Error.WriteLine("Blocks total    = {0,5}", totalWeak);
             Console.Error.WriteLine("Blocks used     = {0,5}", dataHit);
             Console.Error.WriteLine("Blocks approved = {0,5}", matchesQueued);
             Console.Error.WriteLine("TX raw   ={0,7} bytes", dataWithMisses);
