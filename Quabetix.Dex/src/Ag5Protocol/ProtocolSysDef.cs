@@ -3566,9 +3566,8 @@ namespace Quabetix.Dex.Ag5Protocol
 
          var s = new Typestream(data);
 
-         // The byte count here is the value of PROTOCOL_SYS_GENERIC_RESET_REQ, which is 32.
-         // Changing that constant silently changes how many board-name bytes are read.
-         s.Get(out Board, PROTOCOL_SYS_GENERIC_RESET_REQ);
+         // The board name is a fixed 32 bytes.
+         s.Get(out Board, 32);
 
          return true;
       }
@@ -3602,9 +3601,8 @@ namespace Quabetix.Dex.Ag5Protocol
 
          var s = new Typestream(data);
 
-         // The chip id is a fixed 16 bytes, taken from the value of PROTOCOL_SYS_GENERIC_ECHO_REQ
-         // (16). There is no length prefix.
-         s.Get(out ChipId, PROTOCOL_SYS_GENERIC_ECHO_REQ);
+         // The chip id is a fixed 16 bytes. There is no length prefix.
+         s.Get(out ChipId, 16);
 
          return true;
       }
@@ -4039,9 +4037,8 @@ namespace Quabetix.Dex.Ag5Protocol
          s.Get(out min);
          s.Get(out max);
          s.Get(out permission);
-         // Reads a fixed 32-byte name, using PROTOCOL_SYS_GENERIC_RESET_REQ (32) as the count.
-         // Every field after it in the reply would shift if that constant changed.
-         s.Get(out name, PROTOCOL_SYS_GENERIC_RESET_REQ);
+         // Reads a fixed 32-byte name.
+         s.Get(out name, 32);
 
          return true;
       }
@@ -4717,10 +4714,9 @@ namespace Quabetix.Dex.Ag5Protocol
          s.Get(out PinCount);
          s.Get(out InputPins);
          s.Get(out OutputPins);
-         // The configuration block is a fixed 32 bytes, taken from the value of
-         // PROTOCOL_SYS_GENERIC_RESET_REQ. It is not prefixed with a length, unlike most arrays in
-         // this file.
-         s.Get(out Configuration, PROTOCOL_SYS_GENERIC_RESET_REQ);
+         // The configuration block is a fixed 32 bytes. It is not prefixed with a length, unlike
+         // most arrays in this file.
+         s.Get(out Configuration, 32);
 
          return true;
       }
@@ -5967,12 +5963,12 @@ namespace Quabetix.Dex.Ag5Protocol
          s.Get(out Minor);
          s.Get(out Build);
          s.Get(out ProtocolVersion);
-         // Date is a fixed 12 bytes (the value of PROTOCOL_SYS_GENERIC_UNIQUECHIPID_REQ) and Time
+         // Date is a fixed 12 bytes and Time
          // is a fixed 9 bytes. Board follows as 32 bytes. All three are fixed-width, so their
          // order and sizes define where each one starts.
-         s.Get(out Date, PROTOCOL_SYS_GENERIC_UNIQUECHIPID_REQ);
+         s.Get(out Date, 12);
          s.Get(out Time, 9);
-         s.Get(out Board, PROTOCOL_SYS_GENERIC_RESET_REQ);
+         s.Get(out Board, 32);
 
          return true;
       }
@@ -6034,10 +6030,10 @@ namespace Quabetix.Dex.Ag5Protocol
 
          s.Get(out State);
          s.Get(out SectorCrc);
-         // The sector hash is a fixed 32 bytes, counted through PROTOCOL_SYS_GENERIC_RESET_REQ.
+         // The sector hash is a fixed 32 bytes.
          // Status comes after it, so the width must match the device exactly or Status is read
          // from the wrong byte.
-         s.Get(out SectorHash, PROTOCOL_SYS_GENERIC_RESET_REQ);
+         s.Get(out SectorHash, 32);
          s.Get(out Status);
 
          return true;
@@ -6707,9 +6703,9 @@ namespace Quabetix.Dex.Ag5Protocol
          var s = new Typestream(data);
 
          s.Get(out Type);
-         // The name is a fixed 32 bytes, counted through PROTOCOL_SYS_GENERIC_RESET_REQ. Only the
+         // The name is a fixed 32 bytes. Only the
          // protocol string that follows carries its own length, and that length is a single byte.
-         s.Get(out Name, PROTOCOL_SYS_GENERIC_RESET_REQ);
+         s.Get(out Name, 32);
 
          // The protocol string length is one byte.
          byte length;
@@ -6987,13 +6983,12 @@ namespace Quabetix.Dex.Ag5Protocol
 
          var s = new Typestream(data);
 
-         // Unit, Type, Interval and Code are each a fixed 16-byte block, using
-         // PROTOCOL_SYS_GENERIC_ECHO_REQ (16) as the count. Count and the length-prefixed names
-         // follow, starting 64 bytes in.
-         s.Get(out Unit, PROTOCOL_SYS_GENERIC_ECHO_REQ);
-         s.Get(out Type, PROTOCOL_SYS_GENERIC_ECHO_REQ);
-         s.Get(out Interval, PROTOCOL_SYS_GENERIC_ECHO_REQ);
-         s.Get(out Code, PROTOCOL_SYS_GENERIC_ECHO_REQ);
+         // Unit, Type, Interval and Code are each a fixed 16-byte block. Count and the
+         // length-prefixed names follow, starting 64 bytes in.
+         s.Get(out Unit, 16);
+         s.Get(out Type, 16);
+         s.Get(out Interval, 16);
+         s.Get(out Code, 16);
          s.Get(out Count);
 
          UInt32 length;
