@@ -60,21 +60,21 @@ namespace Quabetix.Dex.Ag5.Plugin
                 if (!status) { throw new Quabetix.Dex.DeviceInterface.DexException("LedInfoResp"); }
                 // Fields are decoded only when pioPortFrom is 0. Otherwise the entry keeps its
                 // defaults and its plain "LED[i]" name.
-                if (pioPortFrom == (byte)0)
+                if (pioPortFrom == 0)
                 {
                     // Unknown colour codes leave the default of blue. Unknown mode codes leave the
                     // default of off.
                     switch (color)
                     {
-                        case (byte)0: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eRed; break;
-                        case (byte)1: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eGreen; break;
-                        case (byte)2: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eBlue; break;
-                        case (byte)3: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eBlack; break;
+                        case 0: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eRed; break;
+                        case 1: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eGreen; break;
+                        case 2: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eBlue; break;
+                        case 3: entry.color = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EColor.eBlack; break;
                     }
                     switch (modeAdjust)
                     {
-                        case (byte)0: entry.mode = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EMode.eOff; break;
-                        case (byte)1: entry.mode = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EMode.eOn; break;
+                        case 0: entry.mode = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EMode.eOff; break;
+                        case 1: entry.mode = Quabetix.Dex.DeviceInterface.DeveloperLedEntry.EMode.eOn; break;
                     }
                     entry.group = groupMembership;
                     entry.value = value;

@@ -106,14 +106,14 @@ namespace Quabetix.Dex.Ag5.Plugin
                 entry.value = 0;
                 switch (pinCfg[pin])
                 {
-                    case (byte)0: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationInputFloating; break;
-                    case (byte)1: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationInputPullup; break;
-                    case (byte)2: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationInputPulldown; break;
-                    case (byte)3: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationOutput; break;
-                    case (byte)4: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrain; break;
-                    case (byte)5: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrainPullup; break;
-                    case (byte)6: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationReserved0; break;
-                    case (byte)7: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1; break;
+                    case 0: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationInputFloating; break;
+                    case 1: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationInputPullup; break;
+                    case 2: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationInputPulldown; break;
+                    case 3: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationOutput; break;
+                    case 4: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrain; break;
+                    case 5: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrainPullup; break;
+                    case 6: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationReserved0; break;
+                    case 7: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1; break;
                     default: entry.ePinConfiguration = Quabetix.Dex.DeviceInterface.DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1; break;
                 }
                 // This cast overwrites whatever the switch above set. Codes 6, 7 and unknown codes

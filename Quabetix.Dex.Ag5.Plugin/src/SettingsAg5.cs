@@ -474,42 +474,42 @@ namespace Quabetix.Dex.Ag5.Plugin
             Typeprinter.EFormatStyle style = 0;
             switch (eType)
             {
-                case (byte)0:
+                case 0:
                     {
                         style = eFormatStyle;
                         break;
                     }
-                case (byte)1:
+                case 1:
                     {
                         style = eFormatStyle;
                         break;
                     }
-                case (byte)2:
+                case 2:
                     {
                         style = eFormatStyle;
                         break;
                     }
-                case (byte)3:
+                case 3:
                     {
                         style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
-                case (byte)4:
+                case 4:
                     {
                         style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
-                case (byte)5:
+                case 5:
                     {
                         style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
-                case (byte)6:
+                case 6:
                     {
                         style = Typeprinter.EFormatStyle.DEFAULT;
                         break;
                     }
-                case (byte)7:
+                case 7:
                     {
                         style = Typeprinter.EFormatStyle.DEFAULT;
                         break;

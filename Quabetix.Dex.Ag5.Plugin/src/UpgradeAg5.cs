@@ -296,7 +296,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
                 // Reads only the first two elements as major and minor; a shorter array would
                 // throw outside the caught exception type.
-                Version v = new Version((int)version[0], (int)version[1], 0);
+                Version v = new Version(version[0], version[1], 0);
 
                 return v;
             }

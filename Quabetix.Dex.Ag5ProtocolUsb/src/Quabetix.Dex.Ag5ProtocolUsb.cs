@@ -39,7 +39,7 @@ namespace Quabetix.Dex.Ag5ProtocolUsb
         /// </summary>
         public void Reset(int rebootTimeout = 6000)
         {
-            _usbAccessor.Reset((Func<bool>)GenericResetReq, (Func<bool>)GenericResetResp, rebootTimeout);
+            _usbAccessor.Reset(GenericResetReq, GenericResetResp, rebootTimeout);
         }
     }
 

@@ -255,7 +255,7 @@ namespace Quabetix.Dex.Ag5Protocol
                 int offset = (iSector + sect_idx * iSectorsInHash) * (int)info.m_iSectorSize;
                 int len = image.Length - offset;
                 int len_stride = Math.Min(len, sector_bytes);
-                Array.Copy(image, (int)offset, sector, 0, len_stride);
+                Array.Copy(image, offset, sector, 0, len_stride);
                 // The tail past the end of the image is filled with 0xFF so the hash matches
                 // erased flash. A group starting beyond the image gives a negative length, and
                 // Array.Copy throws on it.
@@ -264,7 +264,7 @@ namespace Quabetix.Dex.Ag5Protocol
                     sector[idx] = 0xFF;
                 }
 
-                chk = Crc32.Compute(sector, 0, (long)sector_bytes, chk);
+                chk = Crc32.Compute(sector, 0, sector_bytes, chk);
                 byte[] hash = sha.ComputeHash(sector);
 
                 UInt32 chk_ref;
@@ -304,10 +304,10 @@ namespace Quabetix.Dex.Ag5Protocol
             }
 
             long len = data.Length - iOffset;
-            UInt32 len_stride = (UInt32)Math.Min(len, (long)iSectorSize);
-            Array.Copy(data, (long)iOffset, sector, 0, len_stride);
+            UInt32 len_stride = (UInt32)Math.Min(len, iSectorSize);
+            Array.Copy(data, iOffset, sector, 0, len_stride);
 
-            UInt32 chk = Crc32.Compute(sector, 0, (long)iSectorSize, UInt32.MaxValue);
+            UInt32 chk = Crc32.Compute(sector, 0, iSectorSize, UInt32.MaxValue);
             SHA256 sha = SHA256.Create();
             byte[] hash = sha.ComputeHash(sector);
 
@@ -335,7 +335,7 @@ namespace Quabetix.Dex.Ag5Protocol
             // erase not needed i the sector is erased
             if (iWriteState != (byte)ProtocolSysDef.EFwuSectorInfoState.ERASED)
             {
-                bool status4 = m_protocol.FwuEraseSectorReq((UInt32)iSector);
+                bool status4 = m_protocol.FwuEraseSectorReq(iSector);
                 if (!status4)
                 {
                     throw new FirmwareUpgradeException("Failed to send FwuEraseSectorReq.");
@@ -357,9 +357,9 @@ namespace Quabetix.Dex.Ag5Protocol
             for (UInt32 idx = 0; idx < iPages; idx++)
             {
                 m_upgradeCancelationTokenSource.Token.ThrowIfCancellationRequested();
-                Array.Copy(sector, (long)(idx * iPageSize), page, 0, (long)iPageSize);
+                Array.Copy(sector, idx * iPageSize, page, 0, iPageSize);
 
-                bool writePageSent = m_protocol.FwuWritePageReq((UInt32)iSector, (UInt16)idx, page);
+                bool writePageSent = m_protocol.FwuWritePageReq(iSector, (UInt16)idx, page);
                 if (!writePageSent)
                 {
                     throw new FirmwareUpgradeException("Failed to send FwuWritePageReq.");
@@ -377,7 +377,7 @@ namespace Quabetix.Dex.Ag5Protocol
                 }
             }
 
-            bool verifyInfoSent = m_protocol.FwuSectorInfoReq((UInt32)iSector);
+            bool verifyInfoSent = m_protocol.FwuSectorInfoReq(iSector);
             if (!verifyInfoSent)
             {
                 throw new FirmwareUpgradeException("Failed to send FwuSectorInfoReq.");

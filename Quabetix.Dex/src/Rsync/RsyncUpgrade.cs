@@ -148,7 +148,7 @@ namespace Quabetix.Dex.Rsync
                     {
                         // Return queued raw recipe data to the target device
                         ushort actualtransfersize = (ushort)Math.Min(idleRecipeBuffers, dataQueBuffer.Count());
-                        actualtransfersize = Math.Min(actualtransfersize, (ushort)m_maxSendSize);  // maximum kind of packet content without assembling and splitting
+                        actualtransfersize = Math.Min(actualtransfersize, m_maxSendSize);  // maximum kind of packet content without assembling and splitting
                         if (!m_protocol.RsyncRecipeData(dataQueBuffer.Take(actualtransfersize).ToArray(), out progress, out idleIdBuffers, out idleRecipeBuffers, out hashpairs))
                             return false;
                         dataQueBuffer.RemoveRange(0, actualtransfersize);
