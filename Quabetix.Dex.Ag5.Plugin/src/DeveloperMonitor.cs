@@ -439,8 +439,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                         byte val;
                         retstream.Get(out val);
                         // Any nonzero byte counts as true and is stored as 1.0.
-                        bool tbval = val == 0 ? false : true;
-                        attribute.value = tbval ? 1.0 : 0.0;
+                        attribute.value = val == 0 ? 0.0 : 1.0;
                     }
                     else
                     {

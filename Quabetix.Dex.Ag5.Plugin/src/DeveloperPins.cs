@@ -47,8 +47,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             bool status = m_protocolSys.GenericHardwareResp(out hwName);
             if (!status) { return ""; }
             // Trailing NUL padding is trimmed so the text can match BoardName exactly.
-            string hardwareName = System.Text.Encoding.UTF8.GetString(hwName, 0, hwName.Length).Trim('\0');
-            return hardwareName;
+            return System.Text.Encoding.UTF8.GetString(hwName, 0, hwName.Length).Trim('\0');
         }
 
         /// <summary>

@@ -334,9 +334,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             }
 
             // Trim('\0') strips NUL padding from both ends, so a reply of "AG5\0\0" yields "AG5".
-            string sProductName = System.Text.Encoding.UTF8.GetString(arBytes, 0, arBytes.Length).Trim('\0');
-
-            return sProductName;
+            return System.Text.Encoding.UTF8.GetString(arBytes, 0, arBytes.Length).Trim('\0');
         }
 
         /// <summary>

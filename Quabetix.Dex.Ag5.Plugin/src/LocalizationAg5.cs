@@ -169,8 +169,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             int offset = data.Length - 4;
             // These are the last four bytes, read as a little-endian value. For example, the bytes
             // 78 56 34 12 give 0x12345678.
-            uint crc = (uint)(data[offset + 0]) | (uint)(data[offset + 1] << 8) | (uint)(data[offset + 2] << 16) | (uint)(data[offset + 3] << 24);
-            return crc;
+            return (uint)(data[offset + 0]) | (uint)(data[offset + 1] << 8) | (uint)(data[offset + 2] << 16) | (uint)(data[offset + 3] << 24);
         }
 
         // Retrive speak from data

@@ -228,7 +228,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             // unchanged.
             targetname = System.Text.Encoding.UTF8.GetBytes(splitname[0].ToLower());
 
-            byte[] settingname = new byte[32];
+            byte[] settingname;
             settingname = System.Text.Encoding.UTF8.GetBytes(splitname[1]);
 
 
@@ -344,7 +344,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
             foreach (string t in targetList)
             {
-                byte[] name = new byte[32];
+                byte[] name;
 
 
                 name = Encoding.ASCII.GetBytes(t);

@@ -296,9 +296,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
                 // Reads only the first two elements as major and minor; a shorter array would
                 // throw outside the caught exception type.
-                Version v = new Version(version[0], version[1], 0);
-
-                return v;
+                return new Version(version[0], version[1], 0);
             }
             catch (UsbDriverException) { } // we need some flexibility in this code; check for a failure
             return null;

@@ -642,13 +642,11 @@ namespace Quabetix.Dex.Ag5Protocol
         private bool Upgrade()
         {
             TimeSpan timeEstimatedTotal = TimeEstimatedTotal();
-            TimeSpan timePassed = TimeEstimatedPassed(ProgressItem.EIdentifier.UPGRADING, 0);
-            double percentage = 100 * (timePassed.TotalSeconds / timeEstimatedTotal.TotalSeconds);
 
 
             OngoingMessage("Applying upgrade image in the device");
-            timePassed = TimeEstimatedPassed(ProgressItem.EIdentifier.UPGRADING, 0);
-            percentage = 100 * (timePassed.TotalSeconds / timeEstimatedTotal.TotalSeconds);
+            TimeSpan timePassed = TimeEstimatedPassed(ProgressItem.EIdentifier.UPGRADING, 0);
+            double percentage = 100 * (timePassed.TotalSeconds / timeEstimatedTotal.TotalSeconds);
             ProgressMessage(percentage);
             TimeEstimationMessage(timePassed, timeEstimatedTotal - timePassed);
 

@@ -40,7 +40,6 @@ namespace Quabetix.Dex.Rsync
         /// </summary>
         public bool Upload(byte[] fileData, ushort blockSize, int fileoffset, ProgressMonitor rsyncprogress)
         {
-            var result = true;
             m_fileData = fileData;
             m_fileoffset = fileoffset;
 
@@ -232,7 +231,7 @@ namespace Quabetix.Dex.Rsync
             // Integer percentage of image size over bus traffic; values above 100 mean the delta
             // transfer moved fewer bytes than the image.
             Console.Error.WriteLine("Speed    ={0,6}%", 100 * fileData.Length / busTotal);
-            return result;
+            return true;
         }
 
         /// <summary>
