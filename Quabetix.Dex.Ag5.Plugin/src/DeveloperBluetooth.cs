@@ -26,7 +26,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 		{
             // Radio sub-command codes used in this class: 0 disable, 1 enable, 2 reset, 3
             // disconnect, 4 connect.
-            if (!m_protocol.BluetoothRadioReq((byte)2))
+            if (!m_protocol.BluetoothRadioReq((byte)ProtocolSys.EBluetoothRadioState.RESET))
             {
                 throw new DexException("BluetoothRadioReq");
             }
@@ -43,7 +43,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void RadioEnable()
 		{
-            if (!m_protocol.BluetoothRadioReq((byte)1))
+            if (!m_protocol.BluetoothRadioReq((byte)ProtocolSys.EBluetoothRadioState.ENABLE))
             {
                 throw new DexException("BluetoothRadioReq");
             }
@@ -56,7 +56,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void RadioDisable()
 		{
-            if (!m_protocol.BluetoothRadioReq((byte)0))
+            if (!m_protocol.BluetoothRadioReq((byte)ProtocolSys.EBluetoothRadioState.DISABLE))
             {
                 throw new DexException("BluetoothRadioReq");
             }
@@ -69,7 +69,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void RadioConnect()
 		{
-            if (!m_protocol.BluetoothRadioReq((byte)4))
+            if (!m_protocol.BluetoothRadioReq((byte)ProtocolSys.EBluetoothRadioState.CONNECT))
             {
                 throw new DexException("BluetoothRadioReq");
             }
@@ -82,7 +82,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void RadioDisconnect()
 		{
-            if (!m_protocol.BluetoothRadioReq((byte)3))
+            if (!m_protocol.BluetoothRadioReq((byte)ProtocolSys.EBluetoothRadioState.DISCONNECT))
             {
                 throw new DexException("BluetoothRadioReq");
             }
@@ -125,7 +125,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 		{
             // First byte selects the call action (0 accept, 1 reject, 2 terminate, 3 transfer, 4
             // voice, 5 last number); the second is always 0 here.
-            if (!m_protocol.BluetoothHfpCommandReq((byte)0, (byte)0))
+            if (!m_protocol.BluetoothHfpCommandReq((byte)ProtocolSys.EBluetoothHfpCommandCommand.ACCEPT, (byte)0))
             {
                 throw new DexException("BluetoothHfpCommandReq");
             }
@@ -138,7 +138,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void HfpReject()
 		{
-            if (!m_protocol.BluetoothHfpCommandReq((byte)1, (byte)0))
+            if (!m_protocol.BluetoothHfpCommandReq((byte)ProtocolSys.EBluetoothHfpCommandCommand.REJECT, (byte)0))
             {
                 throw new DexException("BluetoothHfpCommandReq");
             }
@@ -150,7 +150,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void HfpTerminate()
 		{
-            if (!m_protocol.BluetoothHfpCommandReq((byte)2, (byte)0))
+            if (!m_protocol.BluetoothHfpCommandReq((byte)ProtocolSys.EBluetoothHfpCommandCommand.TERMINATE, (byte)0))
             {
                 throw new DexException("BluetoothHfpCommandReq");
             }
@@ -162,7 +162,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void HfpTransfer()
 		{
-            if (!m_protocol.BluetoothHfpCommandReq((byte)3, (byte)0))
+            if (!m_protocol.BluetoothHfpCommandReq((byte)ProtocolSys.EBluetoothHfpCommandCommand.TRANSFER, (byte)0))
             {
                 throw new DexException("BluetoothHfpCommandReq");
             }
@@ -174,7 +174,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void HfpVoice()
 		{
-            if (!m_protocol.BluetoothHfpCommandReq((byte)4, (byte)0))
+            if (!m_protocol.BluetoothHfpCommandReq((byte)ProtocolSys.EBluetoothHfpCommandCommand.VOICE, (byte)0))
             {
                 throw new DexException("BluetoothHfpCommandReq");
             }
@@ -186,7 +186,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void HfpLastNumber()
 		{
-            if (!m_protocol.BluetoothHfpCommandReq((byte)5, (byte)0))
+            if (!m_protocol.BluetoothHfpCommandReq((byte)ProtocolSys.EBluetoothHfpCommandCommand.LAST_NUMBER, (byte)0))
             {
                 throw new DexException("BluetoothHfpCommandReq");
             }
@@ -199,7 +199,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 		public void AudioA2dp()
 		{
             // Source selector for audio play: 0 A2DP, 1 phone call, 2 telecoil.
-            if (!m_protocol.BluetoothAudioPlayReq((byte)0))
+            if (!m_protocol.BluetoothAudioPlayReq((byte)ProtocolSys.EBluetoothAudioPlayConfiguration.A2DP))
             {
                 throw new DexException("BluetoothAudioPlayReq");
             }
@@ -211,7 +211,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void AudioPhonecall()
 		{
-            if (!m_protocol.BluetoothAudioPlayReq((byte)1))
+            if (!m_protocol.BluetoothAudioPlayReq((byte)ProtocolSys.EBluetoothAudioPlayConfiguration.PHONECALL))
             {
                 throw new DexException("BluetoothAudioPlayReq");
             }
@@ -223,7 +223,7 @@ namespace Quabetix.Dex.Ag5.Plugin
 
 		public void AudioTelecoil()
 		{
-            if (!m_protocol.BluetoothAudioPlayReq((byte)2))
+            if (!m_protocol.BluetoothAudioPlayReq((byte)ProtocolSys.EBluetoothAudioPlayConfiguration.TELECOIL))
             {
                 throw new DexException("BluetoothAudioPlayReq");
             }

@@ -660,7 +660,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             // Note: Int will be padded internally to work with settings - so change eType to get correct width.
             if (min < 0)
             {
-                if (min >= (-128) && max <= 127)
+                if (min >= sbyte.MinValue && max <= sbyte.MaxValue)
                 {
                     foreach (var item in parsedValue)
                     {
@@ -668,7 +668,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     }
                     eType = ProtocolSys.ESettingSetType.INT8;
                 }
-                else if (min >= (-32768) && max <= 32767)
+                else if (min >= short.MinValue && max <= short.MaxValue)
                 {
                     foreach (var item in parsedValue)
                     {
@@ -676,7 +676,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     }
                     eType = ProtocolSys.ESettingSetType.INT16;
                 }
-                else if (min >= (-2147483648) && max <= 2147483647)
+                else if (min >= int.MinValue && max <= int.MaxValue)
                 {
                     foreach (var item in parsedValue)
                     {
@@ -695,7 +695,7 @@ namespace Quabetix.Dex.Ag5.Plugin
             {
                 // Example: { 3, 300 } has max 300, so both are packed as UINT16, four bytes in
                 // total.
-                if (max <= 255)
+                if (max <= byte.MaxValue)
                 {
                     foreach (var item in parsedValue)
                     {
@@ -703,7 +703,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     }
                     eType = ProtocolSys.ESettingSetType.UINT8;
                 }
-                else if (max <= 65535)
+                else if (max <= ushort.MaxValue)
                 {
                     foreach (var item in parsedValue)
                     {
@@ -711,7 +711,7 @@ namespace Quabetix.Dex.Ag5.Plugin
                     }
                     eType = ProtocolSys.ESettingSetType.UINT16;
                 }
-                else if (max <= 4294967295)
+                else if (max <= uint.MaxValue)
                 {
                     foreach (var item in parsedValue)
                     {

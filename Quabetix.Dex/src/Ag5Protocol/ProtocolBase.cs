@@ -45,7 +45,7 @@ namespace Quabetix.Dex.Ag5Protocol
                 int packageCRC = completeData[payLen + 4] | (completeData[payLen + 5] << 8);
                 // CRC covers header and payload, 4 + payLen bytes, with the same seed SendRequest
                 // uses.
-                int calcCRC = Utilities.Crc16.Compute(completeData, 4 + payLen, 7439);
+                int calcCRC = Utilities.Crc16.Compute(completeData, 4 + payLen, Utilities.Crc16.CRC16_CCITT_INITIAL);
                 if (packageCRC != calcCRC)
                 {
                     Console.WriteLine("fatal: invalid crc");
@@ -79,7 +79,7 @@ namespace Quabetix.Dex.Ag5Protocol
             {
                 fullData[i + 4] = request[i];
             }
-            ushort crc = Utilities.Crc16.Compute(fullData, 4 + request.Length, 7439);
+            ushort crc = Utilities.Crc16.Compute(fullData, 4 + request.Length, Utilities.Crc16.CRC16_CCITT_INITIAL);
 
             fullData[request.Length + 4] = (byte)(crc & 0xff);
             fullData[request.Length + 5] = (byte)((crc >> 8) & 0xff);
