@@ -330,9 +330,9 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
             // Targets arrive as one space-separated ASCII string, e.g. "a b" gives targets "a" and
             // "b".
-            var c1 = sTargetList.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim());
+            var targetList = sTargetList.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim());
 
-            return SettingReadTargetDescriptors(c1, out descriptors);
+            return SettingReadTargetDescriptors(targetList, out descriptors);
         }
 
         private bool SettingReadTargetDescriptors(IEnumerable<string> targetList, out SortedDictionary<string, Descriptor> descriptors)
@@ -364,7 +364,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     }
 
                     byte[] bName = null;
-                    if (!m_protocol.SettingDescriptorResp(out byte status, out byte subgroup,
+                    if (!m_protocol.SettingDescriptorResp(out byte status, out byte type,
                                                           out uint data_count,
                                                           out int data_min,
                                                           out uint data_max,
@@ -377,7 +377,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     if (status == 0)
                     {
                         Descriptor descriptor = new Descriptor();
-                        descriptor.eType = ConvertType(subgroup);
+                        descriptor.eType = ConvertType(type);
                         descriptor.count = (int)data_count;
                         descriptor.min = data_min;
                         descriptor.max = data_max;

@@ -380,11 +380,11 @@ namespace Quabetix.Dex.Audiodongle.Plugin
             // are erased, so other contents of the first and last sector outside the written range
             // are lost. For example, with sectorSize 4096, address 6000 and 5000 bytes, sectors 1
             // to 2 are erased.
-            for (UInt32 ae = sectorStartAddressIndex; ae <= sectorEndAddress; ae++)
+            for (UInt32 sector = sectorStartAddressIndex; sector <= sectorEndAddress; sector++)
             {
                 this.UpdateEstimate();
 
-                if (!m_protocol.FwuEraseSectorReq(ae))
+                if (!m_protocol.FwuEraseSectorReq(sector))
                 {
                     throw new DexException("FwuEraseSectorReq");
                 }

@@ -366,9 +366,9 @@ namespace Quabetix.Dex.AudiodongleProtocol
                 throw new AudiodongleException("GenericHardwareReq");
             }
 
-            byte[] trimmedUtf8Bytes;
+            byte[] hardware;
 
-            bool okHWResp = GenericHardwareResp(out trimmedUtf8Bytes);
+            bool okHWResp = GenericHardwareResp(out hardware);
 
             if (okHWResp == false)
             {                
@@ -394,7 +394,7 @@ namespace Quabetix.Dex.AudiodongleProtocol
             }
 
             // Trailing NUL padding in the hardware string is removed.
-            info.Hardware = UTF8Encoding.UTF8.GetString(trimmedUtf8Bytes, 0, trimmedUtf8Bytes.Length).Trim('\0');            
+            info.Hardware = UTF8Encoding.UTF8.GetString(hardware, 0, hardware.Length).Trim('\0');            
         }
 
         public class Info
