@@ -79,13 +79,13 @@ namespace Quabetix.Dex.Tvlea.Plugin
             for (int i = 0; i < 5; i++)
             {
                 byte[] values;
-                uint latest = 0;
+                uint remaining = 0;
 
                 try
                 {
                     m_protocol.ComlogReadReq();
 
-                    m_protocol.ComlogReadResp(out values, out latest);
+                    m_protocol.ComlogReadResp(out values, out remaining);
                 }
                 catch (ProtocolException)
                 {
@@ -138,7 +138,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 //  setting to high iteration count will result slow reception
                 //  by the host.
 
-                if (latest == 0)
+                if (remaining == 0)
                     break;
             }
 

@@ -115,13 +115,13 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
             // Trimming NUL first drops leading and trailing padding so Split does not produce
             // empty names at the ends.
-            string sn = Encoding.UTF8.GetString(names, 0, names.Length).Trim('\0');
-            string[] sn1 = sn.Split('\0');
+            string joined = Encoding.UTF8.GetString(names, 0, names.Length).Trim('\0');
+            string[] parts = joined.Split('\0');
 
             for (int i = 0; i < count; i++)
             {
-                if (i < sn1.Length)
-                    converted_names.Add(sn1[i]);
+                if (i < parts.Length)
+                    converted_names.Add(parts[i]);
             }
 
             return converted_names;
@@ -238,17 +238,17 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 byte pi = 0;
                 while (pi < property_count)
                 {
+                    byte[] unit = null;
                     byte[] type = null;
-                    byte[] tdef = null;
                     byte[] interval_type = null;
-                    byte[] enum_offset = null;
+                    byte[] code = null;
                     byte tag_segment_count = 0;
                     byte[] tag_segment = null;
 
                     try
                     {
                         m_protocol.MonitorDescriptorReq(descr_id, pi);
-                        m_protocol.MonitorDescriptorResp(out type, out tdef, out interval_type, out enum_offset, out tag_segment_count, out tag_segment);
+                        m_protocol.MonitorDescriptorResp(out unit, out type, out interval_type, out code, out tag_segment_count, out tag_segment);
                     }
                     catch (Quabetix.Dex.TvleaProtocol.ProtocolException)
                     {
@@ -265,10 +265,10 @@ namespace Quabetix.Dex.Tvlea.Plugin
                         // starting at pi 4 with 3 tags gives ids 4, 5 and 6.
                         p.id = (byte)(pi + i);
                         p.name = tags[i];
-                        p.eUnit = ConvertUnit(type[i]);
-                        p.eType = ConvertType(tdef[i]);
+                        p.eUnit = ConvertUnit(unit[i]);
+                        p.eType = ConvertType(type[i]);
                         p.eInterval = ConvertInterval(interval_type[i]);
-                        p.code = enum_offset[i];
+                        p.code = code[i];
                         d.propertyList.Add(p);
                     }
 
@@ -324,8 +324,8 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
             if (id.EndsWith("*"))
             {
-                String idtmp = id.Substring(0, id.Length - 1);
-                if (namerepr.StartsWith(idtmp, StringComparison.OrdinalIgnoreCase))
+                String prefix = id.Substring(0, id.Length - 1);
+                if (namerepr.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                     return true;
             }
 

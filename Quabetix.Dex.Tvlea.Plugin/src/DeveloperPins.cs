@@ -81,7 +81,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
         public List<DeveloperPinEntry> PortState(byte port)
         {
-            byte port_count;
+            byte status;
             byte pin_count;
             uint input_values;
             uint output_values;
@@ -91,7 +91,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             {
                 m_protocol.PioPortStateReq(port);
 
-                m_protocol.PioPortStateResp(out port_count, out pin_count, out input_values, out output_values, out pin_configuration);
+                m_protocol.PioPortStateResp(out status, out pin_count, out input_values, out output_values, out pin_configuration);
             }
             catch (ProtocolException)
             {
@@ -99,7 +99,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             }
 
             // The first field of the response is treated as a status; anything but zero aborts.
-            if (port_count != 0)
+            if (status != 0)
             {
                 throw new DexException("EPioPortStateStatus");
             }

@@ -65,8 +65,8 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
                 // Name fields are padded with NULs; trimming keeps the padding out of the
                 // displayed key.
-                string theNamingOfLogDatabaseKey = System.Text.Encoding.UTF8.GetString (name, 0, name.Length).Trim('\0');
-                response[(byte)i] = theNamingOfLogDatabaseKey;
+                string logName = System.Text.Encoding.UTF8.GetString (name, 0, name.Length).Trim('\0');
+                response[(byte)i] = logName;
             }
 
             return response;
@@ -114,14 +114,14 @@ namespace Quabetix.Dex.Tvlea.Plugin
             ushort currentID = startID;
 
             for (int i=0; i<numOfEntries; i++) {
-                byte succeeded, type;
+                byte status, type;
                 byte[] message = null;
 
                 // send request and get response(indicates success or error)
                 try
                 {
                     m_protocol.LogIdGetReq(key, currentID);
-                    m_protocol.LogIdGetResp(out succeeded, out type, out message);
+                    m_protocol.LogIdGetResp(out status, out type, out message);
                 }
                 catch (ProtocolException)
                 {
@@ -130,9 +130,9 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
                 // A value of zero means the entry was read. Other entries are left out, but
                 // currentID still advances.
-                if (succeeded == 0) {
+                if (status == 0) {
 
-                    string theMessageOfLogEntry = System.Text.Encoding.UTF8.GetString (message, 0, message.Length).Trim('\0');
+                    string messageText = System.Text.Encoding.UTF8.GetString (message, 0, message.Length).Trim('\0');
                     string typeStr = "";
 
                     // An unknown type code leaves the type column empty.
@@ -144,11 +144,11 @@ namespace Quabetix.Dex.Tvlea.Plugin
                         case 4: typeStr = "BINARY"; break;
                     }
 
-                    LogEntry l = new LogEntry();
-                    l.Items.Add(currentID.ToString());
-                    l.Items.Add(typeStr);
-                    l.Items.Add(theMessageOfLogEntry);
-                    ret.Add(l);
+                    LogEntry entry = new LogEntry();
+                    entry.Items.Add(currentID.ToString());
+                    entry.Items.Add(typeStr);
+                    entry.Items.Add(messageText);
+                    ret.Add(entry);
 
                 }
 
@@ -161,13 +161,13 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
         public void LogClear(byte key)
         {
-            byte succeeded;
+            byte status;
 
             // send request and get response(indicates success or error)
             try
             {
                 m_protocol.LogClearReq(key);
-                m_protocol.LogClearResp(out succeeded);
+                m_protocol.LogClearResp(out status);
             }
             catch (ProtocolException)
             {
@@ -176,7 +176,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
             // A nonzero status means the device did not clear the log, even though the exchange
             // itself succeeded.
-            if (succeeded != 0) throw new DexException("LogClear");
+            if (status != 0) throw new DexException("LogClear");
         }
 
 
@@ -222,7 +222,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         }
 
         /// <summary>
-        /// Builds one entry per LED that the device reports. If the device returns a nonzero id for
+        /// Builds one entry per LED that the device reports. If the device returns a nonzero status for
         /// an LED, the entry keeps its defaults: name only, mode eOff, color eBlack, and value, min
         /// and max all 0.
         /// </summary>
@@ -237,7 +237,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 throw new DexException("LedCount");
             }
 
-            List<DeveloperLedEntry> rply_list = new List<DeveloperLedEntry>();
+            List<DeveloperLedEntry> entries = new List<DeveloperLedEntry>();
 
             DeveloperLedEntry data;
             for (uint ledIndex = 0; ledIndex < numberOfLeds; ledIndex++) {
@@ -250,20 +250,20 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 data.mode  = DeveloperLedEntry.EMode.eOff;
                 data.color = DeveloperLedEntry.EColor.eBlack;
 
-                byte id;
+                byte status;
                 byte mode;
                 byte color;
                 uint group;
                 uint actual_value;
                 uint min, max;
-                byte[] event_name;
+                byte[] name;
 
                 try {
                     m_protocol.LedInfoReq(ledIndex);
-                    m_protocol.LedInfoResp(out id, out mode, out color, out group, out actual_value, out min, out max, out event_name);
+                    m_protocol.LedInfoResp(out status, out mode, out color, out group, out actual_value, out min, out max, out name);
 
-                    // An id of zero marks a valid reply; only then are the device fields copied.
-                    if (id == 0) {
+                    // A status of zero marks a valid reply; only then are the device fields copied.
+                    if (status == 0) {
                         // Unknown color or mode codes keep the defaults of eBlack and eOff.
                         switch (color) {
                             case 0:  data.color = DeveloperLedEntry.EColor.eRed;   break;
@@ -280,7 +280,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                         data.value = actual_value;
                         data.min   = min;
                         data.max   = max;
-                        data.name  = data.name + " " + System.Text.Encoding.UTF8.GetString (event_name, 0, event_name.Length).Trim('\0');
+                        data.name  = data.name + " " + System.Text.Encoding.UTF8.GetString (name, 0, name.Length).Trim('\0');
                         // Normalizes the range so min is below max, which always leaves a range of
                         // width at least 1. For example, min 7 and max 3 become 3 and 7, and min 5
                         // and max 5 become 5 and 6. If min equals max and both are uint.MaxValue,
@@ -297,10 +297,10 @@ namespace Quabetix.Dex.Tvlea.Plugin
                     throw new DexException("LedInfo");
                 }
 
-                rply_list.Add(data);
+                entries.Add(data);
             }
 
-            return rply_list;
+            return entries;
         }
 
         public void Set (uint id, uint value)

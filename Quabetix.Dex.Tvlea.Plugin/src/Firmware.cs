@@ -370,11 +370,11 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 throw new FirmwareUpgradeException("EFwuSectorInfoStatus error.");
             }
 
-            bool equeal =
+            bool equal =
                 (computedCrc == devCrc) &&
                 computedSha.SequenceEqual(devSha);
 
-            if (equeal)
+            if (equal)
             {
                 //already written..
                 return;
@@ -418,11 +418,11 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 throw new FirmwareUpgradeException("EFwuSectorInfoStatus error.");
             }
 
-            equeal =
+            equal =
                (computedCrc == crc) &&
                computedSha.SequenceEqual(devSha);
 
-            if (!equeal)
+            if (!equal)
             {
                 StringBuilder sb = new StringBuilder();
                 sb.AppendFormat("Sector {0} has write errors", iSector);

@@ -183,16 +183,16 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 throw new SettingParseException("value contains no elements");
 
             Typestream ts = null;
-            ArgumentParser cnvArg = new ArgumentParser();
+            ArgumentParser parser = new ArgumentParser();
             ProtocolSysDef.ESettingSetType settingType = default(ProtocolSysDef.ESettingSetType);
             uint count = 0;
 
             List<double> asFloat;
             // Both parses run on the same text. Integers win when both succeed, so "5" is sent as
             // uint8 and "5.5" as float.
-            bool isFloat = cnvArg.TryParseArgument(value, out asFloat);
+            bool isFloat = parser.TryParseArgument(value, out asFloat);
             List<long> asInt;
-            bool isInt = cnvArg.TryParseArgument(value, out asInt);
+            bool isInt = parser.TryParseArgument(value, out asInt);
 
             if (isInt)
             {

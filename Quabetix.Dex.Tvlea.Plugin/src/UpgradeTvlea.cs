@@ -66,8 +66,8 @@ namespace Quabetix.Dex.Tvlea.Plugin
             try
             {
                 protocol.FwuStatusReq();
-                byte fwu_ready;
-                protocol.FwuStatusResp(out status, out fwu_ready);
+                byte percentage;
+                protocol.FwuStatusResp(out status, out percentage);
             }
             catch (ProtocolException)
             {

@@ -299,9 +299,9 @@ namespace Quabetix.Dex.TvleaProtocol
             GenericVersionReq();
             GenericVersionResp(out protocol, out bootloaderVersion, out applicationVersion, out byte mode);
 
-            byte[]? hwVersion = null;
+            byte[]? hardware = null;
             GenericHardwareReq();
-            GenericHardwareResp(out hwVersion);
+            GenericHardwareResp(out hardware);
 
             GenericVerificationReq();
             GenericVerificationResp(out byte signingType);
@@ -322,7 +322,7 @@ namespace Quabetix.Dex.TvleaProtocol
                 info.ModeName = "BOOTLOADER";
             }
             // The hardware string is NUL-padded, so the padding is trimmed.
-            info.Hardware = Encoding.UTF8.GetString(hwVersion, 0, hwVersion.Length).Trim('\0');
+            info.Hardware = Encoding.UTF8.GetString(hardware, 0, hardware.Length).Trim('\0');
             if (signingType == 0)
             {
                 info.Signing = "none";
