@@ -158,7 +158,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
             m_developer = null;
 
             // Dispose of the upgrade
-            ((IDisposable)m_upgrade)?.Dispose();
+            m_upgrade?.Dispose();
             // Cleared so GetUpgradeInterface returns null and a later Dispose does not dispose it
             // again.
             m_upgrade = null;

@@ -37,7 +37,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     m_settings = null;
 
                     // Dispose of the upgrade
-                    ((IDisposable)m_upgrade)?.Dispose();
+                    m_upgrade?.Dispose();
                     m_upgrade = null;
 
                     // Dispose of the protocol

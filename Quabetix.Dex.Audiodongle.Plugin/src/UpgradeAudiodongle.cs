@@ -523,8 +523,8 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     AppendSubsection(chunks, image, (int)offset, (int)header.blockSize);
                 }
 
-                offset += (UInt32)header.blockSize;
-                size -= (UInt32)header.blockSize;
+                offset += header.blockSize;
+                size -= header.blockSize;
             }
 
             if (size != 0)

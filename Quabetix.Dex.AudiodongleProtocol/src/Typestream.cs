@@ -351,7 +351,7 @@ namespace Quabetix.Dex.AudiodongleProtocol
 		/// </summary>
 		public void Get(out Int32 value)
 		{
-			value = (Int32)(readbuffer[readindex + 0] |
+			value = (readbuffer[readindex + 0] |
 							(readbuffer[readindex + 1] << 8) |
 							(readbuffer[readindex + 2] << 16) |
 							(readbuffer[readindex + 3] << 24)

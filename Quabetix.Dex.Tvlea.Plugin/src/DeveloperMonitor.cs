@@ -35,28 +35,28 @@ namespace Quabetix.Dex.Tvlea.Plugin
         {
             switch (unit)
             {
-                case (byte)0x00: return EUnit.None;
-                case (byte)0x01: return EUnit.Alphanumeric;
-                case (byte)0x02: return EUnit.Ascii;
-                case (byte)0x03: return EUnit.Bitmask;
-                case (byte)0x04: return EUnit.Boolean;
-                case (byte)0x05: return EUnit.Counter;
-                case (byte)0x06: return EUnit.Date;
-                case (byte)0x07: return EUnit.Datetime;
-                case (byte)0x08: return EUnit.Day;
-                case (byte)0x09: return EUnit.Decibel;
-                case (byte)0x0A: return EUnit.DecibelSPL;
-                case (byte)0x0B: return EUnit.Flagfield;
-                case (byte)0x0C: return EUnit.Hertz;
-                case (byte)0x0D: return EUnit.Millisecond;
-                case (byte)0x0E: return EUnit.Percent;
-                case (byte)0x0F: return EUnit.Sample;
-                case (byte)0x10: return EUnit.Second;
-                case (byte)0x11: return EUnit.Specialread;
-                case (byte)0x12: return EUnit.Text;
-                case (byte)0x13: return EUnit.Time;
-                case (byte)0x14: return EUnit.Voltage;
-                case (byte)0x15: return EUnit.Year;
+                case 0x00: return EUnit.None;
+                case 0x01: return EUnit.Alphanumeric;
+                case 0x02: return EUnit.Ascii;
+                case 0x03: return EUnit.Bitmask;
+                case 0x04: return EUnit.Boolean;
+                case 0x05: return EUnit.Counter;
+                case 0x06: return EUnit.Date;
+                case 0x07: return EUnit.Datetime;
+                case 0x08: return EUnit.Day;
+                case 0x09: return EUnit.Decibel;
+                case 0x0A: return EUnit.DecibelSPL;
+                case 0x0B: return EUnit.Flagfield;
+                case 0x0C: return EUnit.Hertz;
+                case 0x0D: return EUnit.Millisecond;
+                case 0x0E: return EUnit.Percent;
+                case 0x0F: return EUnit.Sample;
+                case 0x10: return EUnit.Second;
+                case 0x11: return EUnit.Specialread;
+                case 0x12: return EUnit.Text;
+                case 0x13: return EUnit.Time;
+                case 0x14: return EUnit.Voltage;
+                case 0x15: return EUnit.Year;
 
                 default:
                     return EUnit.None;
@@ -72,14 +72,14 @@ namespace Quabetix.Dex.Tvlea.Plugin
         {
             switch (typevalue)
             {
-                case (byte)0x00: return EType.Uint8;
-                case (byte)0x01: return EType.Uint16;
-                case (byte)0x02: return EType.Uint32;
-                case (byte)0x03: return EType.Int8;
-                case (byte)0x04: return EType.Int16;
-                case (byte)0x05: return EType.Int32;
-                case (byte)0x06: return EType.Float;
-                case (byte)0x07: return EType.Boolean;
+                case 0x00: return EType.Uint8;
+                case 0x01: return EType.Uint16;
+                case 0x02: return EType.Uint32;
+                case 0x03: return EType.Int8;
+                case 0x04: return EType.Int16;
+                case 0x05: return EType.Int32;
+                case 0x06: return EType.Float;
+                case 0x07: return EType.Boolean;
                 default:
                     return EType.Uint8;
             }
@@ -93,12 +93,12 @@ namespace Quabetix.Dex.Tvlea.Plugin
         {
             switch (interval)
             {
-                case (byte)0x00: return EInterval.Unknown;
-                case (byte)0x01: return EInterval.Event;
-                case (byte)0x02: return EInterval.OneSecond;
-                case (byte)0x03: return EInterval.Hours24;
-                case (byte)0x04: return EInterval.AutoSelect;
-                case (byte)0x05: return EInterval.PerHour;
+                case 0x00: return EInterval.Unknown;
+                case 0x01: return EInterval.Event;
+                case 0x02: return EInterval.OneSecond;
+                case 0x03: return EInterval.Hours24;
+                case 0x04: return EInterval.AutoSelect;
+                case 0x05: return EInterval.PerHour;
                 default:
                     return EInterval.Unknown;
             }

@@ -120,10 +120,10 @@ namespace Quabetix.Dex.Tvlea.Plugin {
             m_developer = null;
 
             // Dispose upgrade
-            (m_upgrade as IDisposable)?.Dispose();
+            m_upgrade?.Dispose();
             m_upgrade = null;
 
-            (m_settings as IDisposable)?.Dispose();
+            m_settings?.Dispose();
             m_settings = null;
 
             // Disconnect protocol
@@ -142,8 +142,8 @@ namespace Quabetix.Dex.Tvlea.Plugin {
 
         public void Reset() {
             try {
-                ((ProtocolSysDef)m_protocol).GenericResetReq();
-                ((ProtocolSysDef)m_protocol).GenericResetResp();
+                m_protocol.GenericResetReq();
+                m_protocol.GenericResetResp();
             } catch (ProtocolException) {
                 // Callers see DexException for any protocol failure during reset.
                 throw new DexException("GenericReset");
@@ -216,7 +216,7 @@ namespace Quabetix.Dex.Tvlea.Plugin {
             if (disposing) {
                 // Free any other managed objects here.
                 Disconnect();
-                (m_upgrade as IDisposable)?.Dispose();
+                m_upgrade?.Dispose();
                 m_upgrade = null;
                 m_protocol?.Dispose();
                 m_protocol = null;
