@@ -342,8 +342,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
             foreach (var target in targetList)
             {
-                byte[] bTarget = new byte[32];
-                bTarget = System.Text.Encoding.ASCII.GetBytes(target);
+                byte[] bTarget = System.Text.Encoding.ASCII.GetBytes(target);
 
                 if (!m_protocol.SettingSettingsinfoReq(bTarget))
                 {

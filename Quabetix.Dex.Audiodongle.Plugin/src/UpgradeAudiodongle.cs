@@ -54,8 +54,6 @@ namespace Quabetix.Dex.Audiodongle.Plugin
         public Boolean VerifyImage(byte[] image)
         {
             DexImage dexImage = new DexImage(image);
-            Boolean bVerified = dexImage.VerifyImage();
-
             if (!dexImage.VerifyImage())
             {
                 return false;
@@ -219,8 +217,6 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
             UpdateEstimate();
 
-            Boolean bVerified = dexImage.VerifyImage();
-
             if (!dexImage.VerifyImage())
             {
                 throw new DexException("Firmware image not verified successfully by device");
@@ -246,7 +242,6 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                 DexImage.ImageHeaderBase headerBase = dexImage.ReadImageHeaderBase(image, headerOffset);
                 DexImage.ImageHeaderFirmware headerFirmware = dexImage.ReadImageHeaderFirmware(image, headerOffset);
 
-                String target = System.Text.Encoding.UTF8.GetString(headerFirmware.target, 0, headerFirmware.target.Length).Trim('\0');
                 // Removes NUL bytes from both ends of the name field.
                 String name = System.Text.Encoding.UTF8.GetString(headerFirmware.name, 0, headerFirmware.name.Length).Trim('\0');
 

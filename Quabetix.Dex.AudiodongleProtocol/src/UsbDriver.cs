@@ -206,8 +206,7 @@ namespace Quabetix.Dex.AudiodongleProtocol
             var discoveryRecords = Quabetix.Dex.UsbGenericHid.Discovery.GetUsbDevices().Where(u => u.InstanceId.ToUpperInvariant().Contains(vidPattern) && u.InstanceId.ToUpperInvariant().Contains(pidPattern))
                                                                                      .ToList();
 
-            var devices = discoveryRecords.Select(u => u.InstanceId).ToList();
-            return devices;
+            return discoveryRecords.Select(u => u.InstanceId).ToList();
         }
 
         private void UsbAttachedHandler(object sender, EventArgs args)

@@ -495,8 +495,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                         byte val;
                         ts.Get(out val);
                         // Any non-zero byte is reported as 1.
-                        bool tmp = val != 0 ? true : false;
-                        attrib.value = (tmp == false) ? 0 : 1;
+                        attrib.value = (val == 0) ? 0 : 1;
                     }
                     else
                     {

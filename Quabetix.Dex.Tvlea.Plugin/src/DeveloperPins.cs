@@ -71,8 +71,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 return "";
             }
 
-            string txt = Encoding.UTF8.GetString(text, 0, text.Length).Trim('\0');
-            return txt;            
+            return Encoding.UTF8.GetString(text, 0, text.Length).Trim('\0');
         }
 
 

@@ -106,8 +106,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
                 completed = total;
             }
 
-            var elapsed = estimatedTimeWriting * (completed / total);
-            var timeLapsed = elapsed;
+            var timeLapsed = estimatedTimeWriting * (completed / total);
             var timeRemaining = estimatedTimeTotal - timeLapsed;
             var progress = 100.0 * (timeLapsed / estimatedTimeTotal);
 
@@ -221,7 +220,6 @@ namespace Quabetix.Dex.Tvlea.Plugin
         public void VerifyImageFile(byte[] image)
         {
             DexImage dexImage = new DexImage(image);
-            var imageIsOk = dexImage.VerifyImage();
             if (!dexImage.VerifyImage())
             {
                 throw new FirmwareUpgradeException("Firmware image has bad CRC or size");

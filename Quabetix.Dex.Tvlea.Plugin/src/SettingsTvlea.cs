@@ -372,10 +372,9 @@ namespace Quabetix.Dex.Tvlea.Plugin
             var read = new SortedDictionary<string, Descriptor>();
             foreach (string targetString in targetList)
             {
-                byte[] Target = new byte[32];
-                // The 32-byte array above is replaced by the exact ASCII bytes of the name, so no
+                // Target holds the exact ASCII bytes of the name, so no
                 // padding is sent.
-                Target = System.Text.Encoding.ASCII.GetBytes(targetString);
+                byte[] Target = System.Text.Encoding.ASCII.GetBytes(targetString);
                 uint Count;
                 try
                 {
