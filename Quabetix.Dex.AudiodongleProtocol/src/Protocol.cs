@@ -222,7 +222,7 @@ namespace Quabetix.Dex.AudiodongleProtocol
 
             // The CRC covers the length, code and payload bytes but not the CRC bytes themselves.
             // ReadResponse must use the same range and seed.
-            ushort crc = Crc16.Compute(datagram, 4 + request.Length, 0x1D0F);
+            ushort crc = Crc16.Compute(datagram, 4 + request.Length, Crc16.CRC16_CCITT_INITIAL);
             datagram[request.Length + 4] = (byte)(crc & 255);
             datagram[request.Length + 5] = (byte)(crc >> 8);
 
@@ -256,7 +256,7 @@ namespace Quabetix.Dex.AudiodongleProtocol
                 }
 
                 int crcReceived = datagram[length + 4] | datagram[length + 5] << 8;
-                int crcCalculated = Crc16.Compute(datagram, 4 + length, 0x1D0F);
+                int crcCalculated = Crc16.Compute(datagram, 4 + length, Crc16.CRC16_CCITT_INITIAL);
                 if (crcCalculated != crcReceived)
                 {
                     Console.WriteLine("Datagram has mismatching CRC");

@@ -644,7 +644,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             if (min < 0)
             {
                 // negative values
-                if (min >= sbyte.MinValue && max <= 127)
+                if (min >= sbyte.MinValue && max <= sbyte.MaxValue)
                 {
                     foreach (long value in parsedValue)
                     {
@@ -676,7 +676,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             else
             {
                 // positive values
-                if (max <= 255)
+                if (max <= byte.MaxValue)
                 {
                     foreach (long value in parsedValue)
                     {

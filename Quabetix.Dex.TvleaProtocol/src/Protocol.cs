@@ -189,7 +189,7 @@ namespace Quabetix.Dex.TvleaProtocol
             }
             // The CRC covers the header and payload, but not itself, and is seeded with 0x1D0F.
             // ReadResponse must use the same seed.
-            ushort crc = Crc16.Compute(datagram, 4 + request.Length, 0x1D0F);
+            ushort crc = Crc16.Compute(datagram, 4 + request.Length, Crc16.CRC16_CCITT_INITIAL);
             datagram[request.Length + 4] = (byte)(crc & 0x00FF);
             datagram[request.Length + 5] = (byte)(crc >> 8);
 
@@ -217,7 +217,7 @@ namespace Quabetix.Dex.TvleaProtocol
                 throw new ProtocolException("Datagram malformed, length field does not correspond with received data length");
             }
             int receivedCrc = datagram[4 + length] | (datagram[5 + length] << 8);
-            int calculatedCrc = Crc16.Compute(datagram, 4 + length, 0x1D0F);
+            int calculatedCrc = Crc16.Compute(datagram, 4 + length, Crc16.CRC16_CCITT_INITIAL);
             if (calculatedCrc != receivedCrc)
             {
                 throw new ProtocolException("Datagram has mismatching CRC");
