@@ -28,7 +28,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
             // Diagnostics and LEDs exist only when the device reports mode 1; in any other mode
             // both getters return null.
-            if (m_protocol.info.Mode == 1)
+            if (m_protocol.info.Mode == (byte)ProtocolSysDef.EGenericVersionMode.APPLICATION)
             {
                 m_diagnostics = new DeveloperDiagnostics(m_protocol);
                 m_leds = new DeveloperLeds(m_protocol);

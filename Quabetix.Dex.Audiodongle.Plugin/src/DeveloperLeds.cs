@@ -123,7 +123,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
         public void Set(uint id, uint value)
         {
             // The third argument is sent as a fixed 1 on every set.
-            bool status = m_protocol.LedSetReq(id, value, (byte)1);
+            bool status = m_protocol.LedSetReq(id, value, (byte)ProtocolSysDef.ELedSetMode.TEST);
             if(!status)
             {
                 throw new DexException("LedSetReq");

@@ -438,19 +438,19 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                 default:
                     throw new SettingInternalException();
 
-                case 4:
+                case (byte)ProtocolSysDef.ESettingGetStatus.ERROR_INTERNAL:
                     throw new SettingInternalException();
 
-                case 3:
+                case (byte)ProtocolSysDef.ESettingGetStatus.ERROR_LENGTH:
                     throw new SettingInternalException();
 
-                case 2:
+                case (byte)ProtocolSysDef.ESettingGetStatus.ERROR_NAME:
                     throw new SettingNotFoundException(sName);
 
-                case 1:
+                case (byte)ProtocolSysDef.ESettingGetStatus.ERROR_TARGET:
                     throw new SettingNotFoundException(sName);
 
-                case 0:
+                case (byte)ProtocolSysDef.ESettingGetStatus.OK:
                     return SettingApplyStyleFormat(style, type, bData);
             }
 

@@ -99,7 +99,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
             // Settings access depends on the mode read from the device after Open; in any other
             // mode GetSettingsInterface returns null even though the connection succeeded.
-            if (m_protocol.info.Mode == 1)
+            if (m_protocol.info.Mode == (byte)ProtocolSysDef.EGenericVersionMode.APPLICATION)
             {
                 // Allocate the settings class
                 m_settings = new DeveloperSettings(m_protocol);
@@ -191,7 +191,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
         public void Reset()
         {
             // Request for a reset
-            if (!m_protocol.GenericResetReq(1))
+            if (!m_protocol.GenericResetReq((byte)ProtocolSysDef.EGenericResetBootMode.APPLICATION))
             {
                 // RESULT: Request failed
                 throw new DexException("GenericResetReq");

@@ -150,15 +150,15 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     return signingType;
                 }
 
-                if (status == 1)
+                if (status == (byte)ProtocolSysDef.EGenericVerificationSigning.RELEASE)
                 {
                     signingType = "release";
                 }
-                else if (status == 2)
+                else if (status == (byte)ProtocolSysDef.EGenericVerificationSigning.DEVELOPER)
                 {
                     signingType = "developer";
                 }
-                else if (status == 0)
+                else if (status == (byte)ProtocolSysDef.EGenericVerificationSigning.NONE)
                 {
                     signingType = "none";
                 }
@@ -229,7 +229,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
             // A nonzero mode means the device is not in the bootloader, so it is rebooted there
             // before any flash command.
-            if (m_protocol.info.Mode != 0)
+            if (m_protocol.info.Mode != (byte)ProtocolSysDef.EGenericVersionMode.BOOTLOADER)
             {
                 m_protocol.RebootToBootloader(true);
             }

@@ -215,7 +215,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             {
                 // The configuration byte uses the same codes that PortState decodes: 0x00 floating
                 // input through 0x05 open-drain output with pullup.
-                m_protocol.PioPinConfigureReq(port, pin, (byte)0x00);
+                m_protocol.PioPinConfigureReq(port, pin, (byte)ProtocolSysDef.EPioPinConfigureConfiguration.INPUT_FLOATING);
 
                 byte status;
                 m_protocol.PioPinConfigureResp(out status);
@@ -232,7 +232,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         {
             try
             {
-                m_protocol.PioPinConfigureReq(port, pin, (byte)0x01);
+                m_protocol.PioPinConfigureReq(port, pin, (byte)ProtocolSysDef.EPioPinConfigureConfiguration.INPUT_PULLUP);
 
                 byte status;
                 m_protocol.PioPinConfigureResp(out status);
@@ -249,7 +249,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         {
             try
             {
-                m_protocol.PioPinConfigureReq(port, pin, (byte)0x02);
+                m_protocol.PioPinConfigureReq(port, pin, (byte)ProtocolSysDef.EPioPinConfigureConfiguration.INPUT_PULLDOWN);
 
                 byte status;
                 m_protocol.PioPinConfigureResp(out status);
@@ -266,7 +266,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         {
             try
             {
-                m_protocol.PioPinConfigureReq(port, pin, (byte)0x03);
+                m_protocol.PioPinConfigureReq(port, pin, (byte)ProtocolSysDef.EPioPinConfigureConfiguration.OUTPUT);
 
                 byte status;
                 m_protocol.PioPinConfigureResp(out status);
@@ -283,7 +283,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         {
             try
             {
-                m_protocol.PioPinConfigureReq(port, pin, (byte)0x04);
+                m_protocol.PioPinConfigureReq(port, pin, (byte)ProtocolSysDef.EPioPinConfigureConfiguration.OUTPUT_OPENDRAIN);
 
                 byte status;
                 m_protocol.PioPinConfigureResp(out status);
@@ -300,7 +300,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         {
             try
             {
-                m_protocol.PioPinConfigureReq(port, pin, (byte)0x05);
+                m_protocol.PioPinConfigureReq(port, pin, (byte)ProtocolSysDef.EPioPinConfigureConfiguration.OUTPUT_OPENDRAIN_PULLUP);
 
                 byte status;
                 m_protocol.PioPinConfigureResp(out status);

@@ -28,7 +28,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             m_protocol = protocol;
 
             //setup pluginfunctions
-            if (m_protocol.info.Mode == 1)
+            if (m_protocol.info.Mode == (byte)ProtocolSysDef.EGenericVersionMode.APPLICATION)
             {
                 m_leds = new DeveloperLeds(m_protocol);
                 m_monitor = new DeveloperMonitor(m_protocol);
@@ -42,7 +42,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             }
 
             // The communication log needs both protocol 5 or higher and mode 1.
-            if (m_protocol.info.Protocol >= 5 && m_protocol.info.Mode == 1)
+            if (m_protocol.info.Protocol >= 5 && m_protocol.info.Mode == (byte)ProtocolSysDef.EGenericVersionMode.APPLICATION)
             {
                 m_comlog = new DeveloperComlog(m_protocol);
             }

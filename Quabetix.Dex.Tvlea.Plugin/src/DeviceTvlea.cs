@@ -74,7 +74,7 @@ namespace Quabetix.Dex.Tvlea.Plugin {
             m_upgrade = new UpgradeTvlea(m_protocol);
             // Settings exist only in mode 1, or in mode 0 when the protocol version is 4 or
             // higher. Otherwise m_settings stays null and GetSettingsInterface returns null.
-            if (m_protocol.info.Mode == 1 || (m_protocol.info.Mode == 0 && m_protocol.info.Protocol >= 4))
+            if (m_protocol.info.Mode == (byte)ProtocolSysDef.EGenericVersionMode.APPLICATION || (m_protocol.info.Mode == (byte)ProtocolSysDef.EGenericVersionMode.BOOTLOADER && m_protocol.info.Protocol >= 4))
                 m_settings = new SettingsTvlea(m_protocol);
             m_bConnected = true;
             return true;

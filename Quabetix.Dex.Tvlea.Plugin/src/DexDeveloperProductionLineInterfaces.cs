@@ -306,7 +306,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
         public void Set (uint id, uint value)
         {
             // Set always sends the manual override flag as 1.
-            byte manualOverride = 1;
+            byte manualOverride = (byte)ProtocolSysDef.ELedSetMode.TEST;
 
             try {
                 m_protocol.LedSetReq(id, value, manualOverride);

@@ -434,7 +434,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
             protocol.FwuUpgradeResp(out var resp);
 
             // Any non-zero response means the device rejected the image.
-            if (resp != 0)
+            if (resp != (byte)EFwuUpgradeStatus.OK)
             {
                 throw new FirmwareUpgradeException("Firmware image is not accepted by device.");
             }

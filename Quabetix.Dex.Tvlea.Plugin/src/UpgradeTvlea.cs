@@ -77,7 +77,7 @@ namespace Quabetix.Dex.Tvlea.Plugin
 
             // Status 3 is the only value that reports "not available". Any other status counts as
             // available.
-            if (status == 3)
+            if (status == (byte)ProtocolSysDef.EFwuStatusState.UPGRADING)
             {
                 return false;
             }

@@ -313,25 +313,25 @@ namespace Quabetix.Dex.TvleaProtocol
             info.Mode = mode;
             // Modes other than 0 and 1 leave ModeName empty. Signing types above 2 likewise leave
             // Signing empty.
-            if (mode == 1)
+            if (mode == (byte)EGenericVersionMode.APPLICATION)
             {
                 info.ModeName = "APPLICATION";
             }
-            else if (mode == 0)
+            else if (mode == (byte)EGenericVersionMode.BOOTLOADER)
             {
                 info.ModeName = "BOOTLOADER";
             }
             // The hardware string is NUL-padded, so the padding is trimmed.
             info.Hardware = Encoding.UTF8.GetString(hardware, 0, hardware.Length).Trim('\0');
-            if (signingType == 0)
+            if (signingType == (byte)EGenericVerificationSigning.NONE)
             {
                 info.Signing = "none";
             }
-            else if (signingType == 1)
+            else if (signingType == (byte)EGenericVerificationSigning.RELEASE)
             {
                 info.Signing = "release";
             }
-            else if (signingType == 2)
+            else if (signingType == (byte)EGenericVerificationSigning.DEVELOPER)
             {
                 info.Signing = "developer";
             }
