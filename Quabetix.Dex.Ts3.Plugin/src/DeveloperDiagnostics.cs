@@ -75,8 +75,8 @@ namespace Quabetix.Dex.Ts3.Plugin
 
                 // The name arrives as raw UTF-8 bytes. Trailing and leading NUL padding is
                 // trimmed.
-                string key = System.Text.Encoding.UTF8.GetString(logName, 0, logName.Length).Trim('\0');
-                logInfo[(byte)logKey] = key;
+                string name = System.Text.Encoding.UTF8.GetString(logName, 0, logName.Length).Trim('\0');
+                logInfo[(byte)logKey] = name;
             }
             return logInfo;
         }

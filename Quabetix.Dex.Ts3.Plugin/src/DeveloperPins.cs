@@ -122,13 +122,13 @@ namespace Quabetix.Dex.Ts3.Plugin
 
             byte status;
             byte numPins;
-            uint valuePins = 0;
-            uint configStatePins = 0;
+            uint inputPins = 0;
+            uint outputPins = 0;
             byte[] configPins = null;
 
-            // valuePins and configStatePins are bit masks where bit i belongs to pin i. configPins
+            // inputPins and outputPins are bit masks where bit i belongs to pin i. configPins
             // holds one configuration code per pin.
-            result = m_protocolSys.PioPortStateResp(out status, out numPins, out valuePins, out configStatePins, out configPins);
+            result = m_protocolSys.PioPortStateResp(out status, out numPins, out inputPins, out outputPins, out configPins);
             if (!result)
             {
                 throw new DexException("PioPortStateResp");
@@ -200,14 +200,14 @@ namespace Quabetix.Dex.Ts3.Plugin
 
                 // For push-pull outputs, the pin's value comes from the output state mask. For
                 // every other configuration it comes from the input value mask. Example: with
-                // configStatePins = 0x4, pin 2 reads 1.
+                // outputPins = 0x4, pin 2 reads 1.
                 if (entry.ePinConfiguration == DeveloperPinEntry.EPinConfiguration.eConfigurationOutput)
                 {
-                    entry.value = (byte)((configStatePins >> i) & 1);
+                    entry.value = (byte)((outputPins >> i) & 1);
                 }
                 else
                 {
-                    entry.value = (byte)((valuePins >> i) & 1);
+                    entry.value = (byte)((inputPins >> i) & 1);
                 }
             }
             return list;

@@ -39,9 +39,9 @@ namespace Quabetix.Dex.Ts3.Plugin
         {
             TimeSpan timeEstimated = new TimeSpan(0);
 
-            foreach (ProgressItem progresItem in m_progressList)
+            foreach (ProgressItem progressItem in m_progressList)
             {
-                timeEstimated += progresItem.timeEstimated;
+                timeEstimated += progressItem.timeEstimated;
             }
 
             return timeEstimated;
@@ -56,18 +56,18 @@ namespace Quabetix.Dex.Ts3.Plugin
         {
             TimeSpan timeEstimated = new TimeSpan(0);
 
-            foreach (ProgressItem progresItem in m_progressList)
+            foreach (ProgressItem progressItem in m_progressList)
             {
-                if (progresItem.eIdentifier == eIdentifier)
+                if (progressItem.eIdentifier == eIdentifier)
                 {
-                    double seconds = progresItem.timeEstimated.TotalSeconds;
+                    double seconds = progressItem.timeEstimated.TotalSeconds;
                     timeEstimated += TimeSpan.FromSeconds((seconds * percentage) / 100);
                     break;
                 }
 
                 // Only steps listed before the matching one are added in full, so the order of
                 // m_progressList must match the order in which the steps run.
-                timeEstimated += progresItem.timeEstimated;
+                timeEstimated += progressItem.timeEstimated;
             }
 
             return timeEstimated;
