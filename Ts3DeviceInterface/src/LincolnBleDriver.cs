@@ -369,7 +369,7 @@ namespace Ts3DeviceInterface
         {
             // parse data
             byte slice_data_length = data[0];
-            int last_message_flag = ((data[1] >> 6) & 0x03);
+            int endpoint_field = ((data[1] >> 6) & 0x03);
             int message_status = ((data[1] >> 5) & 0x01);
             int message_seq = (data[1] & 0x1F);
 
@@ -418,7 +418,7 @@ namespace Ts3DeviceInterface
             }
 
             byte slice_data_length = data[0];
-            int last_message_flag = ((data[1] >> 6) & 0x03);
+            int endpoint_field = ((data[1] >> 6) & 0x03);
             // A slice must be exactly header plus declared length; for example, a length byte of
             // 14 requires 16 bytes.
             if ((slice_data_length + LINCOLNSLICE_HEADER_LENGTH) != data.Length)
@@ -428,7 +428,7 @@ namespace Ts3DeviceInterface
             }
 
             // Bits 6-7 must be zero, which matches the endpoint value WriteBytes sends.
-            if (0x00 != last_message_flag)
+            if (0x00 != endpoint_field)
             {
                 return false;
             }

@@ -216,8 +216,8 @@ namespace Ts3DeviceInterface
                     _responseDict[responseId] = payloadQueue;
                 }
 
-                var payloadQueue2 = _responseDict[responseId];
-                payloadQueue2.Append(payload);
+                var queue = _responseDict[responseId];
+                queue.Append(payload);
             }
             /// <summary>
             /// True whenever the id is present; Pop's result only controls removal of the emptied
@@ -234,8 +234,8 @@ namespace Ts3DeviceInterface
                 var result = payloadQueue.Pop(out payload);
                 if (!result)
                 {
-                    ResponsePayloadQueue payloadQueue2;
-                    _responseDict.TryRemove(responseId, out payloadQueue2);
+                    ResponsePayloadQueue removedQueue;
+                    _responseDict.TryRemove(responseId, out removedQueue);
                 }
                 return true;
             }
@@ -273,10 +273,10 @@ namespace Ts3DeviceInterface
 
                 // Header length sizes the copy, ignoring any extra bytes the packet array carries.
                 int length = response[0] | (response[1] << 8); //excludes ID and CRC
-                int incommingresponseId = response[2] | (response[3] << 8);
+                int incomingResponseId = response[2] | (response[3] << 8);
                 byte[] data = new byte[length];
                 Array.Copy(response, 4, data, 0, length);
-                if (incommingresponseId == responseId)
+                if (incomingResponseId == responseId)
                 {
                     responseData = data;
                     return true;
@@ -284,7 +284,7 @@ namespace Ts3DeviceInterface
                 else
                 {
                     // Another caller's reply is stored so that caller can still find it.
-                    responseDict.Put(incommingresponseId, data);
+                    responseDict.Put(incomingResponseId, data);
                     // Remaining budget shrinks with elapsed time; e.g. 4000 ms spent leaves 11000
                     // ms, and a negative value ends the loop.
                     readTimeout = ProtocolBase.PROTOCOL_RESPONSE_TIMEOUT_DEFAULT - (int)(DateTime.Now.Subtract(start).TotalSeconds * 1000.0);
