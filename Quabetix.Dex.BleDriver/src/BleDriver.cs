@@ -597,15 +597,15 @@ namespace Quabetix.Dex.BleDriver
             // The key is built the same way as Guid.ToString(), so the Comm* lookups find 128-bit
             // characteristics by attribUuid.ToString().
             m_dKnownAttribs[BytesToGuidStringReverse(e.uuid)] = e.chrhandle;
-            Guid sguid;
-            BytesToGuid(e.uuid, out sguid);
-            m_dKnownHandles[e.chrhandle] = sguid;
+            Guid guid;
+            BytesToGuid(e.uuid, out guid);
+            m_dKnownHandles[e.chrhandle] = guid;
             // Only 128-bit UUIDs convert, and each becomes the current characteristic. A following
             // 0x2902 descriptor (Client Characteristic Configuration) is credited to it, which
             // relies on attributes arriving in ascending handle order.
-            if (BytesToGuid(e.uuid, out sguid))
+            if (BytesToGuid(e.uuid, out guid))
             {
-                m_MostRecentlyFoundGuid = sguid;
+                m_MostRecentlyFoundGuid = guid;
             }
             else
             {
@@ -796,12 +796,12 @@ namespace Quabetix.Dex.BleDriver
             // and all that needs to happen in the Protocol Proceedure Completed
             // event is to check the response handle with the pending handle and send the
             // acknowledgment message back
-            ushort m_pendingAckUuidHandle = m_dKnownAttribs[sguid];
-            byte[] bgapi_msg = m_bglib.BLECommandATTClientAttributeWrite(0, m_pendingAckUuidHandle, data);
+            ushort handle = m_dKnownAttribs[sguid];
+            byte[] bgapi_msg = m_bglib.BLECommandATTClientAttributeWrite(0, handle, data);
             // The pending flag and handle are set before the command is sent, because the
             // completion event arrives on the serial thread and may come at once.
             m_pendingWriteAck = true;
-            m_pendingWriteAckHandle = m_pendingAckUuidHandle;
+            m_pendingWriteAckHandle = handle;
 
             m_bglib.SendCommand(m_serialApi, bgapi_msg);
             return true;
