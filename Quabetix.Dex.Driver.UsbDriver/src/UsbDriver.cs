@@ -36,7 +36,7 @@ namespace Quabetix.Dex.Driver.UsbDriver
         /// One event per configured endpoint, keyed by endpoint number. Set when Hudson reports
         /// that endpoint connected, reset on Close.
         /// </summary>
-        private Dictionary<byte, ManualResetEvent> m_endointConnectionState;
+        private Dictionary<byte, ManualResetEvent> m_endpointConnectionState;
         private ManualResetEvent m_hudsonWaiter;
         private bool disposed = false;
         #endregion
@@ -77,12 +77,12 @@ namespace Quabetix.Dex.Driver.UsbDriver
             // instance ids are compared after ToUpperInvariant.
             m_usbPidPattern     = string.Format("PID_{0:X4}", m_usbPid);
 
-            m_endointConnectionState = new Dictionary<byte, ManualResetEvent>();
+            m_endpointConnectionState = new Dictionary<byte, ManualResetEvent>();
             foreach (var endpoint in hudsonEndpoints)
             {
                 // Dictionary.Add throws ArgumentException when two configurations share an
                 // endpoint number.
-                m_endointConnectionState.Add(endpoint.hudsonEndpoint, new ManualResetEvent(false));
+                m_endpointConnectionState.Add(endpoint.hudsonEndpoint, new ManualResetEvent(false));
                 m_log.Debug(string.Format("Endpoint config [{0}], crc8 {1}, ", endpoint.hudsonEndpoint, endpoint.bCrc8)+
                             string.Format("reliable {0}, slip {1}, retryMax {2}, ", endpoint.bReliable, endpoint.bSlip, endpoint.iRetryMaxCount)+
                             string.Format("retryTimeout {0}", endpoint.iRetryTimeout));
@@ -368,7 +368,7 @@ namespace Quabetix.Dex.Driver.UsbDriver
                 // With no endpoints configured there is nothing to wait for, and Open returns as
                 // soon as the HID device is open.
                 if (waitForHudsonConnection && 
-                    m_endointConnectionState.Count > 0)
+                    m_endpointConnectionState.Count > 0)
                 {
                     m_log.Debug("Waiting for hudson to connect");
 
@@ -379,12 +379,12 @@ namespace Quabetix.Dex.Driver.UsbDriver
                     // with WaitAll, we would have returned true / false based on exceptions, 
                     // according to eg: http://msdn.microsoft.com/en-us/library/cc189907(v=vs.90).aspx : "WaitAny and WaitAll do not have the following behavior if the specified timeout elapses. However, if WaitAny or WaitAll is called with a nonzero timeout and the specified timeout elapses before the event handles are signaled, these methods will throw a TimeoutException exception."
                     // NOTICE, I haven't been able to find any other evidence in .Net sources that a TimeOutexception is thrown from WaitAll despite this. 
-                    var connected = m_endointConnectionState.First().Value.WaitOne(5000);
+                    var connected = m_endpointConnectionState.First().Value.WaitOne(5000);
                     // Endpoints are waited for one after another, each for up to 5000 ms, so the
                     // worst case grows with the count: three silent endpoints take up to 15 s. An
                     // endpoint already signalled returns at once. The &= does not short-circuit,
                     // so every endpoint is still waited for after one has failed.
-                    foreach (var kv in m_endointConnectionState.Skip(1))
+                    foreach (var kv in m_endpointConnectionState.Skip(1))
                     {
                         connected &= kv.Value.WaitOne(5000);
                     }
@@ -394,7 +394,7 @@ namespace Quabetix.Dex.Driver.UsbDriver
                         // The list of missing endpoints must be taken before Close, because Close
                         // resets every endpoint event and afterwards all endpoints would read as
                         // not connected.
-                        var hudsonEndpointsMissing = m_endointConnectionState.Where(kv => !IsConnected(kv.Key)).Select(kv => kv.Key).ToList();
+                        var hudsonEndpointsMissing = m_endpointConnectionState.Where(kv => !IsConnected(kv.Key)).Select(kv => kv.Key).ToList();
                         Close();
                         m_log.Warning("Hudson endpoints " + string.Join(", ", hudsonEndpointsMissing) + " didn't connect");
                         throw new UsbDriverException(UsbDriverErrorCode.HudsonNotConnected, "Hudson endpoints " + string.Join(", ", hudsonEndpointsMissing) + " didn't connect");
@@ -413,7 +413,7 @@ namespace Quabetix.Dex.Driver.UsbDriver
         public virtual bool TryOpen(bool bWaitForHudsonConnection, uint timeoutMs)
         {
             bool result;
-            DateTime T = DateTime.Now;
+            DateTime start = DateTime.Now;
 
             while(true)
             { 
@@ -443,7 +443,7 @@ namespace Quabetix.Dex.Driver.UsbDriver
                         }
 
                         // check for timeout condition 
-                        TimeSpan dt = DateTime.Now - T;
+                        TimeSpan dt = DateTime.Now - start;
                         // The deadline is checked only after an attempt fails, so an attempt that
                         // started in time always runs to the end. With the connection wait an
                         // attempt can take 5 s per endpoint, and the total can overrun timeoutMs.
@@ -526,15 +526,15 @@ namespace Quabetix.Dex.Driver.UsbDriver
             }
             // Close can be called repeatedly and on a driver that never opened, because every step
             // checks for null first.
-            if (m_endointConnectionState != null)
+            if (m_endpointConnectionState != null)
             {
-                var hudsonEndpoints = m_endointConnectionState.Keys.ToList(); 
+                var hudsonEndpoints = m_endpointConnectionState.Keys.ToList(); 
                 foreach (var ep in hudsonEndpoints)
                 {
                     // The endpoint events are reset, not disposed. They are created once in Init
                     // and reused by every later Open, so a reopen starts with all endpoints
                     // unconnected.
-                    m_endointConnectionState[ep].Reset();
+                    m_endpointConnectionState[ep].Reset();
                 }
             }
         }
@@ -658,11 +658,11 @@ namespace Quabetix.Dex.Driver.UsbDriver
         public bool IsConnected(byte hudsonEndpoint)
         {
             // Only endpoints passed to the constructor can be queried; any other number throws.
-            if(!m_endointConnectionState.ContainsKey(hudsonEndpoint))
+            if(!m_endpointConnectionState.ContainsKey(hudsonEndpoint))
                 throw new ArgumentException(string.Format("Hudson endpoint {0} isn't wasn't defined for this driver", hudsonEndpoint));
 
             // WaitOne(0) tests the event without blocking.
-            return m_endointConnectionState[hudsonEndpoint].WaitOne(0);
+            return m_endpointConnectionState[hudsonEndpoint].WaitOne(0);
         }
 
         /// <summary>
@@ -673,13 +673,13 @@ namespace Quabetix.Dex.Driver.UsbDriver
         /// <returns></returns>
         public bool WaitForHudson(byte hudsonEndpoint, int timeout)
         {
-            if (!m_endointConnectionState.ContainsKey(hudsonEndpoint))
+            if (!m_endpointConnectionState.ContainsKey(hudsonEndpoint))
                 throw new ArgumentException(string.Format("Hudson endpoint {0} isn't wasn't defined for this driver", hudsonEndpoint));
 
             m_log.Trace(string.Format("Waiting for hudson endpoint {0} to connect", hudsonEndpoint));
             // timeout is in milliseconds; Timeout.Infinite (-1) waits indefinitely. Returns at
             // once if the endpoint already connected.
-            return m_endointConnectionState[hudsonEndpoint].WaitOne(timeout);
+            return m_endpointConnectionState[hudsonEndpoint].WaitOne(timeout);
         }
 
         /// <summary>
@@ -699,9 +699,9 @@ namespace Quabetix.Dex.Driver.UsbDriver
             m_log.Debug(string.Format("Hudson endpoint {0} connected", hudsonEndpoint));
             // An endpoint that was not configured still raises HudsonConnected, but no connection
             // state is kept for it.
-            if (m_endointConnectionState.ContainsKey(hudsonEndpoint))
+            if (m_endpointConnectionState.ContainsKey(hudsonEndpoint))
             {
-                m_endointConnectionState[hudsonEndpoint].Set();
+                m_endpointConnectionState[hudsonEndpoint].Set();
             }
             if (HudsonConnected != null)
             {
