@@ -623,26 +623,26 @@ namespace Quabetix.Dex.Hudson
                     (ushort)(((ushort)data[2]) |
                         (((ushort)data[3]) << 8));
 
-                uint take2 = 0;
+                uint taken = 0;
 
                 // Window positions are 16-bit and compared without wraparound. Data entirely at or
                 // below the received position is a duplicate and is dropped silently. Overlapping
                 // data is trimmed: with win = 100, payload 10 and received position 105, ofs = 5
-                // and take2 = 5.
+                // and taken = 5.
                 if (((win + payload) > m_iReliableWindowReceived))
                 {
                     if (win <= m_iReliableWindowReceived)
                     {
-                        take2 = win + payload - m_iReliableWindowReceived;
+                        taken = win + payload - m_iReliableWindowReceived;
                         ofs = (uint)(m_iReliableWindowReceived - win);
 
-                        for (int i = 0; i < (int)take2; ++i)
+                        for (int i = 0; i < (int)taken; ++i)
                         {
                             this.m_receiveQueue.Enqueue(data[HudsonEndpoint.HUDSON_HEADER_SIZE + HudsonEndpoint.HUDSON_RELIABLE_SIZE + i + (int)ofs]);
                         }
 
-                        this.m_iReliableWindowReceived += (ushort)take2;
-                        this.m_iReceivedSinceLastAck += (ushort)take2;
+                        this.m_iReliableWindowReceived += (ushort)taken;
+                        this.m_iReceivedSinceLastAck += (ushort)taken;
 
                         // ACKNOWLEDGE, if more than half of the other's window size or ack timeout(part of HandlePeriodic)
                         if (m_iReceivedSinceLastAck > (this.m_iCapacityOther / 2))
@@ -657,7 +657,7 @@ namespace Quabetix.Dex.Hudson
                         }
 
                         // PayloadReceive event
-                        this.PayloadReceiveEvent(this.m_channelId, (int)take2);
+                        this.PayloadReceiveEvent(this.m_channelId, (int)taken);
 
                         // Clear gap sent
                         this.m_bGapSent = false;
