@@ -39,17 +39,17 @@ namespace Quabetix.Dex.Utilities {
                 binary.Add((ushort)noOfSettings);
 
                 foreach (Target t in targetList) {
-                    byte[] sTargetName = Encoding.UTF8.GetBytes(t.sName.ToLower());
+                    byte[] targetName = Encoding.UTF8.GetBytes(t.sName.ToLower());
 
                     foreach (Setting s in t.settingsList) {
-                        byte[] sSettingName = Encoding.UTF8.GetBytes(s.sName.ToLower());
+                        byte[] settingName = Encoding.UTF8.GetBytes(s.sName.ToLower());
                         byte[] settingBytes;
                         Setting.EType eType;
                         s.ConvertToBinary(out settingBytes, out eType);
                         // Lengths are counted in bytes of the lowercased UTF-8 encoding that is
                         // written. The +1 is the zero terminator written after each name.
-                        int iTargetNameLen = sTargetName.Length + 1;
-                        int iSettingNameLen = sSettingName.Length + 1;
+                        int iTargetNameLen = targetName.Length + 1;
+                        int iSettingNameLen = settingName.Length + 1;
                         // Record header is 2 (length) + 2 (element count) + 1 (type) + 2 (reserved
                         // zero) = 7 bytes. Example: target "amp", setting "gain", two UINT8 values
                         // gives 7 + 4 + 5 + 2 = 18.
@@ -62,9 +62,9 @@ namespace Quabetix.Dex.Utilities {
                         // the names.
                         binary.Add((ushort)0);
                         
-                        binary.Add(sTargetName);
+                        binary.Add(targetName);
                         binary.Add((byte)0);
-                        binary.Add(sSettingName);
+                        binary.Add(settingName);
                         binary.Add((byte)0);
                         binary.Add(settingBytes);
                     }
