@@ -943,7 +943,7 @@ namespace Ts3DeviceInterface
             if (!ReadResponse(PROTOCOL_SYS_GENERIC_UNIQUECHIPID_RESP, out bytes)) return false;
         
             Typestream d = new Typestream(bytes);
-        d.Get(out ChipId, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
+        d.Get(out ChipId, 16);  //for fixed length fields 
         
             return true;
         }
@@ -1216,14 +1216,14 @@ namespace Ts3DeviceInterface
         // Connector is an 8-byte fixed field. Each entry can hold one of the
         // ETestConnectorsConnector values.
         d.Get(out Connector, 8);  //for fixed length fields 
-        d.Get(out Name0, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
-        d.Get(out Name1, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
-        d.Get(out Name2, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
-        d.Get(out Name3, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
-        d.Get(out Name4, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
-        d.Get(out Name5, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
-        d.Get(out Name6, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
-        d.Get(out Name7, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
+        d.Get(out Name0, 16);  //for fixed length fields 
+        d.Get(out Name1, 16);  //for fixed length fields 
+        d.Get(out Name2, 16);  //for fixed length fields 
+        d.Get(out Name3, 16);  //for fixed length fields 
+        d.Get(out Name4, 16);  //for fixed length fields 
+        d.Get(out Name5, 16);  //for fixed length fields 
+        d.Get(out Name6, 16);  //for fixed length fields 
+        d.Get(out Name7, 16);  //for fixed length fields 
         
             return true;
         }
@@ -1324,7 +1324,7 @@ namespace Ts3DeviceInterface
             if (!ReadResponse(PROTOCOL_SYS_TEST_SERIALNUMBER_RESP, out bytes)) return false;
         
             Typestream d = new Typestream(bytes);
-        d.Get(out serial, PROTOCOL_SYS_GENERIC_ECHO_REQ);  //for fixed length fields 
+        d.Get(out serial, 16);  //for fixed length fields 
         d.Get(out status);
         
             return true;
@@ -2300,7 +2300,7 @@ namespace Ts3DeviceInterface
         d.Get(out Minor);
         d.Get(out Build);
         d.Get(out ProtocolVersion);
-        d.Get(out Date, PROTOCOL_SYS_GENERIC_UNIQUECHIPID_REQ);  //for fixed length fields 
+        d.Get(out Date, 12);  //for fixed length fields 
         // Time is a fixed 9-byte field and Board a fixed 32-byte field. Both are read after Date.
         d.Get(out Time, 9);  //for fixed length fields 
         d.Get(out Board, 32);  //for fixed length fields 
