@@ -516,8 +516,8 @@ namespace Quabetix.Dex.Hudson
                     // Confirm frees everything before it, and the retry count resets only if some
                     // bytes were actually confirmed.
                     ushort iAckWindow =
-                        (ushort)(((ushort)data[3]) |
-                        (((ushort)data[4]) << 8));
+                        (ushort)(data[3] |
+                        (data[4] << 8));
 
                     byte iAck = data[5];
 
@@ -620,8 +620,8 @@ namespace Quabetix.Dex.Hudson
                 payload -= 2;
                 uint ofs = 0;
                 ushort win =
-                    (ushort)(((ushort)data[2]) |
-                        (((ushort)data[3]) << 8));
+                    (ushort)(data[2] |
+                        (data[3] << 8));
 
                 uint taken = 0;
 
@@ -848,8 +848,8 @@ namespace Quabetix.Dex.Hudson
                         this.m_transmitQueue.Append(bytes, iTransferAmount);
                     }
 
-                    uint loopCap = this.m_iCapacityOther - (uint)this.m_transmitQueue.GetTakenSize();
-                    uint loopBuf = (uint)this.m_transmitQueue.GetPendingSize();
+                    uint loopCap = this.m_iCapacityOther - this.m_transmitQueue.GetTakenSize();
+                    uint loopBuf = this.m_transmitQueue.GetPendingSize();
                     uint loop = (loopBuf < loopCap) ? loopBuf : loopCap;
                     while (loop > 0)
                     {
@@ -1033,7 +1033,7 @@ namespace Quabetix.Dex.Hudson
             byte[] message = new byte[ERROR_INDICATION_SIZE - HUDSON_HEADER_SIZE];
 
             message[0] = (byte)EHudsonCommand.ERROR_INDICATION;
-            message[1] = (byte)((uint)error);
+            message[1] = (byte)error;
 
             this.SendHudsonDatagram(message, EHudsonType.PROTOCOL, UseReliable());
         }
@@ -1054,7 +1054,7 @@ namespace Quabetix.Dex.Hudson
             message[0] = (byte)EHudsonCommand.ACK_INDICATION;
             message[1] = (byte)(ui16_win & 0xFF);
             message[2] = (byte)((ui16_win >> 8) & 0xFF);
-            message[3] = (byte)((byte)ack);
+            message[3] = (byte)ack;
 
             this.SendHudsonDatagram(message, EHudsonType.PROTOCOL, UseCrc8());
         }
@@ -1129,11 +1129,11 @@ namespace Quabetix.Dex.Hudson
 
             int type = (int)((header1 >> 7) & 0x1);
 
-            if ((int)type == (int)EHudsonType.PAYLOAD)
+            if (type == (int)EHudsonType.PAYLOAD)
             {
                 eType = EHudsonType.PAYLOAD;
             }
-            else if ((int)type == (int)EHudsonType.PROTOCOL)
+            else if (type == (int)EHudsonType.PROTOCOL)
             {
                 eType = EHudsonType.PROTOCOL;
             }
