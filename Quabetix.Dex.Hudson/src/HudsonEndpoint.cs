@@ -328,7 +328,7 @@ namespace Quabetix.Dex.Hudson
             byte channel;
 
             // Always check length
-            if (data.Length < 2)
+            if (data.Length < HUDSON_HEADER_SIZE)
             {
                 ErrorEvent(m_channelId, HudsonCommon.EHudsonErrorCodes.DETECTED_MALFORMED_DATAGRAM, data);
                 return false;
@@ -611,13 +611,13 @@ namespace Quabetix.Dex.Hudson
             {
                 // In reliable mode the first two payload bytes are the sender's window position,
                 // little-endian.
-                if (payload < 2)
+                if (payload < HUDSON_RELIABLE_SIZE)
                 {
                     ErrorEvent(m_channelId, HudsonCommon.EHudsonErrorCodes.DETECTED_MALFORMED_DATAGRAM, data);
                     return;
                 }
 
-                payload -= 2;
+                payload -= HUDSON_RELIABLE_SIZE;
                 uint ofs = 0;
                 ushort win =
                     (ushort)(data[2] |
@@ -712,7 +712,7 @@ namespace Quabetix.Dex.Hudson
         public void HandleReceive(byte[] data)
         {
             // Datagrams shorter than the 2-byte header are dropped without an error event.
-            if (data.Length < 2) return;
+            if (data.Length < HUDSON_HEADER_SIZE) return;
 
             HudsonHeader header;
 
@@ -867,12 +867,12 @@ namespace Quabetix.Dex.Hudson
                         byte[] bytes;
                         this.m_transmitQueue.Take(out bytes, retTake);
 
-                        byte[] temp = new byte[bytes.Length + 2];
+                        byte[] temp = new byte[bytes.Length + HUDSON_RELIABLE_SIZE];
 
                         temp[0] = (byte)(us_pend & 0xFF);
                         temp[1] = (byte)((us_pend >> 8) & 0xFF);
 
-                        Array.Copy(bytes, 0, temp, 2, bytes.Length);
+                        Array.Copy(bytes, 0, temp, HUDSON_RELIABLE_SIZE, bytes.Length);
 
                         SendPayload(temp);
 
@@ -894,7 +894,7 @@ namespace Quabetix.Dex.Hudson
                     {
                         bool bCrc8 = this.UseCrc8();
 
-                        UInt32 ui32_to_send = HUDSON_MAX_PAYLOAD - ((UInt32)((bCrc8) ? 1 : 0));
+                        UInt32 ui32_to_send = HUDSON_MAX_PAYLOAD - ((UInt32)((bCrc8) ? HUDSON_CRC8_SIZE : 0));
                         UInt32 ui32_current = (iTransferAmount < ui32_to_send) ? iTransferAmount : ui32_to_send;
 
                         {
