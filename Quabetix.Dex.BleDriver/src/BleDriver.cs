@@ -499,7 +499,7 @@ namespace Quabetix.Dex.BleDriver
 
             }
             // Type 9 is the Complete Local Name.
-            if (d.ContainsKey((byte)9))
+            if (d.ContainsKey(9))
             {
                 var name = System.Text.Encoding.UTF8.GetString(d[9]);
                 // The name check also keeps a device that repeats its name from being added twice,
@@ -577,7 +577,7 @@ namespace Quabetix.Dex.BleDriver
                 // Reads type 0x2800 (primary service, bytes little-endian) over the whole handle
                 // range 0x0001-0xFFFF. Each service arrives as a group-found event, and the
                 // procedure-completed event advances discovery.
-                bgapi_msg = m_bglib.BLECommandATTClientReadByGroupType((byte)e.connection, 0x01, 0xffff, new byte[] { 0x00, 0x28 });
+                bgapi_msg = m_bglib.BLECommandATTClientReadByGroupType(e.connection, 0x01, 0xffff, new byte[] { 0x00, 0x28 });
                 m_bglib.SendCommand(m_serialApi, bgapi_msg);
                 m_currentlyConnected = e;
                 SetState(STATE_FINDING_SERVICES);
@@ -589,7 +589,7 @@ namespace Quabetix.Dex.BleDriver
         {
 
             // Keeps the highest end handle so attribute discovery covers every service.
-            att_handlesearch_end = (UInt16)Math.Max(att_handlesearch_end, e.end);
+            att_handlesearch_end = Math.Max(att_handlesearch_end, e.end);
         }
 
         public void ATTClientFindInformationFoundEvent(object sender, Bluegiga.BLE.Events.ATTClient.FindInformationFoundEventArgs e)
@@ -656,14 +656,14 @@ namespace Quabetix.Dex.BleDriver
                     // find GUIDs (0x28) of detected characteristics
                     SetState(STATE_FINDING_TYPES1);
                     // 0x2803 is the characteristic declaration type.
-                    bgapi_msg = m_bglib.BLECommandATTClientReadByType((byte)e.connection, 0x1c, 0x26, new byte[] { 0x03, 0x28 });
+                    bgapi_msg = m_bglib.BLECommandATTClientReadByType(e.connection, 0x1c, 0x26, new byte[] { 0x03, 0x28 });
                     m_bglib.SendCommand(m_serialApi, bgapi_msg);
                 }
                 else if (m_appState == STATE_FINDING_TYPES1)
                 {
                     SetState(STATE_FINDING_TYPES2);
                     // 0x2902 is the Client Characteristic Configuration descriptor type.
-                    bgapi_msg = m_bglib.BLECommandATTClientReadByType((byte)e.connection, 0x1c, 0x26, new byte[] { 0x02, 0x29 });
+                    bgapi_msg = m_bglib.BLECommandATTClientReadByType(e.connection, 0x1c, 0x26, new byte[] { 0x02, 0x29 });
                     m_bglib.SendCommand(m_serialApi, bgapi_msg);
                 }
                 else if (m_appState == STATE_FINDING_TYPES2)
