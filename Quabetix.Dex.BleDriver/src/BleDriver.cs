@@ -389,8 +389,6 @@ namespace Quabetix.Dex.BleDriver
             m_commQueue = new BlockingCollection<CommMessage>();
             m_returnQueue = new BlockingCollection<CommMessage>();
             m_scanQueue = new BlockingCollection<CommMessage>();
-            byte[] guid;
-            guid = GuidToBytes(new Guid("0edb7081-9226-407d-8d94-171d14ee0a13"));
             cts = new CancellationTokenSource();
             // The comm thread starts here, but only CommScan opens the serial port, so a scan must
             // be the first command.
