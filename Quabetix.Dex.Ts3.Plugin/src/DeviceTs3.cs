@@ -198,8 +198,7 @@ namespace Quabetix.Dex.Ts3.Plugin
             }
 
             // Hardware name might have unwanted null characters (\0) at both ends
-            string hardwareName = System.Text.Encoding.UTF8.GetString(rawData, 0, rawData.Length).Trim('\0');
-            return hardwareName;
+            return System.Text.Encoding.UTF8.GetString(rawData, 0, rawData.Length).Trim('\0');
         }
 
         /// <summary>
