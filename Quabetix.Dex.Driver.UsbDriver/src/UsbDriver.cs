@@ -18,7 +18,7 @@ namespace Quabetix.Dex.Driver.UsbDriver
         // **************************************************************************
         #region Private fields
 
-        private static string m_vidPattern = string.Format("VID_{0:X4}", (ushort)11845);
+        private static string m_vidPattern = string.Format("VID_{0:X4}", Constants.QuabetixVid);
         private Constants.EDeviceMode    m_eDeviceMode;
         private ushort                   m_usbPid;
         private Constants.DeviceString   m_eDeviceString;
