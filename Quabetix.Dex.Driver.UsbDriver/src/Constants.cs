@@ -7,7 +7,7 @@ namespace Quabetix.Dex.Driver.UsbDriver {
     /// </summary>
     public static class Constants {
         
-        public const ushort QuabetixVid = ((ushort)(0x2E45));
+        public const ushort QuabetixVid = 0x2E45;
         
         /// <summary>
         /// Backed by ushort so each value can be compared directly with a 16-bit USB product id.
