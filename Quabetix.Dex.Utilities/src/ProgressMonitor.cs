@@ -79,7 +79,7 @@ namespace Quabetix.Dex.Utilities {
         }
 
         public double TimePassed() {
-            return ((double)m_time.Elapsed.TotalMilliseconds) / 1000.0;
+            return m_time.Elapsed.TotalMilliseconds / 1000.0;
         }
 
         public void UpdateTime() {
@@ -130,7 +130,7 @@ namespace Quabetix.Dex.Utilities {
             // Below minimumpercent the rate is too noisy, and a zero percent would divide by zero.
             if (m_percent > minimumpercent) {
                 double rightnow = 100 / m_percent * TimePassed();
-                double factor = (double)slow;
+                double factor = slow;
                 double suggestion = (m_estimate * (factor - 1 ) + rightnow) / factor;
                 UpdateEstimate(suggestion);
             }
@@ -170,7 +170,7 @@ namespace Quabetix.Dex.Utilities {
             }
             if (goal > 0) {
                 // Divides by the old goal; if it was zero the factor is infinite.
-                double factor = (double)goal / (double)(m_goal);
+                double factor = (double)goal / m_goal;
                 UpdateEstimate(m_estimate * factor);
                 UpdateGoal(goal);
             }
