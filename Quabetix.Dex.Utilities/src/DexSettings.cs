@@ -125,17 +125,17 @@ namespace Quabetix.Dex.Utilities {
                 // Any negative value forces a signed type even if the positives would fit
                 // unsigned; the largest signed type is INT32.
                 if (min < 0) {
-                    if (min >= -128 && max <= 127) {
+                    if (min >= sbyte.MinValue && max <= sbyte.MaxValue) {
                         foreach (Int64 val in value) {
                             targetStream.Add(Convert.ToSByte(val));
                         }
                         eType = EType.INT8;
-                    } else if (min >= -32768 && max <= 32767) {
+                    } else if (min >= short.MinValue && max <= short.MaxValue) {
                         foreach (Int64 val in value) {
                             targetStream.Add(Convert.ToInt16(val));
                         }
                         eType = EType.INT16;
-                    } else if (min >= -2147483648 && max <= 2147483647) {
+                    } else if (min >= int.MinValue && max <= int.MaxValue) {
                         foreach (Int64 val in value) {
                             targetStream.Add(Convert.ToInt32(val));
                         }
@@ -146,17 +146,17 @@ namespace Quabetix.Dex.Utilities {
                     }
                 } else {
                     // Values above 4294967295 have no type and throw; STRING is never chosen here.
-                    if (min >= 0 && max <= 255) {
+                    if (min >= 0 && max <= byte.MaxValue) {
                         foreach (Int64 val in value) {
                             targetStream.Add(Convert.ToByte(val));
                         }
                         eType = EType.UINT8;
-                    } else if (min >= 0 && max <= 65535) {
+                    } else if (min >= 0 && max <= ushort.MaxValue) {
                         foreach (Int64 val in value) {
                             targetStream.Add(Convert.ToUInt16(val));
                         }
                         eType = EType.UINT16;
-                    } else if (min >= 0 && max <= 4294967295) {
+                    } else if (min >= 0 && max <= uint.MaxValue) {
                         foreach (Int64 val in value) {
                             targetStream.Add(Convert.ToUInt32(val));
                         }
