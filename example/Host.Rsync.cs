@@ -50,7 +50,7 @@ namespace Quabetix.Dex.Example
             byte[] file = File.ReadAllBytes(args[0]);
             ushort blockSize = args.Length > 1 ? ushort.Parse(args[1]) : (ushort)512;
             int offset = args.Length > 2 ? int.Parse(args[2]) : 0;
-            var driver = new UsbDriver(0x0150, Constants.DeviceString.Na, true, Constants.EDeviceMode.APPLICATION, new[]
+            var driver = new UsbDriver(Constants.QuabetixPid.QuabetixAg5Usb, Constants.DeviceString.Na, true, Constants.EDeviceMode.APPLICATION, new[]
             {
                 new HudsonChannelConfiguration { hudsonEndpoint = 0, bSlip = false, bCrc8 = false, bReliable = false, iRetryTimeout = 500, iRetryMaxCount = 10 },
             });
