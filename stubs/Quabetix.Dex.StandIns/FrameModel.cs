@@ -15,8 +15,6 @@ namespace Quabetix.Dex.StandIns
         /// </summary>
         protected delegate Typestream Handler(Typestream request);
 
-        private const ushort CrcSeed = 0x1D0F;
-
         private readonly Dictionary<ushort, Handler> m_handlers = new Dictionary<ushort, Handler>();
         private readonly List<byte> m_received = new List<byte>();
 
@@ -83,7 +81,7 @@ namespace Quabetix.Dex.StandIns
         protected void HandleFrame(byte[] frame)
         {
             if (frame.Length < 6 || frame.Length != (frame[0] | (frame[1] << 8)) + 6 ||
-                Crc16.Compute(frame, frame.Length - 2, CrcSeed) != (frame[frame.Length - 2] | (frame[frame.Length - 1] << 8)))
+                Crc16.Compute(frame, frame.Length - 2, Crc16.CRC16_CCITT_INITIAL) != (frame[frame.Length - 2] | (frame[frame.Length - 1] << 8)))
             {
                 return;
             }
@@ -117,7 +115,7 @@ namespace Quabetix.Dex.StandIns
             frame[2] = (byte)id;
             frame[3] = (byte)(id >> 8);
             payload.CopyTo(frame, 4);
-            ushort crc = Crc16.Compute(frame, payload.Length + 4, CrcSeed);
+            ushort crc = Crc16.Compute(frame, payload.Length + 4, Crc16.CRC16_CCITT_INITIAL);
             frame[frame.Length - 2] = (byte)crc;
             frame[frame.Length - 1] = (byte)(crc >> 8);
             return frame;
