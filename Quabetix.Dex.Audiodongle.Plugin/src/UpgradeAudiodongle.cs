@@ -133,7 +133,7 @@ namespace Quabetix.Dex.Audiodongle.Plugin
 
         public String GetSigningType()
         {
-            // Stays empty if the request fails, the driver throws, or the status is not 0, 1 or 2.
+            // Stays empty if the request fails, the driver throws, or the signing is not 0, 1 or 2.
             String signingType = string.Empty;
 
             try
@@ -143,22 +143,22 @@ namespace Quabetix.Dex.Audiodongle.Plugin
                     return signingType;
                 }
 
-                Byte status;
+                Byte signing;
 
-                if (!m_protocol.GenericVerificationResp(out status))
+                if (!m_protocol.GenericVerificationResp(out signing))
                 {
                     return signingType;
                 }
 
-                if (status == (byte)ProtocolSysDef.EGenericVerificationSigning.RELEASE)
+                if (signing == (byte)ProtocolSysDef.EGenericVerificationSigning.RELEASE)
                 {
                     signingType = "release";
                 }
-                else if (status == (byte)ProtocolSysDef.EGenericVerificationSigning.DEVELOPER)
+                else if (signing == (byte)ProtocolSysDef.EGenericVerificationSigning.DEVELOPER)
                 {
                     signingType = "developer";
                 }
-                else if (status == (byte)ProtocolSysDef.EGenericVerificationSigning.NONE)
+                else if (signing == (byte)ProtocolSysDef.EGenericVerificationSigning.NONE)
                 {
                     signingType = "none";
                 }
