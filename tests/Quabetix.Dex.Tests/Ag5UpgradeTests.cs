@@ -117,9 +117,12 @@ namespace Quabetix.Dex.Tests
             var model = new Ag5Model();
             DeviceAg5 device = Helpers.Connect(model);
             IUpgrade upgrade = device.GetUpgradeInterface();
-            upgrade.UpgradeStatus += (sender, e) =>
+            // Cancelled a second into the reboot wait, when the device has left the bus
+            int rebootProgress = -1;
+            upgrade.UpgradeStatus += (sender, e) => rebootProgress = e.Message == "Rebooting" ? 0 : rebootProgress;
+            upgrade.UpgradeProgress += (sender, percent) =>
             {
-                if (e.Message == "Rebooting")
+                if (rebootProgress >= 0 && ++rebootProgress == 2)
                 {
                     upgrade.Cancel();
                 }
@@ -129,7 +132,9 @@ namespace Quabetix.Dex.Tests
 
             // The driver is open again: FWU CANCEL reaches the rebooted device
             Assert.True(SpinWait.SpinUntil(() => model.FwuState == 0, 25000));
-            Assert.Equal("1.2.3", device.GetFirmwareVersion().ToString());
+            // The worker may still be reading its last answer: a reply it takes meanwhile is
+            // parked, and the next ask finds it
+            Assert.True(SpinWait.SpinUntil(() => device.GetFirmwareVersion().ToString() == "1.2.3", 15000));
             device.Disconnect();
         }
 
