@@ -137,6 +137,11 @@ namespace Quabetix.Dex.BleDriver
         public const ushort STATE_IDLE = 10;
 
         /// <summary>
+        /// How long Open waits for the connection and discovery.
+        /// </summary>
+        public const int CONNECT_TIMEOUT_MS = 10000;
+
+        /// <summary>
         /// Written both by the comm thread and by BGLib callbacks on the serial thread.
         /// </summary>
         public ushort m_appState = STATE_STANDBY;
@@ -150,6 +155,8 @@ namespace Quabetix.Dex.BleDriver
         private ushort m_pendingWriteAckHandle = 0;
         private bool m_pendingAttWriteAck = false;
         private ushort m_pendingAttWriteAckHandle = 0;
+        private bool m_pendingReadAck = false;
+        private ushort m_pendingReadAckHandle = 0;
         private SerialPort m_serialApi = null;
         private bool m_bleObserverScan = false;
         protected Thread commThread = null;
@@ -632,6 +639,13 @@ namespace Quabetix.Dex.BleDriver
                     m_pendingAttWriteAck = false;
                     ReturnMessageBool(EBleDriverCommMessage.SUBSCRIBE_COMPLETE, (e.result == 0));
                 }
+                else if (m_pendingReadAck && m_pendingReadAckHandle == e.chrhandle)
+                {
+                    // A read ends here only when it failed; a value read arrives as an attribute
+                    // value of type 0.
+                    m_pendingReadAck = false;
+                    ReturnMessage(EBleDriverCommMessage.READ_ATTRIBUTE_COMPLETE, new List<Object> { null });
+                }
             }
             else
             {
@@ -693,11 +707,17 @@ namespace Quabetix.Dex.BleDriver
             if (m_dKnownHandles.ContainsKey(e.atthandle))
             {
                 var args = new BleInputEventArgs(m_dKnownHandles[e.atthandle], e.value);
-                // Type 2 is an indication and type 1 a notification; other types and unknown
-                // handles raise nothing. Handlers run on the serial receive thread.
+                // Type 2 is an indication, type 1 a notification and type 0 the value of a read;
+                // other types and unknown handles raise nothing. Handlers run on the serial
+                // receive thread.
                 if (e.type == 2)
                     Indication?.Invoke(this, args);
                 else if (e.type == 1) Notification?.Invoke(this, args);
+                else if (e.type == 0 && m_pendingReadAck && m_pendingReadAckHandle == e.atthandle)
+                {
+                    m_pendingReadAck = false;
+                    ReturnMessage(EBleDriverCommMessage.READ_ATTRIBUTE_COMPLETE, new List<Object> { e.value });
+                }
             }
         }
 
@@ -727,7 +747,7 @@ namespace Quabetix.Dex.BleDriver
             SetState(STATE_SCANNING);
             // The stopwatch starts before the discover command goes out, so the time limit counts
             // from the start request.
-            m_scanStartTime.Start();
+            m_scanStartTime.Restart();
             m_bglib.SendCommand(m_serialApi, bgapi_msg);
         }
 
@@ -749,19 +769,23 @@ namespace Quabetix.Dex.BleDriver
             m_serialApi.StopBits = StopBits.One;
             m_serialApi.Parity = Parity.None;
 
-            // The handler is attached before Open so it is ready for the first received byte.
-            m_serialApi.DataReceived += new SerialDataReceivedEventHandler(DataReceivedHandler);
-            m_serialApi.Open();
+            // A later scan on this driver finds the port open and the handlers attached.
+            if (!m_serialApi.IsOpen)
+            {
+                // The handler is attached before Open so it is ready for the first received byte.
+                m_serialApi.DataReceived += new SerialDataReceivedEventHandler(DataReceivedHandler);
+                m_serialApi.Open();
 
-            m_bglib.BLEEventGAPScanResponse += new Bluegiga.BLE.Events.GAP.ScanResponseEventHandler(GAPScanResponseEvent);
-            m_bglib.BLEEventConnectionStatus += new Bluegiga.BLE.Events.Connection.StatusEventHandler(ConnectionStatusEvent);
-            m_bglib.BLEEventATTClientGroupFound += new Bluegiga.BLE.Events.ATTClient.GroupFoundEventHandler(ATTClientGroupFoundEvent);
-            m_bglib.BLEEventATTClientFindInformationFound += new Bluegiga.BLE.Events.ATTClient.FindInformationFoundEventHandler(ATTClientFindInformationFoundEvent);
-            m_bglib.BLEEventATTClientProcedureCompleted += new Bluegiga.BLE.Events.ATTClient.ProcedureCompletedEventHandler(ATTClientProcedureCompletedEvent);
-            m_bglib.BLEEventATTClientAttributeValue += new Bluegiga.BLE.Events.ATTClient.AttributeValueEventHandler(AttributeValueEventHandler);
-            m_bglib.BLEResponseATTClientReadByGroupType += new Bluegiga.BLE.Responses.ATTClient.ReadByGroupTypeEventHandler(ATTClientReadByGroupTypeEventHandler);
-            m_bglib.BLEEventConnectionDisconnected += new Bluegiga.BLE.Events.Connection.DisconnectedEventHandler(DisconnectedEventHandler);
-            m_bglib.BLEResponseATTClientAttributeWrite += new Bluegiga.BLE.Responses.ATTClient.AttributeWriteEventHandler(AttributeWriteEventHandler);
+                m_bglib.BLEEventGAPScanResponse += new Bluegiga.BLE.Events.GAP.ScanResponseEventHandler(GAPScanResponseEvent);
+                m_bglib.BLEEventConnectionStatus += new Bluegiga.BLE.Events.Connection.StatusEventHandler(ConnectionStatusEvent);
+                m_bglib.BLEEventATTClientGroupFound += new Bluegiga.BLE.Events.ATTClient.GroupFoundEventHandler(ATTClientGroupFoundEvent);
+                m_bglib.BLEEventATTClientFindInformationFound += new Bluegiga.BLE.Events.ATTClient.FindInformationFoundEventHandler(ATTClientFindInformationFoundEvent);
+                m_bglib.BLEEventATTClientProcedureCompleted += new Bluegiga.BLE.Events.ATTClient.ProcedureCompletedEventHandler(ATTClientProcedureCompletedEvent);
+                m_bglib.BLEEventATTClientAttributeValue += new Bluegiga.BLE.Events.ATTClient.AttributeValueEventHandler(AttributeValueEventHandler);
+                m_bglib.BLEResponseATTClientReadByGroupType += new Bluegiga.BLE.Responses.ATTClient.ReadByGroupTypeEventHandler(ATTClientReadByGroupTypeEventHandler);
+                m_bglib.BLEEventConnectionDisconnected += new Bluegiga.BLE.Events.Connection.DisconnectedEventHandler(DisconnectedEventHandler);
+                m_bglib.BLEResponseATTClientAttributeWrite += new Bluegiga.BLE.Responses.ATTClient.AttributeWriteEventHandler(AttributeWriteEventHandler);
+            }
             // Returns as soon as the discover command is sent; results arrive through
             // GAPScanResponseEvent.
             StartScanning(bleObserverScan);
@@ -827,6 +851,9 @@ namespace Quabetix.Dex.BleDriver
             // Characteristic is known, fetch the handle.
             ushort handle = m_dKnownAttribs[sguid];
             byte[] bgapi_msg = m_bglib.BLECommandATTClientReadByHandle(0, handle);
+            // Set before sending, as in CommWriteAttribute.
+            m_pendingReadAck = true;
+            m_pendingReadAckHandle = handle;
             m_bglib.SendCommand(m_serialApi, bgapi_msg);
             return true;
         }
@@ -937,11 +964,17 @@ namespace Quabetix.Dex.BleDriver
                     }
                     else if (commMessage.id == (int)EBleDriverCommMessage.READ_ATTRIBUTE)
                     {
-                        CommReadAttribute(attribUuid: (Guid)commMessage.data[0]);
+                        if (!CommReadAttribute(attribUuid: (Guid)commMessage.data[0]))
+                        {
+                            ReturnMessage(EBleDriverCommMessage.READ_ATTRIBUTE_COMPLETE, new List<Object> { null });
+                        }
                     }
                     else if (commMessage.id == (int)EBleDriverCommMessage.SUBSCRIBE)
                     {
-                        CommSubscribe((Guid)commMessage.data[0], (bool)commMessage.data[1]);
+                        if (!CommSubscribe((Guid)commMessage.data[0], (bool)commMessage.data[1]))
+                        {
+                            ReturnMessageBool(EBleDriverCommMessage.SUBSCRIBE_COMPLETE, false);
+                        }
                     }
 
                     else if (commMessage.id == (int)EBleDriverCommMessage.CLOSE)
@@ -952,7 +985,8 @@ namespace Quabetix.Dex.BleDriver
             }
             catch (Exception e)
             {
-                // Any exception ends the loop, and commands queued later are never taken.
+                // Any exception ends the loop, and commands queued later are never taken; their
+                // callers are released below.
                 Console.Error.WriteLine("Commloop exception: {0}", e.Message);
             }
 
@@ -968,6 +1002,10 @@ namespace Quabetix.Dex.BleDriver
                 m_serialApi.Close();
             }
 
+            // With the loop gone no answer comes: callers waiting on the queues, or calling later,
+            // are released with a failure.
+            m_scanQueue.CompleteAdding();
+            m_returnQueue.CompleteAdding();
         }
 
         protected void CancelCommThread()
@@ -1005,9 +1043,10 @@ namespace Quabetix.Dex.BleDriver
         }
         /// <summary>
         /// Blocks until connection and full discovery finish; other return-queue messages are
-        /// dropped while waiting.
+        /// dropped while waiting. A device out of range never answers, so after
+        /// CONNECT_TIMEOUT_MS the attempt is ended and false returned.
         /// </summary>
-        public void Open(byte[] bleAddress)
+        public bool Open(byte[] bleAddress)
         {
             CommMessage msg = new CommMessage
             {
@@ -1015,14 +1054,20 @@ namespace Quabetix.Dex.BleDriver
                 data = new List<Object> { bleAddress },
             };
             m_commQueue.Add(msg);
+            DateTime end = DateTime.Now.AddMilliseconds(CONNECT_TIMEOUT_MS);
             for (; ; )
             {
-                msg = m_returnQueue.Take();
+                if (!m_returnQueue.TryTake(out msg, (int)Math.Max(0, (end - DateTime.Now).TotalMilliseconds)))
+                {
+                    Close();
+                    return false;
+                }
                 if (msg.id == (int)EBleDriverCommMessage.CONNECT_COMPLETE)
                 {
                     break;
                 }
             }
+            return (bool)msg.data[0];
         }
 
         public bool WriteAttribute(Guid uuid, byte[] data)
@@ -1035,7 +1080,10 @@ namespace Quabetix.Dex.BleDriver
             m_commQueue.Add(msg);
             for (; ; )
             {
-                msg = m_returnQueue.Take();
+                if (!m_returnQueue.TryTake(out msg, Timeout.Infinite))
+                {
+                    return false;
+                }
                 // Other messages on the return queue are logged and discarded while waiting.
                 if (msg.id == (int)EBleDriverCommMessage.WRITE_ATTRIBUTE_COMPLETE)
                 {
@@ -1046,7 +1094,7 @@ namespace Quabetix.Dex.BleDriver
                     System.Console.WriteLine("BleDriver.WriteAttribute waiting for message WRITE_ATTRIBUTE_COMPLETE -> got {0}", Enum.GetName(typeof(EBleDriverCommMessage), msg.id));
                 }
             }
-            return true;
+            return (bool)msg.data[0];
         }
 
         /// <summary>
@@ -1071,13 +1119,17 @@ namespace Quabetix.Dex.BleDriver
                 data = new List<Object> { uuid },
             };
             m_commQueue.Add(msg);
+            data = null;
             do
             {
-                msg = m_returnQueue.Take();
-                data = (byte[])msg.data[0];
+                if (!m_returnQueue.TryTake(out msg, Timeout.Infinite))
+                {
+                    return false;
+                }
             }
             while (msg.id != (int)EBleDriverCommMessage.READ_ATTRIBUTE_COMPLETE);
-            return true;
+            data = (byte[])msg.data[0];
+            return data != null;
         }
 
         /// <summary>
@@ -1093,13 +1145,16 @@ namespace Quabetix.Dex.BleDriver
             m_commQueue.Add(msg);
             for (; ; )
             {
-                msg = m_returnQueue.Take();
+                if (!m_returnQueue.TryTake(out msg, Timeout.Infinite))
+                {
+                    return false;
+                }
                 if (msg.id == (int)EBleDriverCommMessage.SUBSCRIBE_COMPLETE)
                 {
                     break;
                 }
             }
-            return true;
+            return (bool)msg.data[0];
         }
 
         /// <summary>
@@ -1115,7 +1170,10 @@ namespace Quabetix.Dex.BleDriver
             m_commQueue.Add(msg);
             for (; ; )
             {
-                msg = m_returnQueue.Take();
+                if (!m_returnQueue.TryTake(out msg, Timeout.Infinite))
+                {
+                    return false;
+                }
                 if (msg.id == (int)EBleDriverCommMessage.CLOSE_COMPLETE)
                 {
                     break;

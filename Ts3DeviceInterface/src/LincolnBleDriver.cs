@@ -93,8 +93,8 @@ namespace Ts3DeviceInterface
             // observer mode only the shorter manufacturer prefix is matched and no name filter is
             // added.
             m_bleDriver.ScanForDevices(fields, 5, 30, m_bleObserver);
-            // m_addrFound is set only by ScanResultHandler. In observer mode success is reported
-            // even when nothing was found.
+            // m_addrFound stays set only once ScanResultHandler has connected. In observer mode
+            // success is reported even when nothing was found.
             if (m_addrFound == null && !m_bleObserver) { return false; }
             return true;
         }
@@ -131,6 +131,12 @@ namespace Ts3DeviceInterface
             // Here the data is split in chunks
             long numberOfSlices;
             numberOfSlices = (bytes.Length + maxSliceDataSize - 1) / maxSliceDataSize;
+            // The sequence has only 5 bits, so a message takes at most 32 slices, which is 32 * 58
+            // = 1856 bytes.
+            if (numberOfSlices > 32)
+            {
+                throw new System.Exception("Message too long for 32 slices");
+            }
 
             List<byte[]> sliceList = new List<byte[]>();
             long bytesRemain = bytes.Length;
@@ -153,8 +159,6 @@ namespace Ts3DeviceInterface
 
                 //Slice Header preparation
                 slice[0] = (byte)(slice_data_length);
-                // The sequence has only 5 bits, so slice indexes are meaningful only from 0 to 31,
-                // which is at most 32 * 58 = 1856 message bytes.
                 slice[1] = (byte)((byte)i | (message_status_value << 5) | (endpoint_field_value << 6));
 
                 //Slice Data extraction
@@ -301,7 +305,12 @@ namespace Ts3DeviceInterface
                 {
                     m_nameFound = name;
                     m_addrFound = address;
-                    m_bleDriver.Open(m_addrFound);
+                    if (!m_bleDriver.Open(m_addrFound))
+                    {
+                        // Not connected: Open reports that nothing was found.
+                        m_addrFound = null;
+                        return;
+                    }
                     // All three read parts are subscribed because a slice may arrive split across
                     // them.
                     m_bleDriver.AttributeSubscribeNotify(m_uuidReadData0, false);

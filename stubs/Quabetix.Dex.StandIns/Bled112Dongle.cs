@@ -4,9 +4,9 @@
 // scan responses advertising the TS3 (manufacturer data E0 01 00 CB, serial, streamer id, and the
 // complete local name); it connects, runs service and attribute discovery over the TS3's GATT
 // table (the three WriteData and three ReadData characteristics of the Lincoln service, a CCCD
-// after each ReadData value), takes CCCD writes (subscriptions) and write commands. The Lincoln
-// slices written to WriteData2, 1, 0 carry the host's Sys frames to the Ts3Model; its answers go
-// back as slices notified on ReadData2, 1, 0.
+// after each ReadData value), takes CCCD writes (subscriptions) and write commands, and answers
+// reads with the value last written. The Lincoln slices written to WriteData2, 1, 0 carry the
+// host's Sys frames to the Ts3Model; its answers go back as slices notified on ReadData2, 1, 0.
 namespace Quabetix.Dex.StandIns
 {
     using System;
@@ -80,7 +80,8 @@ namespace Quabetix.Dex.StandIns
         public string PortName { get; }
 
         /// <summary>
-        /// Whether the TS3 is in range and advertising; when false a scan finds nothing.
+        /// Whether the TS3 is in range and advertising; when false a scan finds nothing and a
+        /// connection is never made.
         /// </summary>
         public bool Advertising { get; set; } = true;
 
@@ -195,9 +196,14 @@ namespace Quabetix.Dex.StandIns
                 if (commandId == 3)
                 {
                     // connect_direct: address[6], address_type, interval min, interval max,
-                    // timeout, latency; connected at once, with the minimum interval
+                    // timeout, latency; connected at once, with the minimum interval; out of range
+                    // the attempt goes on until end_procedure
                     Respond(c, ok, new[] { Connection });
                     m_discovering = false;
+                    if (!Advertising)
+                    {
+                        return;
+                    }
                     m_connected = true;
                     Event(BGLib.ClassConnection, 0, new[] { Connection, (byte)0x05 }, c.Skip(4).Take(7).ToArray(),
                           c.Skip(11).Take(2).ToArray(), c.Skip(15).Take(4).ToArray(), new byte[] { 0xFF });
@@ -254,6 +260,11 @@ namespace Quabetix.Dex.StandIns
                     Event(BGLib.ClassATTClient, 4, new[] { Connection }, BGLib.U16(handle), BGLib.UInt8Array(m_types[handle - 1]));
                 }
                 ProcedureCompleted(end);
+            }
+            else if (commandId == 4)
+            {
+                // read_by_handle: the value as an attribute value of type 0 (read)
+                Event(BGLib.ClassATTClient, 5, new[] { Connection }, BGLib.U16(start), new byte[] { 0 }, BGLib.UInt8Array(m_values[start - 1]));
             }
             else if (commandId == 5 || commandId == 6)
             {

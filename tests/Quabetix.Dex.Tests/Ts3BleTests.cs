@@ -15,6 +15,18 @@ namespace Quabetix.Dex.Tests
     /// </summary>
     public class Ts3BleTests
     {
+        private static readonly Dictionary<byte, byte[]> Filter = new Dictionary<byte, byte[]> { { 0xFF, new byte[] { 0xE0, 0x01, 0x00, 0xCB } } };
+
+        /// <summary>
+        /// The call's result, which must come within 15 s.
+        /// </summary>
+        private static T Within<T>(System.Func<T> call)
+        {
+            Task<T> task = Task.Run(call);
+            Assert.True(task.Wait(15000), "no answer");
+            return task.Result;
+        }
+
         private static LincolnBleDriver Connected(Bled112Dongle dongle, ProtocolSys protocol)
         {
             var driver = new LincolnBleDriver(dongle.PortName, "TS3000042", protocol, false);
@@ -73,12 +85,11 @@ namespace Quabetix.Dex.Tests
         {
             using var dongle = new Bled112Dongle(new Ts3Model()) { Advertising = false };
             var driver = new BleDriver(dongle.PortName);
-            var filter = new Dictionary<byte, byte[]> { { 0xFF, new byte[] { 0xE0, 0x01, 0x00, 0xCB } } };
             var found = new List<byte[]>();
             driver.ScanResult += (sender, address, name, values) => found.Add(address);
             var watch = Stopwatch.StartNew();
 
-            Task scan = Task.Run(() => driver.ScanForDevices(filter, 5, 1, false));
+            Task scan = Task.Run(() => driver.ScanForDevices(Filter, 5, 1, false));
 
             Assert.Same(scan, await Task.WhenAny(scan, Task.Delay(5000)));
             Assert.InRange(watch.ElapsedMilliseconds, 900, 5000);
@@ -102,6 +113,61 @@ namespace Quabetix.Dex.Tests
 
             Assert.True(protocol.GenericVersionResp(out version));
             Assert.Equal(new ushort[] { 1, 2, 3 }, version);
+        }
+
+        [Fact]
+        public void AMessageTooLongForItsSlicesIsRefused()
+        {
+            using var dongle = new Bled112Dongle(new Ts3Model("TS3000042"));
+            var protocol = new ProtocolSys();
+            using LincolnBleDriver driver = Connected(dongle, protocol);
+            ushort[] version;
+
+            Assert.ThrowsAny<System.Exception>(() => protocol.GenericEchoReq(1, new byte[1900]));
+
+            protocol.GenericVersionReq();
+            Assert.True(protocol.GenericVersionResp(out version));
+        }
+
+        [Fact]
+        public void AttributeCallsAnswerWithTheirOutcome()
+        {
+            using var dongle = new Bled112Dongle(new Ts3Model("TS3000042"));
+            var driver = new BleDriver(dongle.PortName);
+            byte[] device = null;
+            driver.ScanResult += (sender, address, name, values) => device = address;
+            var writeData2 = new System.Guid("b429d40a-a161-4b9e-88e1-0d2fafe41d69");
+            var unknown = System.Guid.NewGuid();
+
+            // a second scan on the same driver leaves it working
+            driver.ScanForDevices(Filter, 1, 5, false);
+            Within(() => { driver.ScanForDevices(Filter, 1, 1, false); return true; });
+            Assert.True(Within(() => driver.Open(device)));
+
+            Assert.True(Within(() => driver.WriteAttribute(writeData2, new byte[] { 1, 2, 3 })));
+            Assert.Equal(new byte[] { 1, 2, 3 }, Within(() => driver.ReadAttribute(writeData2, out byte[] value) ? value : null));
+            Assert.False(Within(() => driver.WriteAttribute(unknown, new byte[] { 1 })));
+            Assert.False(Within(() => driver.ReadAttribute(unknown, out byte[] value)));
+            Assert.False(Within(() => driver.AttributeSubscribeNotify(unknown, false)));
+            driver.Dispose();
+        }
+
+        [Fact]
+        public void AConnectionThatCannotBeMadeEndsInFalse()
+        {
+            // no serial port: the comm thread ends at the scan
+            var missing = new BleDriver("/dev/no-such-port");
+            missing.ScanForDevices(Filter, 5, 1, false);
+            Assert.False(Within(() => missing.Open(new byte[6])));
+            Assert.False(Within(() => missing.WriteAttribute(System.Guid.NewGuid(), new byte[] { 1 })));
+            Within(() => { missing.Dispose(); return true; });
+
+            // the device out of range
+            using var dongle = new Bled112Dongle(new Ts3Model()) { Advertising = false };
+            var driver = new BleDriver(dongle.PortName);
+            driver.ScanForDevices(Filter, 5, 1, false);
+            Assert.False(Within(() => driver.Open(new byte[6])));
+            driver.Dispose();
         }
     }
 }
