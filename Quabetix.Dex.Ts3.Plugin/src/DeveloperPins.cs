@@ -183,6 +183,12 @@ namespace Quabetix.Dex.Ts3.Plugin
                     case 3:
                         entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationOutput;
                         break;
+                    case 4:
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrain;
+                        break;
+                    case 5:
+                        entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationOutputOpenDrainPullup;
+                        break;
                     case 6:
                         entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationReserved0;
                         break;
@@ -193,9 +199,6 @@ namespace Quabetix.Dex.Ts3.Plugin
                         entry.ePinConfiguration = DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1;
                         break;
                 }
-                // This cast stores the raw code, so the value left on the entry is the device's
-                // number, whatever the switch above chose.
-                entry.ePinConfiguration = (DeveloperPinEntry.EPinConfiguration)configPins[i];
                 list.Add(entry);
 
                 // For push-pull outputs, the pin's value comes from the output state mask. For
@@ -331,11 +334,11 @@ namespace Quabetix.Dex.Ts3.Plugin
         }
 
         /// <summary>
-        /// Sends configuration code 3.
+        /// Configuration code 4 matches output_opendrain in the decoding used by PortState.
         /// </summary>
         public void ConfigureOutputOpenDrain(byte port, byte pin)
         {
-            var result = m_protocolSys.PioPinConfigureReq(port, pin, 3);
+            var result = m_protocolSys.PioPinConfigureReq(port, pin, 4);
             if (!result)
             {
                 throw new DexException("PioPinConfigureReq");
@@ -349,11 +352,11 @@ namespace Quabetix.Dex.Ts3.Plugin
             }
         }
         /// <summary>
-        /// Sends configuration code 3.
+        /// Configuration code 5 matches output_opendrain_pullup in the decoding used by PortState.
         /// </summary>
         public void ConfigureOutputOpenDrainPullup(byte port, byte pin)
         {
-            var result = m_protocolSys.PioPinConfigureReq(port, pin, 3);
+            var result = m_protocolSys.PioPinConfigureReq(port, pin, 5);
             if (!result)
             {
                 throw new DexException("PioPinConfigureReq");

@@ -42,7 +42,8 @@ namespace Ts3DeviceInterface
         public void Close()
         {
             bOpen = false;
-            m_driver.DataReceivedEvent -= HudsonDataReceived;
+            // m_driver is null when Open was never reached, as after a failed driver open.
+            m_driver?.DataReceivedEvent -= HudsonDataReceived;
             responseDict.Clear();
             responseByteQueue.Clear();
             byte[] stale;

@@ -6,6 +6,7 @@ namespace Quabetix.Dex.Tests
     using Quabetix.Dex.StandIns;
     using Quabetix.Dex.Ts3.Plugin;
     using Quabetix.Dex.UsbGenericHid;
+    using Ts3DeviceInterface;
     using Xunit;
 
     [Collection("stand-in devices")]
@@ -37,6 +38,15 @@ namespace Quabetix.Dex.Tests
                 Assert.Equal(mode.Item2, device.GetDeviceMode());
             }
             device.Disconnect();
+        }
+
+        [Fact]
+        public void ALinkThatFailedToOpenCloses()
+        {
+            Discovery.DeviceList = new StandInDeviceList();
+            var link = new LincolnUsbDriver(0x0120, new ProtocolSys());
+            Assert.False(link.Open());
+            link.Close();
         }
 
         [Fact]
@@ -83,6 +93,9 @@ namespace Quabetix.Dex.Tests
             pins.OutputPinSet(1, 5);
             pins.OutputPinClear(1, 5);
             pins.ConfigureInputPulldown(1, 6);
+            pins.ConfigureOutputOpenDrain(1, 7);
+            pins.ConfigureOutputOpenDrainPullup(1, 8);
+            model.Ports[1].Configuration[9] = 9;
 
             var port = pins.PortState(1);
             Assert.Equal(15, port.Count);
@@ -90,6 +103,9 @@ namespace Quabetix.Dex.Tests
             Assert.Equal(DeveloperPinEntry.EPinConfiguration.eConfigurationOutput, port[4].ePinConfiguration);
             Assert.Equal((byte)1, port[4].value);
             Assert.Equal(DeveloperPinEntry.EPinConfiguration.eConfigurationInputPulldown, port[6].ePinConfiguration);
+            // open drain asks for codes 4 and 5, which this TS3 refuses, never for push-pull (3)
+            Assert.Equal(new byte[] { 0, 0 }, model.Ports[1].Configuration.Skip(7).Take(2));
+            Assert.Equal(DeveloperPinEntry.EPinConfiguration.eConfigurationReserved1, port[9].ePinConfiguration);
             Assert.Equal("PB4 JLINK_TDI", port[4].name);
             device.Disconnect();
         }
